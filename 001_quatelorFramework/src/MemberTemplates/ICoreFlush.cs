@@ -1,0 +1,5 @@
+namespace quatelor.Framework.MemberTemplates;
+
+public interface ICoreFlush {
+    void Flush();
+}

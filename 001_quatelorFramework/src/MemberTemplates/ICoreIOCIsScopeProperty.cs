@@ -1,0 +1,9 @@
+namespace quatelor.Framework.MemberTemplates {
+
+    /// <summary>
+    /// Reports whether the implementing container is a scope.
+    /// </summary>
+    public interface ICoreIOCIsScopeProperty {
+        bool IsScope { get; }
+    }
+}

@@ -1,0 +1,99 @@
+namespace quatelor.Framework.Models
+{
+	/// <summary>
+	/// <para>
+	/// Represents the basic functionality of a mutable tuple (i.e. data structure) which is designed to hold at least seven items.
+	/// </para>
+	/// </summary>
+	/// <typeparam name="TItem1">
+	/// <para>
+	/// The first item of the tuple. This parameter does NOT have to fulfill any constraints.
+	/// </para>
+	/// </typeparam>
+	/// <typeparam name="TItem2">
+	/// <para>
+	/// The second item of the tuple. This parameter does NOT have to fulfill any constraints.
+	/// </para>
+	/// </typeparam>
+	/// <typeparam name="TItem3">
+	/// <para>
+	/// The third item of the tuple. This parameter does NOT have to fulfill any constraints.
+	/// </para>
+	/// </typeparam>
+	/// <typeparam name="TItem4">
+	/// <para>
+	/// The fourth item of the tuple. This parameter does NOT have to fulfill any constraints.
+	/// </para>
+	/// </typeparam>
+	/// <typeparam name="TItem5">
+	/// <para>
+	/// The fifth item of the tuple. This parameter does NOT have to fulfill any constraints.
+	/// </para>
+	/// </typeparam>
+	/// <typeparam name="TItem6">
+	/// <para>
+	/// The sixth item of the tuple. This parameter does NOT have to fulfill any constraints.
+	/// </para>
+	/// </typeparam>
+	/// <typeparam name="TItem7">
+	/// <para>
+	/// The seventh item of the tuple. This parameter does NOT have to fulfill any constraints.
+	/// </para>
+	/// </typeparam>
+	public interface ICoreEditableTuple<TItem1, TItem2, TItem3, TItem4, TItem5, TItem6, TItem7> : ICoreEditableTuple, ICoreTuple<TItem1, TItem2, TItem3, TItem4, TItem5, TItem6, TItem7>
+	{
+		#region Properties
+
+		/// <summary>
+		/// Hides the ICoreTuple member of the same name to add a setter; callers typed as
+		/// ICoreTuple see the read-only view of the same item.
+		/// </summary>
+		new TItem1 Item1
+		{
+			get;
+			set;
+		}
+
+		new TItem2 Item2
+		{
+			get;
+			set;
+		}
+
+		new TItem3 Item3
+		{
+			get;
+			set;
+		}
+
+		new TItem4 Item4
+		{
+			get;
+			set;
+		}
+
+		new TItem5 Item5
+		{
+			get;
+			set;
+		}
+
+		new TItem6 Item6
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// The seventh slot is the last one added at this arity; Item1 to Item6 mirror the six-item
+		/// interface.
+		/// </summary>
+		new TItem7 Item7
+		{
+			get;
+			set;
+		}
+
+		#endregion
+	}
+}

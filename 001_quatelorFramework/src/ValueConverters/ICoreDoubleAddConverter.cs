@@ -1,0 +1,13 @@
+namespace quatelor.Framework.ValueConverters
+{
+    using quatelor.Framework.Enums;
+
+	public interface ICoreDoubleAddConverter : ICoreValueConverter<double, double>
+    {
+        double Addend
+        {
+            get;
+            set;
+        }
+    }
+}

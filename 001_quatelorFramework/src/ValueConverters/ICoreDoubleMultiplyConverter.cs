@@ -1,0 +1,11 @@
+namespace quatelor.Framework.ValueConverters
+{
+	public interface ICoreDoubleMultiplyConverter : ICoreValueConverter<double, double>
+    {
+        double Multiplier
+        {
+            get;
+            set;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace quatelor.Framework.ValueConverters
+{
+	public interface ICoreInt32AddConverter : ICoreValueConverter<int, int>
+    {
+        int Addend
+        {
+            get;
+            set;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+namespace quatelor.Framework.ValueConverters
+{
+	public interface ICoreInt32IsGreaterThanConverter : ICoreValueConverter<int, bool>
+    {
+        int Comparand
+        {
+            get;
+            set;
+        }
+
+        bool OrEqual
+        {
+            get;
+            set;
+        }
+    }
+}

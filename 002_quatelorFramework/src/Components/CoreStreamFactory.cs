@@ -1,0 +1,165 @@
+using System;
+using System.IO;
+using quatelor.Framework.Enums;
+using quatelor.Framework.Exceptions;
+using quatelor.Framework.Helpers;
+using quatelor.Framework.Models;
+
+namespace quatelor.Framework.Components
+{
+	/// <summary>
+	/// Builds stream segments and wrappers after resolving tri-state read and write flags into
+	/// effective access.
+	/// </summary>
+	public sealed class CoreStreamFactory : ICoreStreamFactory
+	{
+		// Static -> Methods
+
+		private static (
+				bool canRead,
+				bool canWrite)
+			GetEffectiveStreamAccess(
+				eCoreTriState canRead,
+				eCoreTriState canWrite)
+		{
+			// An explicit read setting wins and write falls back to its opposite: Off/NotSet gives
+			// (false, true), On/NotSet gives (true, false). Setting only write likewise makes read
+			// its opposite, and both NotSet gives full access.
+			switch (canRead)
+			{
+				case eCoreTriState.Off: return (false, canWrite.ToNullableBoolean() ?? true);
+				case eCoreTriState.On: return (true, canWrite.ToNullableBoolean() ?? false);
+			}
+
+			switch (canWrite)
+			{
+				case eCoreTriState.Off: return (true, false);
+				case eCoreTriState.On: return (false, true);
+			}
+
+			return (true, true);
+		}
+
+		// Methods
+
+		// Methods -> ICoreStreamFactory
+
+		public (bool canRead, bool canWrite)
+			GetEffectiveStreamSegmentAccess(
+				eCoreTriState canRead,
+				eCoreTriState canWrite)
+		{
+			return
+				GetEffectiveStreamAccess(
+					canRead: canRead,
+					canWrite: canWrite);
+		}
+
+		public ICoreStreamSegment CreateSegment(
+			Stream baseStream,
+			long offset,
+			long length,
+			NCObject a = null,
+			eCoreTriState canRead = eCoreTriState.NotSet,
+			eCoreTriState canWrite = eCoreTriState.NotSet)
+		{
+			var (effectiveCanRead, effectiveCanWrite) = GetEffectiveStreamAccess(canRead, canWrite);
+
+			// Both Off resolves to (false, false), which is rejected because such a segment could
+			// do nothing.
+			if (effectiveCanRead == false && effectiveCanWrite == false)
+				throw new CoreInvalidOperationException(source: this, operation: nameof(CreateSegment));
+
+			if (baseStream == null) throw new ArgumentNullException(nameof(baseStream));
+
+			// Each requested access must be supported by the base stream, and seeking is always
+			// required because the segment works at absolute offsets.
+			if (effectiveCanRead)
+				if (baseStream.CanRead == false)
+					throw new CoreStreamCanNotReadException(argumentName: nameof(baseStream));
+
+			if (effectiveCanWrite)
+				if (baseStream.CanWrite == false)
+					throw new CoreStreamCanNotWriteException(argumentName: nameof(baseStream));
+
+			if (baseStream.CanSeek == false)
+				throw new CoreStreamCanNotSeekException(argumentName: nameof(baseStream));
+
+			if (offset < 0)
+				throw new CoreArgumentValueTooLowException(argumentName: nameof(offset), argumentValue: offset, minimum: 0);
+
+			// offset may equal Length, giving an empty segment at the end of the stream.
+			if (offset > baseStream.Length)
+				throw new CoreArgumentValueTooHighException(argumentName: nameof(offset), argumentValue: offset, maximum: baseStream.Length);
+
+			if (length < 0)
+				throw new CoreArgumentValueTooLowException(argumentName: nameof(length), argumentValue: length, minimum: 0);
+
+			// Example: Length 100 and offset 30 allow length 0 to 70.
+			var maxLength = (baseStream.Length - offset);
+
+			if (length > maxLength)
+				throw new CoreArgumentValueTooHighException(argumentName: nameof(length), argumentValue: length, maximum: maxLength);
+
+			return
+				new CoreStreamSegment(
+					baseStream,
+					offset,
+					length,
+					effectiveCanRead,
+					effectiveCanWrite);
+		}
+
+		public ICoreStreamSegment CreateSegment(
+			NCObject a = null,
+			eCoreTriState canRead = eCoreTriState.NotSet,
+			eCoreTriState canWrite = eCoreTriState.NotSet)
+		{
+			var (effectiveCanRead, effectiveCanWrite) = GetEffectiveStreamAccess(canRead, canWrite);
+
+			if (effectiveCanRead == false && effectiveCanWrite == false)
+				throw new CoreInvalidOperationException(source: this, operation: nameof(CreateSegment));
+
+			// Segment without a base stream, used as the creation delegate for pooled segments.
+			return
+				new CoreStreamSegment(
+					canRead: effectiveCanRead,
+					canWrite: effectiveCanWrite);
+		}
+
+		public (bool canRead, bool canWrite)
+			GetEffectiveStreamWrapperAccess(
+				eCoreTriState canRead,
+				eCoreTriState canWrite)
+		{
+			return
+				GetEffectiveStreamAccess(
+					canRead: canRead,
+					canWrite: canWrite);
+		}
+
+		public Stream CreateWrapper(
+			Stream baseStream,
+			NCObject a = null,
+			eCoreTriState canRead = eCoreTriState.NotSet,
+			eCoreTriState canWrite = eCoreTriState.NotSet)
+		{
+			var (effectiveCanRead, effectiveCanWrite) = GetEffectiveStreamAccess(canRead, canWrite);
+
+			if (effectiveCanRead == false && effectiveCanWrite == false)
+				throw new CoreInvalidOperationException(source: this, operation: nameof(CreateWrapper));
+
+			if (baseStream == null) throw new ArgumentNullException(nameof(baseStream));
+
+			// Length -1 is passed so the wrapper is not limited to a fixed length; offset 0 starts
+			// at the beginning of the base stream.
+			return
+				new CoreStreamSegment(
+					baseStream: baseStream,
+					offset: 0,
+					length: -1,
+					canRead: effectiveCanRead,
+					canWrite: effectiveCanWrite);
+		}
+	}
+}

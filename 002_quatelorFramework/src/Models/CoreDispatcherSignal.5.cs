@@ -1,0 +1,139 @@
+using quatelor.Framework.Components;
+using quatelor.Framework.Enums;
+using quatelor.Framework.Exceptions;
+using quatelor.Framework.Interfaces;
+using quatelor.Framework.MemberTemplates;
+using System.Diagnostics;
+using System.Reflection;
+
+namespace quatelor.Framework.Models
+{
+    /// <summary>
+    /// A type safe event.
+    /// </summary>
+    /// <typeparam name="TParameter1">Type of the first parameter of the event.</typeparam>
+    /// <typeparam name="TParameter2">Type of the second parameter of the event.</typeparam>
+    /// <typeparam name="TParameter3">Type of the third parameter of the event.</typeparam>
+    /// <typeparam name="TParameter4">Type of the fourth parameter of the event.</typeparam>
+    /// <typeparam name="TParameter5">Type of the fifth parameter of the event.</typeparam>
+    internal sealed class CoreDispatcherSignal<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5> : CoreDispatcherSignalBase<CoreEditableTuple<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5>>, ICoreDispatcherSignal<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5>
+    {
+        #region Private Fields
+
+        /// <summary>
+        /// Static per closed generic type; five-type information is computed once in the static
+        /// constructor.
+        /// </summary>
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private static readonly int _parameterCount;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private static readonly IReadOnlyList<Type> _parameterTypes;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private static readonly IReadOnlyList<TypeInfo> _parameterTypeInfos;
+
+        /// <summary>
+        /// Pooled containers avoid one allocation per raise; instances are reused.
+        /// </summary>
+        private readonly ICoreInstancePool<CoreEditableTuple<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5>> _tupleInstancePool;
+
+        /// <summary>
+        /// Called with the tuple when the dispatcher processes the queued item.
+        /// </summary>
+        private readonly CoreDispatcherSignalInvocatorBase<CoreEditableTuple<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5>> _invocator;
+
+        #endregion
+
+        #region Construction and Destruction
+
+        /// <summary>
+        /// Initializes the type information of the CoreDispatcherSignal class.
+        /// </summary>
+        static CoreDispatcherSignal()
+        {
+            (_parameterCount, _parameterTypes, _parameterTypeInfos)
+                = GetTypeInformation(new Type[] { typeof(TParameter1), typeof(TParameter2), typeof(TParameter3), typeof(TParameter4), typeof(TParameter5) });
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the CoreDispatcherSignal class.
+        /// </summary>
+        /// <param name="dispatcher">The dispatcher instance where this event is invoked.</param>
+        /// <param name="lockFactory">The lockFactory instance used to create thread synchronisation locks.</param>
+        /// <param name="signalCache">The signal cache instance.</param>
+        /// <param name="tupleInstancePool">The factory instance used to create parameter tuples.</param>
+        /// <param name="invocator">The invocator instance used to invoke the handlers registered on this event.</param>
+        /// <param name="coalesceMode">Defines the method used when coalescing events triggered during slow task execution. Leave null for 'None'.</param>
+        internal CoreDispatcherSignal(
+            ICoreEnqueueOne<ICoreTask> dispatcher,
+            ICoreLockFactory lockFactory,
+            CoreDispatcherSignalCache<CoreEditableTuple<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5>> signalCache,
+            ICoreInstancePool<CoreEditableTuple<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5>> tupleInstancePool,
+            CoreDispatcherSignalInvocatorBase<CoreEditableTuple<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5>> invocator,
+            eCoreDispatcherCoalesceMode? coalesceMode
+            ) : base(dispatcher, lockFactory, signalCache, coalesceMode)
+        {
+            _tupleInstancePool = tupleInstancePool;
+            _invocator = invocator;
+        }
+
+        #endregion
+
+        #region Public Properties
+
+        public override int ParameterCount => _parameterCount;
+
+        public override IReadOnlyList<Type> ParameterTypes => _parameterTypes;
+
+        public override IReadOnlyList<TypeInfo> ParameterTypeInfos => _parameterTypeInfos;
+
+        #endregion
+
+        #region Public Methods
+
+        /// <summary>
+        /// The pooled tuple is queued by reference and read later by handlers, so it must not be
+        /// kept or reused by the caller.
+        /// </summary>
+        public void Invoke(TParameter1 parameter1, TParameter2 parameter2, TParameter3 parameter3, TParameter4 parameter4, TParameter5 parameter5)
+        {
+            var parameter = _tupleInstancePool.GetInstance();
+            parameter.Item1 = parameter1;
+            parameter.Item2 = parameter2;
+            parameter.Item3 = parameter3;
+            parameter.Item4 = parameter4;
+            // All five items are assigned before BeginInvoke, which also overwrites any stale
+            // values from an earlier use of this pooled instance.
+            parameter.Item5 = parameter5;
+            BeginInvoke(parameter);
+        }
+
+        #endregion
+
+        #region Protected Methods
+
+        /// <summary>
+        /// Builds the item from an untyped array, for example new object[] { a, b, c, d, e }, with
+        /// elements taken in order.
+        /// </summary>
+        protected override CoreEditableTuple<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5> CreateDynamicItem(object[] parameter)
+        {
+            if (parameter == null)
+                throw new ArgumentNullException(nameof(parameter));
+
+            // The length must equal exactly 5. A short array also throws this exception.
+            if (parameter.Length != _parameterCount)
+                throw new CoreCollectionTooLargeException(nameof(parameter));
+
+            // The pool is only used once the array has passed both checks.
+            var result = _tupleInstancePool.GetInstance();
+            result.SetAll(parameter);
+            return result;
+        }
+
+        protected override void EndInvoke(CoreEditableTuple<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5> item) => _invocator.Invoke(item);
+
+        #endregion
+    }
+}

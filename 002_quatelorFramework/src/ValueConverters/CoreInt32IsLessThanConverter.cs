@@ -1,0 +1,48 @@
+using System;
+using System.Globalization;
+
+namespace quatelor.Framework.ValueConverters
+{
+    /// <summary>
+    /// Contains an <see cref="int" /> value converter that checks if a value is less than another value.
+    /// </summary>
+    /// <seealso cref="Framework.ValueConverters.CoreValueConverter{System.Int32,System.Boolean}" />
+    /// <seealso cref="Framework.ValueConverters.ICoreInt32IsLessThanConverter" />
+    public sealed class CoreInt32IsLessThanConverter
+        : CoreValueConverter<int, bool>, ICoreInt32IsLessThanConverter
+    {
+        #region Public Properties (Implementation of interface ICoreInt32IsLessThanConverter)
+
+        /// <inheritdoc />
+        public int Comparand { get; set; }
+
+        /// <inheritdoc />
+        public bool OrEqual { get; set; }
+
+        #endregion
+        
+        #region Constructor
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="CoreInt32IsLessThanConverter"/> class.
+        /// </summary>
+        public CoreInt32IsLessThanConverter()
+        {
+        }
+
+        #endregion
+
+        #region Public Methods (Implementation of abstract methods)
+
+        /// <inheritdoc />
+        public override bool Convert(int value,
+			CultureInfo culture = null, object parameter = null)
+        {
+            // With Comparand 5, the value 5 gives true only when OrEqual is set; 4 always gives
+            // true.
+            return OrEqual ? value <= Comparand : value < Comparand;
+        }
+
+        #endregion
+    }
+}

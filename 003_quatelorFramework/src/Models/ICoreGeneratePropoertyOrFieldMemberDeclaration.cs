@@ -1,0 +1,11 @@
+using Microsoft.CodeAnalysis.CSharp.Syntax;
+
+
+namespace quatelor.Framework.Models;
+
+
+/// <summary>
+///   Provides access to a generated property or field declaration.</summary>
+internal interface ICoreGeneratePropoertyOrFieldMemberDeclaration
+    : ICoreGenerateMemberDeclaration
+{ }
