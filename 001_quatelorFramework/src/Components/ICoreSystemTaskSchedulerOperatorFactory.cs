@@ -1,0 +1,9 @@
+namespace quatelor.Framework.Components
+{
+    /// <summary>
+    /// Operator factory of the system task scheduler.
+    /// </summary>
+    public interface ICoreSystemTaskSchedulerOperatorFactory : ICoreTaskSchedulerOperatorFactory
+    {
+    }
+}
