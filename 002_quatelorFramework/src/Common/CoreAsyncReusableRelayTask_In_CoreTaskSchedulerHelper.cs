@@ -1,4 +1,5 @@
 using quatelor.Framework.Helpers;
+using quatelor.Framework.Models;
 using System;
 using System.Threading.Tasks;
 using Reusable = quatelor.Framework.MemberTemplates.ICoreReusable;

@@ -1,7 +1,7 @@
 using quatelor.Framework.Enums;
 using quatelor.Framework.Helpers;
 using quatelor.Framework.Models;
-using quatelor.Framework.Models.CoreDispatcherRelay;
+using static quatelor.Framework.Models.CoreDispatcherRelay;
 
 using System;
 using System.Collections.Immutable;

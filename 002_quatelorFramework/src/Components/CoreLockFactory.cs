@@ -56,7 +56,7 @@ public sealed class CoreLockFactory : ICoreLockFactory
 		// Only the debug selector is set explicitly here; the slim and shared defaults keep the
 		// enum's default value, which the UseSlim and UseShared helpers treat as "not Disabled"
 		// unless that value is Disabled.
-		ExclusiveLockDebugMode = eCoreTriState.Inherit;
+		ExclusiveLockDebugMode = eCoreTriState.UseDefault;
 
 		_instancePoolFactory = instancePoolFactory;
 		// Pooled events are reset when they return, so a handle taken from the pool always starts
@@ -101,7 +101,7 @@ public sealed class CoreLockFactory : ICoreLockFactory
 	{
 		// The parameterless overload never creates a thread-bound lock; only the factory-wide
 		// debug default and an attached debugger choose the variant.
-		return UseDebugMode(eCoreTriState.Inherit, ExclusiveLockDebugMode)
+		return UseDebugMode(eCoreTriState.UseDefault, ExclusiveLockDebugMode)
 			? new CoreExclusiveDebugLockSlim(false)
 			: new CoreExclusiveQuickLockSlim(false);
 	}
@@ -115,9 +115,9 @@ public sealed class CoreLockFactory : ICoreLockFactory
 	/// <param name="threadAffinity">A value indicating whether the resulting lock must remain bound to one runtime-managed thread ID.</param>
 	/// <returns>A new exclusive lock instance configured according to BASE selector inheritance rules.</returns>
 	public CoreExclusiveLockSlim CreateExclusiveLock(
-		NCObject? a = null,
+		object? a = null,
 		bool isLocked = false,
-		eCoreTriState debugMode = eCoreTriState.Inherit,
+		eCoreTriState debugMode = eCoreTriState.UseDefault,
 		bool threadAffinity = false)
 	{
 		// Thread affinity takes precedence over the debug selector, so a thread-bound lock is
@@ -180,7 +180,7 @@ public sealed class CoreLockFactory : ICoreLockFactory
 	{
 		// Every selector is Inherit here, so the factory defaults alone decide between slim,
 		// shared and native events.
-		return CreateWaitHandle(NCObject.Null, isSet: false, eCoreTriState.Inherit, eCoreTriState.Inherit);
+		return CreateWaitHandle(NCObject.Null, isSet: false, eCoreTriState.UseDefault, eCoreTriState.UseDefault);
 	}
 
 	/// <summary>
@@ -192,10 +192,10 @@ public sealed class CoreLockFactory : ICoreLockFactory
 	/// <param name="useShared">The requested selector for reusable dispatcher-compatible wait handles.</param>
 	/// <returns>The new wait handle instance.</returns>
 	public CoreWaitHandle CreateWaitHandle(
-		NCObject? a = null,
+		object? a = null,
 		bool isSet = false,
-		eCoreTriState useSlim = eCoreTriState.Inherit,
-		eCoreTriState useShared = eCoreTriState.Inherit)
+		eCoreTriState useSlim = eCoreTriState.UseDefault,
+		eCoreTriState useShared = eCoreTriState.UseDefault)
 	{
 		// A non-shared handle owns a new native event. A shared handle draws its event from the
 		// factory pool that matches the slim selection.
@@ -223,7 +223,7 @@ public sealed class CoreLockFactory : ICoreLockFactory
 	/// <returns>The semaphore created via <c>TryCreateSemaphoreInternal(...)</c>.</returns>
 	public CoreSemaphoreSlim CreateSemaphore()
 	{
-		if (!TryCreateSemaphoreInternal(eCoreSemaphoreMode.Queue, maxCount: null, eCoreTriState.Inherit, eCoreTriState.Inherit, out CoreSemaphoreSlim? semaphore, out Exception? exception))
+		if (!TryCreateSemaphoreInternal(eCoreSemaphoreMode.FIFO, maxCount: null, eCoreTriState.UseDefault, eCoreTriState.UseDefault, out CoreSemaphoreSlim? semaphore, out Exception? exception))
 			throw exception;
 		return semaphore;
 	}
@@ -233,11 +233,11 @@ public sealed class CoreLockFactory : ICoreLockFactory
 	/// </summary>
 	/// <returns>The semaphore created via <c>TryCreateSemaphoreInternal(...)</c>.</returns>
 	public CoreSemaphoreSlim CreateSemaphore(
-		NCObject? a = null,
+		object? a = null,
 		int? maxCount = null,
-		eCoreSemaphoreMode mode = eCoreSemaphoreMode.Queue,
-		eCoreTriState useSlim = eCoreTriState.Inherit,
-		eCoreTriState useShared = eCoreTriState.Inherit)
+		eCoreSemaphoreMode mode = eCoreSemaphoreMode.FIFO,
+		eCoreTriState useSlim = eCoreTriState.UseDefault,
+		eCoreTriState useShared = eCoreTriState.UseDefault)
 	{
 		if (!TryCreateSemaphoreInternal(mode, maxCount, useSlim, useShared, out var semaphore, out var exception))
 			throw exception;
@@ -251,10 +251,10 @@ public sealed class CoreLockFactory : ICoreLockFactory
 	/// <returns>The semaphore created via <c>TryCreateSemaphoreInternal(...)</c>.</returns>
 	public CoreSemaphoreSlim CreateSemaphore(
 		int maxCount,
-		eCoreSemaphoreMode mode = eCoreSemaphoreMode.Queue,
-		NCObject? a = null,
-		eCoreTriState useSlim = eCoreTriState.Inherit,
-		eCoreTriState useShared = eCoreTriState.Inherit)
+		eCoreSemaphoreMode mode = eCoreSemaphoreMode.FIFO,
+		object? a = null,
+		eCoreTriState useSlim = eCoreTriState.UseDefault,
+		eCoreTriState useShared = eCoreTriState.UseDefault)
 	{
 		if (!TryCreateSemaphoreInternal(mode, maxCount, useSlim, useShared, out var semaphore, out var exception))
 			throw exception;
@@ -269,9 +269,9 @@ public sealed class CoreLockFactory : ICoreLockFactory
 	public CoreSemaphoreSlim CreateSemaphore(
 		eCoreSemaphoreMode mode,
 		int? maxCount = null,
-		NCObject? a = null,
-		eCoreTriState useSlim = eCoreTriState.Inherit,
-		eCoreTriState useShared = eCoreTriState.Inherit)
+		object? a = null,
+		eCoreTriState useSlim = eCoreTriState.UseDefault,
+		eCoreTriState useShared = eCoreTriState.UseDefault)
 	{
 		if (!TryCreateSemaphoreInternal(mode, maxCount, useSlim, useShared, out var semaphore, out var exception))
 			throw exception;
@@ -312,10 +312,10 @@ public sealed class CoreLockFactory : ICoreLockFactory
 			case eCoreSemaphoreMode.Unspecified:
 				semaphore = new CoreUnspecifiedSemaphoreSlim(this);
 				break;
-			case eCoreSemaphoreMode.Queue:
+			case eCoreSemaphoreMode.FIFO:
 				semaphore = new CoreQueueSemaphoreSlim(this, useSlim, useShared);
 				break;
-			case eCoreSemaphoreMode.Stack:
+			case eCoreSemaphoreMode.LIFO:
 				semaphore = new CoreStackSemaphoreSlim(this, useSlim, useShared);
 				break;
 			// An undefined enum value falls through to here and is reported through the out
@@ -339,7 +339,7 @@ public sealed class CoreLockFactory : ICoreLockFactory
 	/// <returns>The selector-based lifetime lock.</returns>
 	public CoreLifetimeLockSlim CreateLifetimeLock()
 	{
-		return CreateLifetimeLock(NCObject.Null, eCoreTriState.Inherit, eCoreTriState.Inherit);
+		return CreateLifetimeLock(NCObject.Null, eCoreTriState.UseDefault, eCoreTriState.UseDefault);
 	}
 
 	/// <summary>
@@ -350,9 +350,9 @@ public sealed class CoreLockFactory : ICoreLockFactory
 	/// <param name="useShared">The shared policy forwarded to internal pool creation.</param>
 	/// <returns>The selector-based lifetime lock.</returns>
 	public CoreLifetimeLockSlim CreateLifetimeLock(
-		NCObject? a = null,
-		eCoreTriState useSlim = eCoreTriState.Inherit,
-		eCoreTriState useShared = eCoreTriState.Inherit)
+		object? a = null,
+		eCoreTriState useSlim = eCoreTriState.UseDefault,
+		eCoreTriState useShared = eCoreTriState.UseDefault)
 	{
 		// The selectors are passed through unresolved. Unlike reader-writer locks, lifetime locks
 		// do not share keyed pools here.
@@ -365,7 +365,7 @@ public sealed class CoreLockFactory : ICoreLockFactory
 	/// <returns>The selector-based reader-writer lock.</returns>
 	public CoreReaderWriterLock CreateReaderWriterLock()
 	{
-		return CreateReaderWriterLock(NCObject.Null, eCoreTriState.Inherit, eCoreTriState.Inherit);
+		return CreateReaderWriterLock(NCObject.Null, eCoreTriState.UseDefault, eCoreTriState.UseDefault);
 	}
 
 	/// <summary>
@@ -376,9 +376,9 @@ public sealed class CoreLockFactory : ICoreLockFactory
 	/// <param name="useShared">The shared key-pool boundary selector.</param>
 	/// <returns>The selector-based reader-writer lock.</returns>
 	public CoreReaderWriterLock CreateReaderWriterLock(
-		NCObject? a = null,
-		eCoreTriState useSlim = eCoreTriState.Inherit,
-		eCoreTriState useShared = eCoreTriState.Inherit)
+		object? a = null,
+		eCoreTriState useSlim = eCoreTriState.UseDefault,
+		eCoreTriState useShared = eCoreTriState.UseDefault)
 	{
 		(bool useSlim, bool useShared) key = GetReaderWriterLockKey(useSlim, useShared);
 		(ICoreInstancePool<CoreReaderWriterLockReadAccess> readAccessPool, ICoreInstancePool<CoreReaderWriterLockWriteAccess> writeAccessPool) = _readerWriterLockAccessPoolsByKey.GetOrAdd(
@@ -423,17 +423,17 @@ public sealed class CoreLockFactory : ICoreLockFactory
 	{
 		switch (debugMode)
 		{
-			case eCoreTriState.Enabled:
+			case eCoreTriState.True:
 				return true;
-			case eCoreTriState.Disabled:
+			case eCoreTriState.False:
 				return false;
 		}
 
 		switch (defaultDebugMode)
 		{
-			case eCoreTriState.Enabled:
+			case eCoreTriState.True:
 				return true;
-			case eCoreTriState.Disabled:
+			case eCoreTriState.False:
 				return false;
 			default:
 				return Debugger.IsAttached;
@@ -448,13 +448,13 @@ public sealed class CoreLockFactory : ICoreLockFactory
 	{
 		switch (useSlim)
 		{
-			case eCoreTriState.Enabled:
+			case eCoreTriState.True:
 				return true;
-			case eCoreTriState.Disabled:
+			case eCoreTriState.False:
 				return false;
-			case eCoreTriState.Inherit:
+			case eCoreTriState.UseDefault:
 			default:
-				return defaultUseSlim != eCoreTriState.Disabled;
+				return defaultUseSlim != eCoreTriState.False;
 		}
 	}
 
@@ -466,13 +466,13 @@ public sealed class CoreLockFactory : ICoreLockFactory
 	{
 		switch (useShared)
 		{
-			case eCoreTriState.Enabled:
+			case eCoreTriState.True:
 				return true;
-			case eCoreTriState.Disabled:
+			case eCoreTriState.False:
 				return false;
-			case eCoreTriState.Inherit:
+			case eCoreTriState.UseDefault:
 			default:
-				return defaultUseShared != eCoreTriState.Disabled;
+				return defaultUseShared != eCoreTriState.False;
 		}
 	}
 
@@ -483,6 +483,6 @@ public sealed class CoreLockFactory : ICoreLockFactory
 	{
 		return new CoreQueue<CoreReaderWriterLockAccess>(
 			ReaderWriterLockAccessQueueInitialCapacity,
-			eCoreTriState.Enabled);
+			eCoreTriState.True);
 	}
 }

@@ -130,7 +130,7 @@ public sealed class CoreSynchronizationContextDispatcherFactory : ICoreSynchroni
 		NCObject? a = null,
 		int? initialCapacityPerPriority = null,
 		Func<TPriority>? getDefaultPriority = null,
-		Func<TPriority, (bool HasNext, TPriority Next)>? getNextHigherPriority = null,
+		Func<TPriority, (bool Success, TPriority NextPriority)>? getNextHigherPriority = null,
 		IComparer<TPriority>? priorityComparer = null,
 		IEqualityComparer<TPriority>? priorityEqualityComparer = null)
 	{

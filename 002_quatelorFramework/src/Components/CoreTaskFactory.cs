@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 
+using quatelor.Framework.Common;
 using quatelor.Framework.Helpers;
 using quatelor.Framework.MemberTemplates;
 using quatelor.Framework.Models;

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Threading;
+using quatelor.Framework.Enums;
 using quatelor.Framework.Exceptions;
 using quatelor.Framework.Fluent;
 using quatelor.Framework.MemberTemplates;

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using quatelor.Framework.MemberTemplates;
+using CoreDebuggerHidden = System.Diagnostics.DebuggerHiddenAttribute;
+using CoreDebuggerStepThrough = System.Diagnostics.DebuggerStepThroughAttribute;
 
 namespace quatelor.Framework.Components
 {

@@ -26,7 +26,7 @@ namespace quatelor.Framework.Models
             ICoreSystemTaskSchedulerOperatorFactory operatorFactory,
             NCObject? namedArgumentsSeparator = null,
             int? initialCapacity = null,
-            eCoreTaskSchedulerOperatorMode operatorMode = eCoreTaskSchedulerOperatorMode.Parallel
+            eCoreTaskSchedulerOperatorMode operatorMode = eCoreTaskSchedulerOperatorMode.LowSystemLoad
         )
             : base(
                 lockFactory,

@@ -178,7 +178,7 @@ public abstract class CoreTaskQueueBase : ICoreTaskQueue
         ICoreLockFactory lockFactory,
         ICoreCollectionFactory collectionFactory,
         NCObject? separator = null,
-        eCorePriority5 defaultPriority = eCorePriority5.Normal,
+        eCorePriority5 defaultPriority = eCorePriority5.Medium,
         int? initialCapacityPerPriority = null)
     {
         if (taskFactory == null)

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using quatelor.Framework.Components;
 using quatelor.Framework.Enums;
 using quatelor.Framework.Exceptions;
-using quatelor.Framework.Interfaces;
 using quatelor.Framework.MemberTemplates;
 
 namespace quatelor.Framework.Models

@@ -16,7 +16,7 @@ namespace quatelor.Framework.Models {
         protected CoreThreadPool(
             ICoreTaskFactory taskFactory, ICoreIsThreadPoolThreadTracker isThreadPoolThreadTracker,
             ICoreLockFactory lockFactory, ICoreCollectionFactory collectionFactory,
-            NCObject? source = null, eCorePriority5 defaultPriority = eCorePriority5.Normal,
+            NCObject? source = null, eCorePriority5 defaultPriority = eCorePriority5.Medium,
             int? initialCapacityPerPriority = null)
             : base(taskFactory, isThreadPoolThreadTracker,
                    lockFactory, collectionFactory,

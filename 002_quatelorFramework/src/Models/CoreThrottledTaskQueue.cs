@@ -89,7 +89,7 @@ namespace quatelor.Framework.Models {
         public CoreThrottledTaskQueue(ICoreEnqueueOne<ICoreTask> baseThreadPool,
             ICoreTaskFactory taskFactory, ICoreIsThreadPoolThreadTracker isThreadPoolThreadTracker,
             ICoreLockFactory lockFactory, ICoreCollectionFactory collectionFactory,
-            NCObject? source = null, eCorePriority5 defaultPriority = eCorePriority5.Normal,
+            NCObject? source = null, eCorePriority5 defaultPriority = eCorePriority5.Medium,
             int? initialCapacityPerPriority = null, int maxNumberOfParallelTasks = 1)
             : base(taskFactory, isThreadPoolThreadTracker,
                    lockFactory, collectionFactory,
