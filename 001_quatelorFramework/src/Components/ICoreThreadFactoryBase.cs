@@ -9,7 +9,8 @@ namespace quatelor.Framework.Components
     /// tasks, and counting and emptiness checks are part of the contract.
     /// </summary>
     public interface ICoreThreadFactoryBase
-        : ICoreEnqueueTask<ThreadPriority>,
+        : ICoreEnqueueTask,
+        ICoreEnqueueTask<ThreadPriority>,
         ICoreRunAsyncTask<ThreadPriority>,
         ICoreCount,
         ICoreIsEmpty,

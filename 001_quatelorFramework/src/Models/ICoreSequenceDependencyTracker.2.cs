@@ -1,9 +1,11 @@
 namespace quatelor.Framework.Models;
 
+using quatelor.Framework.MemberTemplates;
+
 /// <summary>
 /// Orders steps so that each comes after the steps it depends on.
 /// </summary>
-public interface ICoreSequenceDependencyTracker<TStep>
+public interface ICoreSequenceDependencyTracker<TStep> : ICoreClear
 {
 	IReadOnlyList<TStep> Sequence { get; }
 

@@ -1,9 +1,11 @@
 namespace quatelor.Framework.Models;
 
+using quatelor.Framework.MemberTemplates;
+
 /// <summary>
 /// Orders numbered entries so that each comes after the entries it depends on.
 /// </summary>
-public interface ICoreSequenceDependencyTracker
+public interface ICoreSequenceDependencyTracker : ICoreClear
 {
 	IReadOnlyList<int> Sequence { get; }
 

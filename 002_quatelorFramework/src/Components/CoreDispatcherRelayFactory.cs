@@ -18,17 +18,15 @@ namespace quatelor.Framework.Components
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         private static eCorePriority5 Translate(eCoreDispatcherPriority priority) => priority switch
         {
-            eCoreDispatcherPriority.Inherit => eCorePriority5.Inherit,
-
             eCoreDispatcherPriority.SystemIdle
             or eCoreDispatcherPriority.ApplicationIdle
             or eCoreDispatcherPriority.ContextIdle
             or eCoreDispatcherPriority.Background
-            or eCoreDispatcherPriority.Input => eCorePriority5.Low,
+            or eCoreDispatcherPriority.Input => eCorePriority5.Lower,
 
-            eCoreDispatcherPriority.Loaded => eCorePriority5.Normal,
-            eCoreDispatcherPriority.Render => eCorePriority5.High,
-            _ => eCorePriority5.Unknown
+            eCoreDispatcherPriority.Loaded => eCorePriority5.Medium,
+            eCoreDispatcherPriority.Render => eCorePriority5.Higher,
+            _ => eCorePriority5.Highest
         };
 
         /// <summary>
@@ -38,11 +36,9 @@ namespace quatelor.Framework.Components
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         private static eCoreDispatcherPriority Translate(eCorePriority5 priority) => priority switch
         {
-            eCorePriority5.Inherit => eCoreDispatcherPriority.Inherit,
-
-            eCorePriority5.Low => eCoreDispatcherPriority.ContextIdle,
-            eCorePriority5.Normal => eCoreDispatcherPriority.Loaded,
-            eCorePriority5.High => eCoreDispatcherPriority.Render,
+            eCorePriority5.Lower => eCoreDispatcherPriority.ContextIdle,
+            eCorePriority5.Medium => eCoreDispatcherPriority.Loaded,
+            eCorePriority5.Higher => eCoreDispatcherPriority.Render,
 
             _ => eCoreDispatcherPriority.Send,
         };

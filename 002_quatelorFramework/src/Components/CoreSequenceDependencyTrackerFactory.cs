@@ -27,27 +27,27 @@ namespace quatelor.Framework.Components
 			// buffer pools rely on the pool factory's own construction.
 			_nodeInstancePool =
 				instancePoolFactory.CreateInstancePool(
-					createFunc: CreateNode,
-					initialCapacity: 0,
-					afterCreate: null,
-					beforeSelect: null,
-					beforeDispose: CoreSequenceDependencyTrackerNode.Cleanup,
+					createInstanceCallback: CreateNode,
+					maxCapacity: 0,
+					prepare: null,
+					canRecycle: null,
+					cleanup: CoreSequenceDependencyTrackerNode.Cleanup,
 					isThreadSafe: true);
 
 			_addDependencyProcessBufferInstancePool =
 				instancePoolFactory.CreateInstancePool<CoreSequenceDependencyTrackerAddDependencyProcessBuffer>(
-					initialCapacity: 0,
-					afterCreate: null,
-					beforeSelect: null,
-					beforeDispose: CoreSequenceDependencyTrackerAddDependencyProcessBuffer.Cleanup,
+					maxCapacity: 0,
+					prepare: null,
+					canRecycle: null,
+					cleanup: CoreSequenceDependencyTrackerAddDependencyProcessBuffer.Cleanup,
 					isThreadSafe: true);
 
 			_buildSequenceProcessBufferInstancePool =
 				instancePoolFactory.CreateInstancePool<CoreSequenceDependencyTrackerBuildSequenceProcessBuffer>(
-					initialCapacity: 0,
-					afterCreate: null,
-					beforeSelect: null,
-					beforeDispose: CoreSequenceDependencyTrackerBuildSequenceProcessBuffer.Cleanup,
+					maxCapacity: 0,
+					prepare: null,
+					canRecycle: null,
+					cleanup: CoreSequenceDependencyTrackerBuildSequenceProcessBuffer.Cleanup,
 					isThreadSafe: true);
 		}
 
@@ -76,8 +76,8 @@ namespace quatelor.Framework.Components
 		{
 			return
 				new CoreSequenceDependencyTracker<TStep>(
-					factory: this,
-					comparer: comparer);
+					sequenceTrackerFactory: this,
+					stepComparer: comparer);
 		}
 	}
 }

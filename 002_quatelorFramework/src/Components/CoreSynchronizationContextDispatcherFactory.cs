@@ -135,10 +135,10 @@ public sealed class CoreSynchronizationContextDispatcherFactory : ICoreSynchroni
 		IEqualityComparer<TPriority>? priorityEqualityComparer = null)
 	{
 		// A caller-supplied factory is kept. For the framework priority enum the default is
-		// Standard; for any other type it stays null, and the dispatcher constructor is documented
+		// Normal; for any other type it stays null, and the dispatcher constructor is documented
 		// to throw in that case.
 		getDefaultPriority ??= typeof(TPriority) == typeof(eCoreDispatcherPriority)
-			? static () => (TPriority)(object)eCoreDispatcherPriority.Standard
+			? (Func<TPriority>)(static () => (TPriority)(object)eCoreDispatcherPriority.Normal)
 			: null;
 		// Runner creation happens after the default-priority setup, which cannot fail, and before
 		// the try block that cleans up the runner.

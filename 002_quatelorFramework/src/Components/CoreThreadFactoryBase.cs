@@ -37,7 +37,7 @@ namespace quatelor.Framework.Components
 		public bool IsEmpty => Count == 0;
 
 		[CoreDebuggerHidden]
-		protected CoreThreadFactoryBase(string threadNamePrefix, ICoreIsThreadPoolThreadTracker isThreadPoolThreadTracker, ICoreTaskFactory taskFactory, object threadFactoryIdentity)
+		protected CoreThreadFactoryBase(string threadNamePrefix, ICoreIsThreadPoolThreadTracker isThreadPoolThreadTracker, ICoreTaskFactory taskFactory, object? threadFactoryIdentity = null)
 		{
 			if (threadNamePrefix == null) throw new ArgumentNullException("threadNamePrefix");
 			if (isThreadPoolThreadTracker == null) throw new ArgumentNullException("isThreadPoolThreadTracker");

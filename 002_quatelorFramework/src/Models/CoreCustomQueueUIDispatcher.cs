@@ -112,12 +112,12 @@ public abstract class CoreCustomQueueUIDispatcher : CoreUIDispatcher
         {
             throw new ArgumentNullException(nameof(task));
         }
-        if (priority < eCoreDispatcherPriority.Min || priority > eCoreDispatcherPriority.Max)
+        if (priority < eCoreDispatcherPriority.Invalid || priority > eCoreDispatcherPriority.Send)
         {
             throw new CoreArgumentOutOfRangeException(nameof(priority), priority);
         }
         // Tasks with Disabled priority are dropped without being queued.
-        if (priority == eCoreDispatcherPriority.Disabled)
+        if (priority == eCoreDispatcherPriority.Invalid)
         {
             return;
         }
@@ -151,11 +151,11 @@ public abstract class CoreCustomQueueUIDispatcher : CoreUIDispatcher
         {
             throw new ArgumentNullException(nameof(tasks));
         }
-        if (priority < eCoreDispatcherPriority.Min || priority > eCoreDispatcherPriority.Max)
+        if (priority < eCoreDispatcherPriority.Invalid || priority > eCoreDispatcherPriority.Send)
         {
             throw new CoreArgumentOutOfRangeException(nameof(priority), priority);
         }
-        if (priority == eCoreDispatcherPriority.Disabled)
+        if (priority == eCoreDispatcherPriority.Invalid)
         {
             return;
         }

@@ -14,7 +14,7 @@ public sealed class CoreDebouncer : CoreDisposable, ICoreDebouncer
 {
     private static CoreTimeStamp GetCurrentTimeStamp()
     {
-        return new CoreTimeStamp(Stopwatch.GetTimestamp(), eCoreTimestampUnit.Ticks);
+        return new CoreTimeStamp(Stopwatch.GetTimestamp(), CoreTimeStamp.StopwatchSourceId);
     }
 
     private static void OnTimerTick(

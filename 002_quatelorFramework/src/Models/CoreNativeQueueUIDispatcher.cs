@@ -52,7 +52,7 @@ public abstract class CoreNativeQueueUIDispatcher<TPriority> :
 
 		// Valid values run from Invalid up to PriorityCount minus 1. Invalid passes this check but
 		// is then dropped.
-		if ((int)priority is < (int)eCoreDispatcherPriority.Invalid or >= (int)eCoreDispatcherPriority.PriorityCount)
+		if ((int)priority is < (int)eCoreDispatcherPriority.Invalid or > (int)eCoreDispatcherPriority.Send)
 			throw new CoreArgumentOutOfRangeException(nameof(priority), priority);
 
 		if (priority is eCoreDispatcherPriority.Invalid)
@@ -82,7 +82,7 @@ public abstract class CoreNativeQueueUIDispatcher<TPriority> :
 		if (tasks is null)
 			throw new ArgumentNullException(nameof(tasks));
 
-		if ((int)priority is < (int)eCoreDispatcherPriority.Invalid or >= (int)eCoreDispatcherPriority.PriorityCount)
+		if ((int)priority is < (int)eCoreDispatcherPriority.Invalid or > (int)eCoreDispatcherPriority.Send)
 			throw new CoreArgumentOutOfRangeException(nameof(priority), priority);
 
 		if (priority is eCoreDispatcherPriority.Invalid)

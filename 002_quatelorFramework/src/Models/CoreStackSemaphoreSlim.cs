@@ -13,7 +13,7 @@ namespace quatelor.Framework.Models
 
         #region Override Properties
 
-        public override eCoreSemaphoreMode Mode => eCoreSemaphoreMode.Stack;
+        public override eCoreSemaphoreMode Mode => eCoreSemaphoreMode.LIFO;
 
         #endregion
 

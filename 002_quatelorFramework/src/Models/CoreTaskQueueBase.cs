@@ -207,8 +207,8 @@ public abstract class CoreTaskQueueBase : ICoreTaskQueue
         _lock = lockFactory.CreateExclusiveLock();
         // The active handle starts closed and the idle handle starts open, matching a new queue
         // with no pending or running jobs.
-        _activeStateWaitHandle = lockFactory.CreateWaitHandle(null, false, eCoreTriState.False, eCoreTriState.Default);
-        _idleStateWaitHandle = lockFactory.CreateWaitHandle(null, true, eCoreTriState.False, eCoreTriState.Default);
+        _activeStateWaitHandle = lockFactory.CreateWaitHandle(null, false, eCoreTriState.False, eCoreTriState.UseDefault);
+        _idleStateWaitHandle = lockFactory.CreateWaitHandle(null, true, eCoreTriState.False, eCoreTriState.UseDefault);
         // This is a private object used as this queue's key in the shared thread tracker. It is
         // never exposed, so no other queue can match it.
         _taskQueueIdentity = new();

@@ -52,7 +52,7 @@ namespace quatelor.Framework.Models
             this._systemTimeProvider = systemTimeProvider;
             this._adapter = adapter;
             // Auto-reset, so one wake or stop signal releases exactly one wait.
-            this._sleepWaitHandle = lockFactory.CreateWaitHandle(autoReset: true);
+            this._sleepWaitHandle = lockFactory.WrapWaitHandle(new AutoResetEvent(false));
         }
 
         protected sealed override void WakeUpOperator()

@@ -7,6 +7,7 @@ using System.Threading;
 using quatelor.Framework.Enums;
 using quatelor.Framework.Fluent;
 using quatelor.Framework.Helpers;
+using CoreArgumentGuard = System.ArgumentNullException;
 
 #pragma warning disable IDE0060 // Remove unused parameter
 
