@@ -23,7 +23,7 @@ public interface ICoreCopyArrayTo<in TItem> : ICoreCopyArrayTo {
     void CopyTo( TItem[] array );
 }
 
-public interface ICoreCopyArrayTo2<in TItem> : ICoreCopyArrayTo2, ICoreCopyArrayTo<TItem> {
+public interface ICoreCopyArrayTo2<in TItem> : ICoreCopyArrayTo<TItem> {
     /// <summary>
     /// Uses new to declare a typed two-argument CopyTo alongside the inherited members.
     /// </summary>

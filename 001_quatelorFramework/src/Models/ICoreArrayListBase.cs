@@ -37,7 +37,7 @@ namespace quatelor.Framework.Models
 
     ICoreRemoveLast<TItem>,
 
-    ICoreRemoveRangeArray<TItem>,
+    ICoreRemoveRangeArray,
 
     ICoreRemoveRange<TItem>,
 

@@ -13,7 +13,7 @@ namespace quatelor.Framework.Models
 	/// The type of items in the list. This parameter does NOT have to fulfill any constraints.
 	/// </para>
 	/// </typeparam>
-	public interface ICoreList<TItem> : IList<TItem>, ICoreIsEmpty, ICoreCopyArrayTo<TItem>, ICoreForEach<TItem>, ICoreGetRange<TItem>, ICoreIndexOfRange<TItem>, ICoreLastIndexOfRange<TItem>, ICoreAddRange<TItem>, ICoreInsertRange<TItem>, ICoreMove, ICoreMoveRange, ICoreRemoveAll<TItem>, ICoreRemoveFirst<TItem>, ICoreRemoveLast<TItem>, ICoreRemoveRangeArray<TItem>, ICoreRemoveRange<TItem>, ICoreAsReadOnlyList<TItem>
+	public interface ICoreList<TItem> : IList<TItem>, ICoreIsEmpty, ICoreCopyArrayTo<TItem>, ICoreForEach<TItem>, ICoreGetRange<TItem>, ICoreIndexOfRange<TItem>, ICoreLastIndexOfRange<TItem>, ICoreAddRange<TItem>, ICoreInsertRange<TItem>, ICoreMove, ICoreMoveRange, ICoreRemoveAll<TItem>, ICoreRemoveFirst<TItem>, ICoreRemoveLast<TItem>, ICoreRemoveRangeArray, ICoreRemoveRange<TItem>, ICoreAsReadOnlyList<TItem>
 	{
 		#region Methods
 

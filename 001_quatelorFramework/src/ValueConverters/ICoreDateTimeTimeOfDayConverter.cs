@@ -1,0 +1,11 @@
+using System;
+
+namespace quatelor.Framework.ValueConverters
+{
+	/// <summary>
+	/// Gives the time of day of a date.
+	/// </summary>
+	public interface ICoreDateTimeTimeOfDayConverter : ICoreValueConverter<DateTime, TimeSpan>
+	{
+	}
+}

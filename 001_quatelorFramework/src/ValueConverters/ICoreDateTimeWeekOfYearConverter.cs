@@ -1,0 +1,11 @@
+using System;
+
+namespace quatelor.Framework.ValueConverters
+{
+	/// <summary>
+	/// Gives the week of the year of a date.
+	/// </summary>
+	public interface ICoreDateTimeWeekOfYearConverter : ICoreValueConverter<DateTime, int>
+	{
+	}
+}

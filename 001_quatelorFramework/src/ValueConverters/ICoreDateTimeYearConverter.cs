@@ -1,0 +1,11 @@
+using System;
+
+namespace quatelor.Framework.ValueConverters
+{
+	/// <summary>
+	/// Gives the year of a date.
+	/// </summary>
+	public interface ICoreDateTimeYearConverter : ICoreValueConverter<DateTime, int>
+	{
+	}
+}

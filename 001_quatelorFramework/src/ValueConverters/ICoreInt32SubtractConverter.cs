@@ -1,0 +1,7 @@
+namespace quatelor.Framework.ValueConverters
+{
+	public interface ICoreInt32SubtractConverter : ICoreValueConverter<int, int>
+	{
+		int Subtrahend { get; set; }
+	}
+}

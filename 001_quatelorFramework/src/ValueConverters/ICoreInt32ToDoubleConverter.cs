@@ -1,0 +1,6 @@
+namespace quatelor.Framework.ValueConverters
+{
+	public interface ICoreInt32ToDoubleConverter : ICoreValueConverter<int, double>
+	{
+	}
+}

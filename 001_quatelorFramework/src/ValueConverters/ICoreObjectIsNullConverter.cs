@@ -1,0 +1,6 @@
+namespace quatelor.Framework.ValueConverters
+{
+	public interface ICoreObjectIsNullConverter : ICoreValueConverter<object, bool>
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using quatelor.Framework.Enums;
+
+namespace quatelor.Framework.ValueConverters
+{
+	public interface ICoreStringCaseConverter : ICoreValueConverter<string, string>
+	{
+		eCoreStringCase Case { get; set; }
+	}
+}

@@ -1,0 +1,6 @@
+namespace quatelor.Framework.ValueConverters
+{
+	public interface ICoreStringIsNotNullOrWhiteSpaceConverter : ICoreValueConverter<string, bool>
+	{
+	}
+}

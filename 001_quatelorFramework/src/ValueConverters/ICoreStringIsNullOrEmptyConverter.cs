@@ -1,0 +1,6 @@
+namespace quatelor.Framework.ValueConverters
+{
+	public interface ICoreStringIsNullOrEmptyConverter : ICoreValueConverter<string, bool>
+	{
+	}
+}

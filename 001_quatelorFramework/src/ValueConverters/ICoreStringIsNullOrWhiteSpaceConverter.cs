@@ -1,0 +1,6 @@
+namespace quatelor.Framework.ValueConverters
+{
+	public interface ICoreStringIsNullOrWhiteSpaceConverter : ICoreValueConverter<string, bool>
+	{
+	}
+}

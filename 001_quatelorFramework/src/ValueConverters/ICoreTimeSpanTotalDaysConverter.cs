@@ -1,0 +1,8 @@
+using System;
+
+namespace quatelor.Framework.ValueConverters
+{
+	public interface ICoreTimeSpanTotalDaysConverter : ICoreValueConverter<TimeSpan, double>
+	{
+	}
+}
