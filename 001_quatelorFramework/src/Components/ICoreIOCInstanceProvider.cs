@@ -31,6 +31,19 @@ public interface ICoreIOCInstanceProviderBase
 	bool TryGetDefaultRegistration([MaybeNullWhen(false)] out ICoreIOCRegistration registration);
 }
 
+/// <summary>
+/// Untyped provider for callers that only have a Type.
+/// </summary>
+public interface ICoreIOCInstanceProvider
+	: ICoreIOCInstanceProviderBase,
+		ICoreInstanceProvider,
+		ICoreIOCResolveRegistrationMethods,
+		ICoreIOCTryResolveRegistrationMethods,
+		ICoreIOCGetInstanceMethods,
+		ICoreIOCTryGetInstanceMethods
+{
+}
+
 public interface ICoreIOCInstanceProvider<TInstance>
 	: ICoreIOCInstanceProviderBase,
 		ICoreInstanceProvider<TInstance>,

@@ -42,7 +42,7 @@ public class CoreInvalidOrderExpressionException : Exception
     /// <returns>
     /// The resulting <see cref="CoreInvalidOrderExpressionException" />.
     /// </returns>
-    [MustBeLocalized(false), NotNull]
+    [LocalizationRequired(false), NotNull]
     public static CoreInvalidOrderExpressionException ExpectingCallUsingTwoOrThreeArguments()
     {
         // This reports the code named for two arguments although the message speaks of two or
@@ -56,7 +56,7 @@ public class CoreInvalidOrderExpressionException : Exception
     /// <returns>
     /// The resulting <see cref="CoreInvalidOrderExpressionException" />.
     /// </returns>
-    [MustBeLocalized(false), NotNull]
+    [LocalizationRequired(false), NotNull]
     public static CoreInvalidOrderExpressionException ExpectingLambdaAsSecondArgumentOfCall()
     {
         return new CoreInvalidOrderExpressionException(eCoreInvalidOrderExpressionErrorCode.ExpectingLambdaAsSecondArgumentOfCall, Resources.CoreErrorMessages.SetOrder_InvalidExpression_ExpectingLambdaAsSecondArgumentOfCall);
@@ -68,7 +68,7 @@ public class CoreInvalidOrderExpressionException : Exception
     /// <returns>
     /// The resulting <see cref="CoreInvalidOrderExpressionException" />.
     /// </returns>
-    [MustBeLocalized(false), NotNull]
+    [LocalizationRequired(false), NotNull]
     public static CoreInvalidOrderExpressionException ExpectingMemberExpressionAsBodyOfCall()
     {
         return new CoreInvalidOrderExpressionException(eCoreInvalidOrderExpressionErrorCode.ExpectingMemberExpressionAsBodyOfCall, Resources.CoreErrorMessages.SetOrder_InvalidExpression_ExpectingMemberExpressionAsBodyOfCall);
@@ -80,7 +80,7 @@ public class CoreInvalidOrderExpressionException : Exception
     /// <returns>
     /// The resulting <see cref="CoreInvalidOrderExpressionException" />.
     /// </returns>
-    [MustBeLocalized(false), NotNull]
+    [LocalizationRequired(false), NotNull]
     public static CoreInvalidOrderExpressionException ExpectingPropertiesAsMembersOfMemberExpression()
     {
         // The message is fixed and localized and takes no arguments, which is why the factory
@@ -94,7 +94,7 @@ public class CoreInvalidOrderExpressionException : Exception
     /// <returns>
     /// The resulting <see cref="CoreInvalidOrderExpressionException" />.
     /// </returns>
-    [MustBeLocalized, NotNull]
+    [LocalizationRequired, NotNull]
     public static CoreInvalidOrderExpressionException MethodNotSupported(string methodName)
     {
         // The method name is formatted with the current culture; null gives an empty slot in the
@@ -108,7 +108,7 @@ public class CoreInvalidOrderExpressionException : Exception
     /// <returns>
     /// The resulting <see cref="CoreInvalidOrderExpressionException" />.
     /// </returns>
-    [MustBeLocalized(false), NotNull]
+    [LocalizationRequired(false), NotNull]
     public static CoreInvalidOrderExpressionException ExpectingCallExpression(ExpressionType expressionType)
     {
         // The expression type is an enum, so the message shows its member name, for example

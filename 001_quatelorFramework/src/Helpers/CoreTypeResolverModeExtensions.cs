@@ -1,3 +1,4 @@
+using JetBrains.Annotations;
 using quatelor.Framework.Enums;
 using quatelor.Framework.Exceptions;
 

@@ -1,3 +1,4 @@
+using JetBrains.Annotations;
 using System;
 using System.Text.RegularExpressions;
 using quatelor.Framework.Helpers;

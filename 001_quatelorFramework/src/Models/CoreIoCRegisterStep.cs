@@ -1,4 +1,5 @@
 using System;
+using quatelor.Framework.Components;
 using quatelor.Framework.Delegates;
 using quatelor.Framework.MemberTemplates;
 
