@@ -40,7 +40,7 @@ namespace quatelor.Framework.Components
         /// <param name="productInfo">Additional produc information - env name, app. name etc.</param>
         /// <param name="productCode">If something is selected, used. Otherwise, Protocol's default will be used.</param>
         /// <param name="isEnabled">If something is selected, used. Otherwise, Protocol's default will be used.</param>
-        ICoreLoggingProduct RegisterProduct(string productName, object? productInfo = null, int? productCode = null, bool? isEnabled = null, bool throwErrorIfDuplicateAndDifferent = true);
+        ICoreLoggingProduct RegisterProduct(string productName, NCObject? productInfo = null, int? productCode = null, bool? isEnabled = null, bool throwErrorIfDuplicateAndDifferent = true);
 
         /// <summary>
         /// RegisterProduct
@@ -82,7 +82,7 @@ namespace quatelor.Framework.Components
         /// <summary>
         /// GetAttachedLoggingTargets
         /// </summary>
-        IEnumerable<ICoreLoggingTarget> GetAttachedLoggingTargets(object? userState = null, Func<ICoreLoggingTarget, bool>? predicate = null);
+        IEnumerable<ICoreLoggingTarget> GetAttachedLoggingTargets(NCObject? userState = null, Func<ICoreLoggingTarget, bool>? predicate = null);
 
         /// <summary>
         /// GetAttachedLoggingTargets
@@ -96,7 +96,7 @@ namespace quatelor.Framework.Components
         /// <summary>
         /// GetAttachedLoggingTargetsOf
         /// </summary>
-        IEnumerable<TLoggingTarget> GetAttachedLoggingTargetsOf<TLoggingTarget>(object? userState = null, Func<TLoggingTarget, bool>? predicate = null) where TLoggingTarget : ICoreLoggingTarget;
+        IEnumerable<TLoggingTarget> GetAttachedLoggingTargetsOf<TLoggingTarget>(NCObject? userState = null, Func<TLoggingTarget, bool>? predicate = null) where TLoggingTarget : ICoreLoggingTarget;
 
         /// <summary>
         /// GetAttachedLoggingTargetsOf
@@ -110,17 +110,17 @@ namespace quatelor.Framework.Components
         /// <summary>
         /// Append
         /// </summary>
-        void Append(ICoreLoggingEvent loggingEvent, string message, ICoreLoggingCallerInfo callerInfo, string[] tags, byte[][] data, IReadOnlyDictionary<string, string> properties, object? eventState = null, bool skipIsEnabledCheck = false);
+        void Append(ICoreLoggingEvent loggingEvent, string message, ICoreLoggingCallerInfo callerInfo, string[] tags, byte[][] data, IReadOnlyDictionary<string, string> properties, NCObject? eventState = null, bool skipIsEnabledCheck = false);
 
         /// <summary>
         /// Append
         /// </summary>
-        void Append(ICoreLoggingEvent loggingEvent, Exception exception, ICoreLoggingCallerInfo callerInfo, string[] tags, byte[][] data, IReadOnlyDictionary<string, string> properties, object? eventState = null, bool skipIsEnabledCheck = false);
+        void Append(ICoreLoggingEvent loggingEvent, Exception exception, ICoreLoggingCallerInfo callerInfo, string[] tags, byte[][] data, IReadOnlyDictionary<string, string> properties, NCObject? eventState = null, bool skipIsEnabledCheck = false);
 
         /// <summary>
         /// Append
         /// </summary>
-        void Append(ICoreLoggingEvent loggingEvent, string message, Exception exception, ICoreLoggingCallerInfo callerInfo, string[] tags, byte[][] data, IReadOnlyDictionary<string, string> properties, object? eventState = null, bool skipIsEnabledCheck = false);
+        void Append(ICoreLoggingEvent loggingEvent, string message, Exception exception, ICoreLoggingCallerInfo callerInfo, string[] tags, byte[][] data, IReadOnlyDictionary<string, string> properties, NCObject? eventState = null, bool skipIsEnabledCheck = false);
 
         #endregion
 

@@ -23,7 +23,7 @@ namespace quatelor.Framework.Components
         /// <summary>
         /// RegisterEvent
         /// </summary>
-        public ICoreLoggingEvent RegisterEvent(string eventName, eCoreLoggingLevel level, object? eventInfo = null, int? eventCode = null, eCorePriority5? priority = null, Uri? eventLink = null, bool? isEnabled = null, bool throwErrorIfDuplicateAndDifferent = true);
+        public ICoreLoggingEvent RegisterEvent(string eventName, eCoreLoggingLevel level, NCObject? eventInfo = null, int? eventCode = null, eCorePriority5? priority = null, Uri? eventLink = null, bool? isEnabled = null, bool throwErrorIfDuplicateAndDifferent = true);
 
         /// <summary>
         /// RegisterEvent
@@ -33,7 +33,7 @@ namespace quatelor.Framework.Components
         /// <summary>
         /// RegisterMissingEvents
         /// </summary>
-        int RegisterMissingEvents<TEntry>(IEnumerable<TEntry> entries, Func<TEntry, string> eventName, Func<TEntry, eCoreLoggingLevel> level, object? eventInfo = null, Func<TEntry, int>? eventCode = null, Func<TEntry, eCorePriority5>? priority = null, Func<TEntry, Uri?>? eventLink = null, Func<TEntry, bool>? isEnabled = null);
+        int RegisterMissingEvents<TEntry>(IEnumerable<TEntry> entries, Func<TEntry, string> eventName, Func<TEntry, eCoreLoggingLevel> level, NCObject? eventInfo = null, Func<TEntry, int>? eventCode = null, Func<TEntry, eCorePriority5>? priority = null, Func<TEntry, Uri?>? eventLink = null, Func<TEntry, bool>? isEnabled = null);
 
         /// <summary>
         /// RegisterMissingEvents
@@ -53,7 +53,7 @@ namespace quatelor.Framework.Components
         /// <summary>
         /// Override
         /// </summary>
-        ICoreLoggingProduct Override(object? info = null, int? productCode = null, string? productName = null);
+        ICoreLoggingProduct Override(NCObject? info = null, int? productCode = null, string? productName = null);
 
     }
 

@@ -17,12 +17,12 @@ namespace quatelor.Framework.Components
         /// Async observer; onError and onCompleted may be null, and userState is only carried
         /// along.
         /// </summary>
-        ICoreAsyncObserver<TValue> CreateObserver<TValue>(procCoreObserverNextAsync<TValue> onNext, object? userState = null, procCoreObserverErrorAsync? onError = null, procCoreObserverCompletedAsync? onCompleted = null);
+        ICoreAsyncObserver<TValue> CreateObserver<TValue>(procCoreObserverNextAsync<TValue> onNext, NCObject? userState = null, procCoreObserverErrorAsync? onError = null, procCoreObserverCompletedAsync? onCompleted = null);
 
         /// <summary>
         /// Passes state to every callback, so handlers need not capture it in a closure.
         /// </summary>
-        ICoreAsyncObserver<TValue> CreateObserver<TState, TValue>(TState state, procCoreObserverNextAsync<TState, TValue> onNext, object? userState = null, procCoreObserverErrorAsync<TState>? onError = null, procCoreObserverCompletedAsync<TState>? onCompleted = null);
+        ICoreAsyncObserver<TValue> CreateObserver<TState, TValue>(TState state, procCoreObserverNextAsync<TState, TValue> onNext, NCObject? userState = null, procCoreObserverErrorAsync<TState>? onError = null, procCoreObserverCompletedAsync<TState>? onCompleted = null);
 
         #endregion
 
@@ -31,12 +31,12 @@ namespace quatelor.Framework.Components
         /// <summary>
         /// Sync observer; only onNext is required, and userState is carried as given.
         /// </summary>
-        IObserver<TValue> CreateObserver<TValue>(procCoreObserverNext<TValue> onNext, object? userState = null, procCoreObserverError? onError = null, procCoreObserverCompleted? onCompleted = null);
+        IObserver<TValue> CreateObserver<TValue>(procCoreObserverNext<TValue> onNext, NCObject? userState = null, procCoreObserverError? onError = null, procCoreObserverCompleted? onCompleted = null);
 
         /// <summary>
         /// Sync version that hands state to each callback instead of capturing it.
         /// </summary>
-        IObserver<TValue> CreateObserver<TState, TValue>(TState state, procCoreObserverNext<TState, TValue> onNext, object? userState = null, procCoreObserverError<TState>? onError = null, procCoreObserverCompleted<TState>? onCompleted = null);
+        IObserver<TValue> CreateObserver<TState, TValue>(TState state, procCoreObserverNext<TState, TValue> onNext, NCObject? userState = null, procCoreObserverError<TState>? onError = null, procCoreObserverCompleted<TState>? onCompleted = null);
 
         #endregion
 

@@ -20,7 +20,7 @@ namespace quatelor.Framework.Components
         /// <summary>
         /// CreatePropertyChangedObserver
         /// </summary>
-        ICorePropertyChangedObserver CreatePropertyChangedObserver(object? userState = null, bool useWeakEvents = false);
+        ICorePropertyChangedObserver CreatePropertyChangedObserver(NCObject? userState = null, bool useWeakEvents = false);
 
         /// <summary>
         /// CreatePropertyValueObserver
@@ -30,7 +30,7 @@ namespace quatelor.Framework.Components
         /// <summary>
         /// CreatePropertyValueObserver
         /// </summary>
-        ICorePropertyValueObserver<TValue> CreatePropertyValueObserver<TValue>(string? propertyName = null, object? userState = null, bool useWeakEvents = false, bool keepLastValue = false, IEqualityComparer<TValue>? equalityComparer = null);
+        ICorePropertyValueObserver<TValue> CreatePropertyValueObserver<TValue>(string? propertyName = null, NCObject? userState = null, bool useWeakEvents = false, bool keepLastValue = false, IEqualityComparer<TValue>? equalityComparer = null);
 
         /// <summary>
         /// CreatePropertyValueObserver
@@ -40,7 +40,7 @@ namespace quatelor.Framework.Components
         /// <summary>
         /// CreatePropertyValueObserver
         /// </summary>
-        ICorePropertyValueObserver CreatePropertyValueObserver(Type typeOfValue, string? propertyName = null, object? userState = null, bool useWeakEvents = false, bool keepLastValue = false, object? equalityComparer = null);
+        ICorePropertyValueObserver CreatePropertyValueObserver(Type typeOfValue, string? propertyName = null, NCObject? userState = null, bool useWeakEvents = false, bool keepLastValue = false, object? equalityComparer = null);
 
     }
 

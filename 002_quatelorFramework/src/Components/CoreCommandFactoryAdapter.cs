@@ -174,9 +174,9 @@ public sealed class CoreCommandFactoryAdapter : ICoreCommandFactoryAdapter
     {
         switch (useDispatcher)
         {
-            case eCoreTriState.Disabled:
+            case eCoreTriState.False:
                 return null;
-            case eCoreTriState.Enabled:
+            case eCoreTriState.True:
                 return _dispatcher.CreateSignal();
             default:
                 switch (customDispatcher)

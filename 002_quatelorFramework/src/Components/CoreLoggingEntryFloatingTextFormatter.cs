@@ -80,7 +80,7 @@ namespace quatelor.Framework.Components
 			// Pooled buffers are cleared by SharedBuffer.Cleanup when recycled, so a reused buffer
 			// starts empty.
 			_stateInstancePool = instancePoolFactory.CreateInstancePool<SharedBuffer>(null, 0, null, null, SharedBuffer.Cleanup, true);
-			UseUtc = eCoreTriState.Undefined;
+			UseUtc = eCoreTriState.UseDefault;
 			NumberOfDecimalPlacesEntryTime = 3;
 			NumberOfDecimalPlacesTimeSinceStart = 3;
 			NumberOfDecimalPlacesTimeSinceLastEntry = 6;

@@ -49,7 +49,7 @@ namespace quatelor.Framework.Components
         // levelValue.
         level = (eCoreLoggingLevel)i;
         foreach (var score in scoreProvider.CalculateScores(level))
-          filter[score] = eCoreTriState.Disabled;
+          filter[score] = eCoreTriState.False;
       }
     }
 
@@ -62,7 +62,7 @@ namespace quatelor.Framework.Components
       {
         priority = (eCorePriority5)i;
         foreach (var score in scoreProvider.CalculateScores(priority))
-          filter[score] = eCoreTriState.Disabled;
+          filter[score] = eCoreTriState.False;
       }
     }
 
@@ -88,14 +88,14 @@ namespace quatelor.Framework.Components
         var score = ScoreProvider.CalculateScore(level, priority);
         // A score still at None counts as enabled here, since this is the root filter with nothing
         // to fall back to.
-        return score >= 0 && _filter[score] != eCoreTriState.Disabled;
+        return score >= 0 && _filter[score] != eCoreTriState.False;
       }
       set
       {
         var score = ScoreProvider.CalculateScore(level, priority);
         // Setting a value for level Off is silently ignored because it has no slot.
         if (score >= 0)
-          _filter[score] = value ? eCoreTriState.Enabled : eCoreTriState.Disabled;
+          _filter[score] = value ? eCoreTriState.True : eCoreTriState.False;
       }
     }
 
@@ -112,7 +112,7 @@ namespace quatelor.Framework.Components
         foreach (var score in ScoreProvider.CalculateScores(level))
         {
           if (score >= 0)
-            _filter[score] = value ? eCoreTriState.Enabled : eCoreTriState.Disabled;
+            _filter[score] = value ? eCoreTriState.True : eCoreTriState.False;
         }
       }
     }
@@ -178,7 +178,7 @@ namespace quatelor.Framework.Components
     /// </summary>
     public void ResetAll()
     {
-      SetAllFilters(_filter, eCoreTriState.None);
+      SetAllFilters(_filter, eCoreTriState.UseDefault);
     }
 
     /// <summary>
@@ -187,7 +187,7 @@ namespace quatelor.Framework.Components
     /// </summary>
     public void EnableAll()
     {
-      SetAllFilters(_filter, eCoreTriState.Enabled);
+      SetAllFilters(_filter, eCoreTriState.True);
     }
 
     /// <summary>
@@ -196,7 +196,7 @@ namespace quatelor.Framework.Components
     /// </summary>
     public void DisableAll()
     {
-      SetAllFilters(_filter, eCoreTriState.Disabled);
+      SetAllFilters(_filter, eCoreTriState.False);
     }
 
     /// <summary>

@@ -34,8 +34,8 @@ namespace quatelor.Framework.Components
         if (score < 0)
           return false;
         var state = _filter[score];
-        if (state != eCoreTriState.None)
-          return state == eCoreTriState.Enabled;
+        if (state != eCoreTriState.UseDefault)
+          return state == eCoreTriState.True;
         // Falls back to the owner's current value, so later changes to the owner show through
         // unset scores.
         return _owner[level, priority];
@@ -44,23 +44,23 @@ namespace quatelor.Framework.Components
       {
         var score = _owner.ScoreProvider.CalculateScore(level, priority);
         if (score >= 0)
-          _filter[score] = value ? eCoreTriState.Enabled : eCoreTriState.Disabled;
+          _filter[score] = value ? eCoreTriState.True : eCoreTriState.False;
       }
     }
 
     public void ResetAll()
     {
-      CoreLoggingLevelFilter.SetAllFilters(_filter, eCoreTriState.None);
+      CoreLoggingLevelFilter.SetAllFilters(_filter, eCoreTriState.UseDefault);
     }
 
     public void EnableAll()
     {
-      CoreLoggingLevelFilter.SetAllFilters(_filter, eCoreTriState.Enabled);
+      CoreLoggingLevelFilter.SetAllFilters(_filter, eCoreTriState.True);
     }
 
     public void DisableAll()
     {
-      CoreLoggingLevelFilter.SetAllFilters(_filter, eCoreTriState.Disabled);
+      CoreLoggingLevelFilter.SetAllFilters(_filter, eCoreTriState.False);
     }
 
     public void SetMinLevel(eCoreLoggingLevel level)

@@ -85,7 +85,7 @@ namespace quatelor.Framework.Components
     /// </summary>
     /// <param name="score">The score.</param>
     /// <returns>The logging level and priority.</returns>
-    public (eCoreLoggingLevel Level, eCorePriority5 Priority) SplitScore(int score)
+    public (eCoreLoggingLevel level, eCorePriority5 priority) SplitScore(int score)
     {
       // Negative scores, as produced for Off, map back to Off with no priority.
       if (score < 0)

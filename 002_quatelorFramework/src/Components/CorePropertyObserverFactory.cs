@@ -4,7 +4,6 @@ using System.Reflection;
 using quatelor.Framework.Exceptions;
 using quatelor.Framework.Fluent;
 using quatelor.Framework.Models;
-using quatelor.Framework.Properties;
 
 namespace quatelor.Framework.Components;
 

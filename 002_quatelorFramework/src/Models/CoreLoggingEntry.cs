@@ -15,7 +15,7 @@ namespace quatelor.Framework.Models
 
         public ICoreLoggingEvent? LoggingEvent { get; }
 
-        public CoreLoggingTime? LoggingTime { get; }
+        public CoreLoggingTime LoggingTime { get; }
 
         public ICoreLoggingCallerInfo? CallerInfo { get; }
 
@@ -38,7 +38,7 @@ namespace quatelor.Framework.Models
         protected CoreLoggingEntry(
             string? sessionId,
             ICoreLoggingEvent? loggingEvent,
-            CoreLoggingTime? loggingTime,
+            CoreLoggingTime loggingTime,
             ICoreLoggingCallerInfo? callerInfo,
             string[]? tags,
             byte[][]? data,

@@ -163,11 +163,11 @@ internal sealed class CorePropertyChangedObserver : ICorePropertyChangedObserver
    public bool IsSubscribed(string propertyName)
    {
       var key = new PropertyNameKey(propertyName);
-      return IsSubscribed(key, eCoreTriState.Offset, eCoreTriState.Offset);
+      return IsSubscribed(key, eCoreTriState.UseDefault, eCoreTriState.UseDefault);
    }
 
-   public bool IsSubscribed(string propertyName, NCObject? _1 = null, eCoreTriState sourceLevel = eCoreTriState.Offset,
-      eCoreTriState childLevel = eCoreTriState.Offset)
+   public bool IsSubscribed(string propertyName, NCObject? _1 = null, eCoreTriState sourceLevel = eCoreTriState.UseDefault,
+      eCoreTriState childLevel = eCoreTriState.UseDefault)
    {
       var key = new PropertyNameKey(propertyName);
       return IsSubscribed(key, sourceLevel, childLevel);
@@ -192,9 +192,9 @@ internal sealed class CorePropertyChangedObserver : ICorePropertyChangedObserver
       // subscribed.
       switch (sourceLevel)
       {
-         case eCoreTriState.Enabled when (subscribedLevel & eLevel.Source) != eLevel.Source:
-         case eCoreTriState.Disabled when (subscribedLevel & eLevel.Source) == eLevel.Source:
-         case (eCoreTriState.Offset or eCoreTriState.Enabled)
+         case eCoreTriState.True when (subscribedLevel & eLevel.Source) != eLevel.Source:
+         case eCoreTriState.False when (subscribedLevel & eLevel.Source) == eLevel.Source:
+         case (eCoreTriState.UseDefault or eCoreTriState.True)
             when (level & eLevel.Source) == eLevel.Source
                  && (subscribedLevel & eLevel.Source) != eLevel.Source:
             return false;
@@ -202,9 +202,9 @@ internal sealed class CorePropertyChangedObserver : ICorePropertyChangedObserver
 
       switch (childLevel)
       {
-         case eCoreTriState.Enabled when (subscribedLevel & eLevel.Child) != eLevel.Child:
-         case eCoreTriState.Disabled when (subscribedLevel & eLevel.Child) == eLevel.Child:
-         case (eCoreTriState.Offset or eCoreTriState.Enabled)
+         case eCoreTriState.True when (subscribedLevel & eLevel.Child) != eLevel.Child:
+         case eCoreTriState.False when (subscribedLevel & eLevel.Child) == eLevel.Child:
+         case (eCoreTriState.UseDefault or eCoreTriState.True)
             when (level & eLevel.Child) == eLevel.Child
                  && (subscribedLevel & eLevel.Child) != eLevel.Child:
             return false;
@@ -219,7 +219,7 @@ internal sealed class CorePropertyChangedObserver : ICorePropertyChangedObserver
    }
 
    public ICoreOwnerToken Subscribe(string propertyName, NCObject? _1 = null,
-      eCoreTriState sourceLevel = eCoreTriState.Offset, eCoreTriState childLevel = eCoreTriState.Offset)
+      eCoreTriState sourceLevel = eCoreTriState.UseDefault, eCoreTriState childLevel = eCoreTriState.UseDefault)
    {
       return Subscribe(propertyName, GetLevel(sourceLevel, childLevel));
    }
@@ -264,21 +264,21 @@ internal sealed class CorePropertyChangedObserver : ICorePropertyChangedObserver
       var level = eLevel.None;
 
       var tmpValue = eLevel.None;
-      if (sourceLevel == eCoreTriState.Disabled)
+      if (sourceLevel == eCoreTriState.False)
       {
          tmpValue |= eLevel.Source;
       }
-      else if (sourceLevel == eCoreTriState.Enabled)
+      else if (sourceLevel == eCoreTriState.True)
       {
          level |= eLevel.Source;
          tmpValue |= eLevel.Source;
       }
 
-      if (childLevel == eCoreTriState.Disabled)
+      if (childLevel == eCoreTriState.False)
       {
          tmpValue |= eLevel.Child;
       }
-      else if (childLevel == eCoreTriState.Enabled)
+      else if (childLevel == eCoreTriState.True)
       {
          level |= eLevel.Child;
          tmpValue |= eLevel.Child;

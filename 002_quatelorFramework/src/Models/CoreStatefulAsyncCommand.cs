@@ -188,7 +188,7 @@ internal sealed class CoreStatefulAsyncCommand
 				IsValid = true;
 				LastValidating = lastValidating;
 				LastValidated = _systemTimeProvider.GetCurrentTimeStamp();
-				IsDirty = eCoreTriState.None;
+				IsDirty = eCoreTriState.False;
 			}
 			finally
 			{

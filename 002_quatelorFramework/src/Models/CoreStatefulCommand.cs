@@ -302,7 +302,7 @@ internal abstract class CoreStatefulCommand : ICoreStatefulCommand
         _propertyChangedDispatcherSignal = new Lazy<ICoreDispatcherSignal<PropertyChangedEventArgs>?>(GetPropertyChangedDispatcherSignal);
         // The command starts as needing validation. The first read of IsValid or CanExecute, or
         // the first Execute or AwaitValidation call, starts one.
-        IsDirty = eCoreTriState.Undefined;
+        IsDirty = eCoreTriState.UseDefault;
         _changedProperties = eCommandProperty.None;
     }
 
@@ -433,7 +433,7 @@ internal abstract class CoreStatefulCommand : ICoreStatefulCommand
         {
             IsValid = false;
             CanExecute = false;
-            IsDirty = eCoreTriState.Undefined;
+            IsDirty = eCoreTriState.UseDefault;
         }
         finally
         {
