@@ -152,7 +152,7 @@ public sealed class CoreBinaryOperationsHelper : ICoreBinaryOperationsHelper
     /// </summary>
     public short Join(byte high, byte low) => (short)((high << 8) | low);
 
-    public (byte High, byte Low) Split(short value) =>
+    public (byte high, byte low) Split(short value) =>
         ((byte)((value >> 8) & 0xFF), (byte)(value & 0xFF));
 
     public byte Reduce(short value)
@@ -169,7 +169,7 @@ public sealed class CoreBinaryOperationsHelper : ICoreBinaryOperationsHelper
     /// </summary>
     public int Join(short high, short low) => (ushort)high << 16 | (ushort)low;
 
-    public (short High, short Low) Split(int value) =>
+    public (short high, short low) Split(int value) =>
         ((short)((value >> 16) & 0xFFFF), (short)(value & 0xFFFF));
 
     public short Reduce(int value)
@@ -186,7 +186,7 @@ public sealed class CoreBinaryOperationsHelper : ICoreBinaryOperationsHelper
     /// </summary>
     public long Join(int high, int low) => (long)(uint)high << 32 | (uint)low;
 
-    public (int High, int Low) Split(long value) =>
+    public (int high, int low) Split(long value) =>
         ((int)((value >> 32) & 0xFFFFFFFF), (int)(value & 0xFFFFFFFF));
 
     public int Reduce(long value)
@@ -215,7 +215,7 @@ public sealed class CoreBinaryOperationsHelper : ICoreBinaryOperationsHelper
         }
     }
 
-    public (long High, long Low) Split(Guid value)
+    public (long high, long low) Split(Guid value)
     {
         var bytes = _byteArrayPool16.GetInstance();
 

@@ -566,7 +566,7 @@ namespace quatelor.Framework.Components
             return GetMemberInfosInternal(expression).Select(x => x.Member);
         }
 
-        public IEnumerable<(MemberInfo Member, int ParameterIndex)> GetMemberInfos(LambdaExpression expression)
+        public IEnumerable<(MemberInfo memberInfo, int parameterIndex)> GetMemberInfos(LambdaExpression expression)
         {
             if (expression == null)
                 throw new ArgumentNullException("expression");
@@ -584,7 +584,7 @@ namespace quatelor.Framework.Components
             return GetMemberInfosInternal(expression).Single().Member;
         }
 
-        public (MemberInfo Member, int ParameterIndex) GetMemberInfo(LambdaExpression expression)
+        public (MemberInfo memberInfo, int parameterIndex) GetMemberInfo(LambdaExpression expression)
         {
             if (expression == null)
                 throw new ArgumentNullException("expression");

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Threading;
 using System.Threading.Tasks;
 using quatelor.Framework.Exceptions;
@@ -32,6 +33,9 @@ internal sealed partial class CoreHttpContentSerializer<TModel> : CoreHttpConten
   private readonly CoreContentType _contentType;
 
   public ICoreSerializer<TModel> Serializer { get; }
+
+  public override string ContentType => _contentType.ContentType;
+  public override string? Encoding => _contentType.Encoding;
 
   internal CoreHttpContentSerializer(ICoreOwnerTokenFactory tokenFactory,
     ICoreHelperStreamInstancePool helperStreamInstancePool,
@@ -180,6 +184,9 @@ internal sealed partial class CoreHttpContentSerializer<TModel> : CoreHttpConten
     // return buffer stream
     _helperStreamInstancePool.Recycle(buffer);
   }
+
+  private MediaTypeHeaderValue? CreateContentTypeHeader()
+    => _contentType.IsEmpty ? null : new MediaTypeHeaderValue(_contentType.ContentType) { CharSet = _contentType.Encoding };
 
   protected override ICoreSerializer GetSerializer()
   {

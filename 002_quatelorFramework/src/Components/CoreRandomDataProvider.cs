@@ -4,7 +4,7 @@ using quatelor.Framework.Exceptions;
 using quatelor.Framework.Helpers;
 using quatelor.Framework.MemberTemplates;
 using quatelor.Framework.Models;
-using quatelor.Framework.Properties;
+using quatelor.Framework.Utility;
 
 namespace quatelor.Framework.Components;
 

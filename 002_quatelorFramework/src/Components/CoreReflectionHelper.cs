@@ -1471,7 +1471,7 @@ public sealed class CoreReflectionHelper : ICoreReflectionHelper
     }
 
     /// <inheritdoc cref="ICoreReflectionHelper.GetGenericTypeArguments(Type)"/>
-    public IEnumerable<(Type genericType, IReadOnlyList<Type> genericArguments)> GetGenericTypeArguments(Type inspectType)
+    public IEnumerable<(Type GenericTypeDefinition, IReadOnlyList<Type> TypeArguments)> GetGenericTypeArguments(Type inspectType)
     {
         if (inspectType is null)
         {
@@ -1482,7 +1482,7 @@ public sealed class CoreReflectionHelper : ICoreReflectionHelper
     }
 
     /// <inheritdoc cref="ICoreReflectionHelper.GetGenericTypeArguments(Type,Func{Type,bool})"/>
-    public IEnumerable<(Type genericType, IReadOnlyList<Type> genericArguments)> GetGenericTypeArguments(Type inspectType, Func<Type, bool>? genericTypeDefinitionFilter = null)
+    public IEnumerable<(Type GenericTypeDefinition, IReadOnlyList<Type> TypeArguments)> GetGenericTypeArguments(Type inspectType, Func<Type, bool>? genericTypeDefinitionFilter = null)
     {
         if (inspectType is null)
         {

@@ -66,9 +66,9 @@ public sealed class CoreSerializerLengthPrefixVarIntProcessor : ICoreSerializerL
             
         var convertResult = _varIntHelper.TryConvertFromBase128VarLong(stream);
         
-        var result = convertResult.Success;
-        var value = convertResult.Value;
-        var encodedByteCount = convertResult.EncodedByteCount;
+        var result = convertResult.success;
+        var value = convertResult.value;
+        var encodedByteCount = convertResult.bytesRead;
         
         // No read due to either an exception in the called method or a ByteCount of 0.
         if (!result || encodedByteCount == 0)
@@ -112,9 +112,9 @@ public sealed class CoreSerializerLengthPrefixVarIntProcessor : ICoreSerializerL
             // succeeded.
             var convertResult = _varIntHelper.TryConvertFromBase128VarLong(buffer, 0, countOfBytesToRead);
         
-            var result = convertResult.Success;
-            var value = convertResult.Value;
-            var encodedByteCount = convertResult.EncodedByteCount;
+            var result = convertResult.success;
+            var value = convertResult.value;
+            var encodedByteCount = convertResult.bytesRead;
 
             // No read due to either an exception in the called method or a ByteCount of 0.
             if (!result || encodedByteCount == 0)

@@ -27,14 +27,14 @@ namespace quatelor.Framework.Components
 			// its opposite, and both NotSet gives full access.
 			switch (canRead)
 			{
-				case eCoreTriState.Off: return (false, canWrite.ToNullableBoolean() ?? true);
-				case eCoreTriState.On: return (true, canWrite.ToNullableBoolean() ?? false);
+				case eCoreTriState.False: return (false, canWrite.ToNullableBoolean() ?? true);
+				case eCoreTriState.True: return (true, canWrite.ToNullableBoolean() ?? false);
 			}
 
 			switch (canWrite)
 			{
-				case eCoreTriState.Off: return (true, false);
-				case eCoreTriState.On: return (false, true);
+				case eCoreTriState.False: return (true, false);
+				case eCoreTriState.True: return (false, true);
 			}
 
 			return (true, true);
@@ -44,7 +44,7 @@ namespace quatelor.Framework.Components
 
 		// Methods -> ICoreStreamFactory
 
-		public (bool canRead, bool canWrite)
+		public (bool AllowReading, bool AllowWriting)
 			GetEffectiveStreamSegmentAccess(
 				eCoreTriState canRead,
 				eCoreTriState canWrite)
@@ -60,8 +60,8 @@ namespace quatelor.Framework.Components
 			long offset,
 			long length,
 			NCObject a = null,
-			eCoreTriState canRead = eCoreTriState.NotSet,
-			eCoreTriState canWrite = eCoreTriState.NotSet)
+			eCoreTriState canRead = eCoreTriState.UseDefault,
+			eCoreTriState canWrite = eCoreTriState.UseDefault)
 		{
 			var (effectiveCanRead, effectiveCanWrite) = GetEffectiveStreamAccess(canRead, canWrite);
 
@@ -112,8 +112,8 @@ namespace quatelor.Framework.Components
 
 		public ICoreStreamSegment CreateSegment(
 			NCObject a = null,
-			eCoreTriState canRead = eCoreTriState.NotSet,
-			eCoreTriState canWrite = eCoreTriState.NotSet)
+			eCoreTriState canRead = eCoreTriState.UseDefault,
+			eCoreTriState canWrite = eCoreTriState.UseDefault)
 		{
 			var (effectiveCanRead, effectiveCanWrite) = GetEffectiveStreamAccess(canRead, canWrite);
 
@@ -127,7 +127,7 @@ namespace quatelor.Framework.Components
 					canWrite: effectiveCanWrite);
 		}
 
-		public (bool canRead, bool canWrite)
+		public (bool AllowReading, bool AllowWriting)
 			GetEffectiveStreamWrapperAccess(
 				eCoreTriState canRead,
 				eCoreTriState canWrite)
@@ -141,8 +141,8 @@ namespace quatelor.Framework.Components
 		public Stream CreateWrapper(
 			Stream baseStream,
 			NCObject a = null,
-			eCoreTriState canRead = eCoreTriState.NotSet,
-			eCoreTriState canWrite = eCoreTriState.NotSet)
+			eCoreTriState canRead = eCoreTriState.UseDefault,
+			eCoreTriState canWrite = eCoreTriState.UseDefault)
 		{
 			var (effectiveCanRead, effectiveCanWrite) = GetEffectiveStreamAccess(canRead, canWrite);
 

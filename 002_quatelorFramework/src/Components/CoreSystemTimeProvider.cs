@@ -118,7 +118,7 @@ public sealed class CoreSystemTimeProvider : ICoreSystemTimeProvider
     }
 
     /// <inheritdoc />
-    public DateTime Cleanup(DateTime value, NCObject? id = null, eCoreTriState useUtc = eCoreTriState.Detect)
+    public DateTime Cleanup(DateTime value, NCObject? id = null, eCoreTriState useUtc = eCoreTriState.UseDefault)
     {
         if (value.Kind != DateTimeKind.Unspecified)
             return value;

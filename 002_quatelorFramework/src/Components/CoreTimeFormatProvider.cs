@@ -96,12 +96,12 @@ public sealed class CoreTimeFormatProvider : ICoreTimeFormatProvider
     /// <inheritdoc />
     public string ToString(DateTime date)
     {
-        return ToString(date, eCoreTriState.Detect, -1, -1, null, null);
+        return ToString(date, eCoreTriState.UseDefault, -1, -1, null, null);
     }
 
     /// <inheritdoc />
     public string ToString(
-        DateTime date, NCObject? id = null, eCoreTriState useUtc = eCoreTriState.Detect,
+        DateTime date, NCObject? id = null, eCoreTriState useUtc = eCoreTriState.UseDefault,
         int maxDecimalPlaces = -1, int fixedDecimalPlaces = -1, CultureInfo? cultureInfo = null,
         string? customFormat = null
     )
@@ -112,12 +112,12 @@ public sealed class CoreTimeFormatProvider : ICoreTimeFormatProvider
     /// <inheritdoc />
     public string ToStringIso(DateTime date)
     {
-        return ToString(date, eCoreTriState.Detect, -1, -1, null, IsoFormat);
+        return ToString(date, eCoreTriState.UseDefault, -1, -1, null, IsoFormat);
     }
 
     /// <inheritdoc />
     public string ToStringIso(
-        DateTime date, NCObject? id = null, eCoreTriState useUtc = eCoreTriState.Detect,
+        DateTime date, NCObject? id = null, eCoreTriState useUtc = eCoreTriState.UseDefault,
         int maxDecimalPlaces = -1, int fixedDecimalPlaces = -1, CultureInfo? cultureInfo = null
     )
     {
@@ -127,12 +127,12 @@ public sealed class CoreTimeFormatProvider : ICoreTimeFormatProvider
     /// <inheritdoc />
     public string ToStringIsoDate(DateTime date)
     {
-        return ToString(date, eCoreTriState.Detect, 0, 0, null, IsoFormatDate);
+        return ToString(date, eCoreTriState.UseDefault, 0, 0, null, IsoFormatDate);
     }
 
     /// <inheritdoc />
     public string ToStringIsoDate(
-        DateTime date, NCObject? id = null, eCoreTriState useUtc = eCoreTriState.Detect, CultureInfo? cultureInfo = null
+        DateTime date, NCObject? id = null, eCoreTriState useUtc = eCoreTriState.UseDefault, CultureInfo? cultureInfo = null
     )
     {
         return ToString(date, useUtc, 0, 0, cultureInfo, IsoFormatDate);
@@ -141,12 +141,12 @@ public sealed class CoreTimeFormatProvider : ICoreTimeFormatProvider
     /// <inheritdoc />
     public string ToStringIsoTime(DateTime date)
     {
-        return ToString(date, eCoreTriState.Detect, -1, -1, null, IsoFormatTime);
+        return ToString(date, eCoreTriState.UseDefault, -1, -1, null, IsoFormatTime);
     }
 
     /// <inheritdoc />
     public string ToStringIsoTime(
-        DateTime date, NCObject? id = null, eCoreTriState useUtc = eCoreTriState.Detect,
+        DateTime date, NCObject? id = null, eCoreTriState useUtc = eCoreTriState.UseDefault,
         int maxDecimalPlaces = -1, int fixedDecimalPlaces = -1, CultureInfo? cultureInfo = null
     )
     {
@@ -197,13 +197,13 @@ public sealed class CoreTimeFormatProvider : ICoreTimeFormatProvider
             return false;
         }
 
-        return TryParseInternal(text, out date, out _, eCoreTriState.Detect, null);
+        return TryParseInternal(text, out date, out _, eCoreTriState.UseDefault, null);
     }
 
     /// <inheritdoc />
     public bool TryParse(
         string? text, out DateTime date, NCObject? id = null,
-        eCoreTriState expectUtc = eCoreTriState.Detect, CultureInfo? cultureInfo = null
+        eCoreTriState expectUtc = eCoreTriState.UseDefault, CultureInfo? cultureInfo = null
     )
     {
         if (text is null)
@@ -220,14 +220,14 @@ public sealed class CoreTimeFormatProvider : ICoreTimeFormatProvider
     {
         if (text is null)
             throw new ArgumentNullException(nameof(text));
-        if (!TryParseInternal(text, out var value, out var ex, eCoreTriState.Detect, null))
+        if (!TryParseInternal(text, out var value, out var ex, eCoreTriState.UseDefault, null))
             throw ex;
         return value;
     }
 
     /// <inheritdoc />
     public DateTime ParseDate(
-        string text, NCObject? id = null, eCoreTriState expectUtc = eCoreTriState.Detect,
+        string text, NCObject? id = null, eCoreTriState expectUtc = eCoreTriState.UseDefault,
         CultureInfo? cultureInfo = null
     )
     {

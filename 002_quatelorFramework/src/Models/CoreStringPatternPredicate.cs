@@ -8,7 +8,7 @@ namespace quatelor.Framework.Models;
 /// The private constructor limits subclasses to the nested types, so the set of predicate kinds is
 /// closed.
 /// </summary>
-public abstract class CoreStringPatternPredicate : ICorePredicate<string>
+public abstract class CoreStringPatternPredicate : ICorePredicate<string>, ICorePredicate
 {
   internal sealed class All : CoreStringPatternPredicate
   {

@@ -1,4 +1,5 @@
 using System;
+using quatelor.Framework.Models;
 
 namespace quatelor.Framework.Utility
 {
