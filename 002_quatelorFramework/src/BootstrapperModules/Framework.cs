@@ -114,8 +114,8 @@ public class CoreFrameworkAutoDetectNativeLibraryLoaderBootstrapperModule : Core
         // Null means the loader should not be registered, so the platform check is skipped
         // entirely.
         if(registration == null) return;
-        // Only Windows gets CoreWindowsNativeLibraryLoader. Linux, macOS and every other platform
-        // get CoreDummyNativeLibraryLoader.
-        if(RuntimeInformation.IsOSPlatform(OSPlatform.Windows)) _ = registration.AsSingletonOf<CoreWindowsNativeLibraryLoader>();else _ = registration.AsSingletonOf<CoreDummyNativeLibraryLoader>();
+        // Windows gets CoreWindowsNativeLibraryLoader. Linux, macOS and every other platform
+        // get CoreNativeLibraryLoader, which loads through the runtime.
+        if(RuntimeInformation.IsOSPlatform(OSPlatform.Windows)) _ = registration.AsSingletonOf<CoreWindowsNativeLibraryLoader>();else _ = registration.AsSingletonOf<CoreNativeLibraryLoader>();
     }
 }

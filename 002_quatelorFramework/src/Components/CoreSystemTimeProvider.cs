@@ -1,6 +1,5 @@
 using quatelor.Framework.Enums;
 using quatelor.Framework.Exceptions;
-using quatelor.Framework.Interfaces.Components;
 using quatelor.Framework.Models;
 using System;
 using System.Diagnostics;

@@ -28,11 +28,11 @@ internal sealed class CoreNativeLibrary : ICoreNativeLibrary
 			throw new ArgumentNullException(nameof(functionName));
 
 		// A zero result means the export was not found in the module.
-		IntPtr functionAddress = NativeMethods.GetProcAddress(Handle, functionName);
+		NativeLibrary.TryGetExport(Handle, functionName, out IntPtr functionAddress);
 		// The error code is read right after the failed lookup, before any other call can
 		// overwrite it.
 		if (functionAddress == NativeMethods.ZeroPointer)
-			throw new CoreGetNativeLibraryFunctionFailedException(Marshal.GetLastWin32Error(), FileName, functionName, eCoreTriState.None);
+			throw new CoreGetNativeLibraryFunctionFailedException(Marshal.GetLastWin32Error(), FileName, functionName, eCoreTriState.UseDefault);
 
 		// TDelegate must match the native signature; a mismatch is not detected at this point.
 		return Marshal.GetDelegateForFunctionPointer<TDelegate>(functionAddress);
