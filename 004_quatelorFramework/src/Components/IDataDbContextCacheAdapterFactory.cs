@@ -27,7 +27,7 @@ public interface IDataDbContextCacheAdapterFactory<in TDbContextBase> : IDataDbC
   /// <summary>
   /// TDbContext has to derive from TDbContextBase. Both hooks are optional and default to null.
   /// </summary>
-  IDataDbContextCacheAdapter<TDbContext> CreateCacheAdapter<TDbContext>(NCO? context = default, Action<TDbContext>? beforeOpen = default, Action<TDbContext>? afterClose = default)
+  IDataDbContextCacheAdapter<TDbContext> CreateCacheAdapter<TDbContext>(NCObject? context = default, Action<TDbContext>? beforeOpen = default, Action<TDbContext>? afterClose = default)
     where TDbContext : class, TDbContextBase;
 }
 

@@ -14,11 +14,11 @@ public interface IDataDbContextIOCCacheFactory
   /// On false, cacheToken may be null ([MaybeNullWhen(false)]). The method returns false rather
   /// than throwing, while CreateCache has no such result.
   /// </summary>
-  bool TryCreateCache<TDbContext>([MaybeNullWhen(false)] out ICoreOwnerToken<IDataDbContextCache<TDbContext>>? cacheToken, NCO? provider = default, Action<TDbContext>? beforeOpen = default, Action<TDbContext>? afterClose = default)
+  bool TryCreateCache<TDbContext>([MaybeNullWhen(false)] out ICoreOwnerToken<IDataDbContextCache<TDbContext>>? cacheToken, NCObject? provider = default, Action<TDbContext>? beforeOpen = default, Action<TDbContext>? afterClose = default)
     where TDbContext : class;
   /// <summary>
   /// Throwing counterpart of TryCreateCache, with the same optional hooks.
   /// </summary>
-  ICoreOwnerToken<IDataDbContextCache<TDbContext>> CreateCache<TDbContext>(NCO? context = default, Action<TDbContext>? beforeOpen = default, Action<TDbContext>? afterClose = default)
+  ICoreOwnerToken<IDataDbContextCache<TDbContext>> CreateCache<TDbContext>(NCObject? context = default, Action<TDbContext>? beforeOpen = default, Action<TDbContext>? afterClose = default)
     where TDbContext : class;
 }

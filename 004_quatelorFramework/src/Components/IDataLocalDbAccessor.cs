@@ -36,7 +36,7 @@ public interface IDataLocalDbAccessor : IDataLocalDbInstallationInfo
   /// <see langword="true"/> to terminate the instance process when it is still running;
   /// otherwise <see langword="false"/>.
   /// </param>
-  void DeleteInstance(string instanceName, NCO? context = default, bool killProcessIfRunning = false);
+  void DeleteInstance(string instanceName, NCObject? context = default, bool killProcessIfRunning = false);
 
   /// <summary>
   /// Starts the specified LocalDB instance.
@@ -47,7 +47,7 @@ public interface IDataLocalDbAccessor : IDataLocalDbInstallationInfo
   /// <see langword="true"/> to create the instance when it does not exist;
   /// otherwise <see langword="false"/>.
   /// </param>
-  void StartInstance(string instanceName, NCO? context = default, bool createIfNotExits = false);
+  void StartInstance(string instanceName, NCObject? context = default, bool createIfNotExits = false);
 
   /// <summary>
   /// Stops the specified LocalDB instance according to the supplied shutdown mode.

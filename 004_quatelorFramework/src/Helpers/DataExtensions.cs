@@ -98,15 +98,15 @@ namespace quatelor.Framework.Helpers
 		/// <summary>
 		/// Keeps only the flags of <see cref="eDataMemberMappingDirection.Any"/>
 		/// and replaces the result with <see cref="eDataMemberMappingDirection.IO"/> if the remaining value of
-		/// <paramref name="direction"/> = <see cref="eDataMemberMappingDirection.None"/>.
+		/// <paramref name="direction"/> = <see cref="eDataMemberMappingDirection.Default"/>.
 		/// </summary>
 		public static eDataMemberMappingDirection GetEffectiveDirection(this eDataMemberMappingDirection direction)
 		{
 			// Bits outside Any are dropped first, so unknown flags never count as a direction.
 			direction &= eDataMemberMappingDirection.Any;
 			// An empty result falls back to IO; for example a value carrying only flags outside
-			// Any becomes IO rather than None.
-			return direction == eDataMemberMappingDirection.None
+			// Any becomes IO rather than Default.
+			return direction == eDataMemberMappingDirection.Default
 				? eDataMemberMappingDirection.IO
 				: direction;
 		}

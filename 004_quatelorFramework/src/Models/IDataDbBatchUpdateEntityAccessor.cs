@@ -29,3 +29,11 @@ public interface IDataDbBatchUpdateEntityAccessor : IDataDbBatchEntityAccessor
 	/// </value>
 	public bool IsUpdateData { get; }
 }
+
+/// <summary>
+/// Accesses one member of <typeparamref name="TInstance"/> that a batch update uses as key or data.
+/// </summary>
+[CLSCompliant(true)]
+public interface IDataDbBatchUpdateEntityAccessor<in TInstance> : IDataDbBatchUpdateEntityAccessor, IDataDbBatchEntityAccessor<TInstance> where TInstance : class
+{
+}
