@@ -171,7 +171,7 @@ namespace quatelor.Framework.Components
             // Add interface declarations to implement
             foreach (var t in propertyAttributeDeclarations.Select(x => x.DeclarationType)
                                                            .Where(x => x != null)
-                                                           .Distinct(SymbolEqualityComparer.Default)
+                                                           .Distinct<ITypeSymbol>(SymbolEqualityComparer.Default)
                                                            .Where(t => !candidate.ImplementsInterface(semanticModel, t))
                                                            .Select(t => SyntaxFactory.SimpleBaseType(SyntaxFactory.ParseTypeName(t.ToDisplayString(SymbolDisplayFormat.FullyQualifiedFormat)))))
             {

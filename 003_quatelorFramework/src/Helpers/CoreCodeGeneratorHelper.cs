@@ -21,17 +21,17 @@ internal static class CoreCodeGeneratorHelper
     /// </summary>
     internal static readonly StringComparer MemberNameComparer = StringComparer.Ordinal;
 
-    internal static bool TryGetDeclarationType(AttributeArgumentSyntax attributeArgument, SemanticModel semanticModel, CancellationToken cancellationToken, [MaybeNullWhen(false)] out INamedTypeSymbol declarationType)
+    internal static bool TryGetDeclarationType(this AttributeArgumentSyntax attributeArgument, SemanticModel semanticModel, CancellationToken cancellationToken, [MaybeNullWhen(false)] out INamedTypeSymbol declarationType)
     {
         return TryResolveTypeOfSyntax(attributeArgument.Expression, semanticModel, cancellationToken, out declarationType);
     }
 
-    internal static bool TryGetBaseType(AttributeArgumentSyntax attributeArgument, SemanticModel semanticModel, CancellationToken cancellationToken, [MaybeNullWhen(false)] out INamedTypeSymbol declarationType)
+    internal static bool TryGetBaseType(this AttributeArgumentSyntax attributeArgument, SemanticModel semanticModel, CancellationToken cancellationToken, [MaybeNullWhen(false)] out INamedTypeSymbol declarationType)
     {
         return TryResolveTypeOfSyntax(attributeArgument.Expression, semanticModel, cancellationToken, out declarationType);
     }
 
-    internal static bool TryGetText(AttributeArgumentSyntax attributeArgument, SemanticModel semanticModel, CancellationToken cancellationToken, [MaybeNullWhen(false)] out string? text)
+    internal static bool TryGetText(this AttributeArgumentSyntax attributeArgument, SemanticModel semanticModel, CancellationToken cancellationToken, [MaybeNullWhen(false)] out string? text)
     {
         switch (attributeArgument.Expression)
         {
@@ -61,7 +61,7 @@ internal static class CoreCodeGeneratorHelper
         return false;
     }
 
-    internal static bool TryGetInt32(AttributeArgumentSyntax attributeArgument, SemanticModel semanticModel, CancellationToken cancellationToken, out int value)
+    internal static bool TryGetInt32(this AttributeArgumentSyntax attributeArgument, SemanticModel semanticModel, CancellationToken cancellationToken, out int value)
     {
         if (attributeArgument.Expression is LiteralExpressionSyntax { RawKind: (int)SyntaxKind.NumericLiteralExpression } literalSyntax)
         {
@@ -149,7 +149,7 @@ internal static class CoreCodeGeneratorHelper
     /// Returns null for non-class types and when no property qualifies. Properties declared in base
     /// classes count as well.
     /// </summary>
-    internal static HashSet<string>? GetImplementedPropertyNames(INamedTypeSymbol type, SemanticModel semanticModel, INamedTypeSymbol? declaredBaseType = null)
+    internal static HashSet<string>? GetImplementedPropertyNames(this INamedTypeSymbol type, SemanticModel semanticModel, INamedTypeSymbol? declaredBaseType = null)
     {
         HashSet<string>? names = null;
 
@@ -175,7 +175,7 @@ internal static class CoreCodeGeneratorHelper
     /// Returns null when the type is not a class or when no method qualifies, never an empty set.
     /// Names are compared with MemberNameComparer, so case matters.
     /// </summary>
-    internal static HashSet<string>? GetImplementedMethodNames(INamedTypeSymbol type, SemanticModel semanticModel, INamedTypeSymbol? declaredBaseType = null)
+    internal static HashSet<string>? GetImplementedMethodNames(this INamedTypeSymbol type, SemanticModel semanticModel, INamedTypeSymbol? declaredBaseType = null)
     {
         HashSet<string>? names = null;
 

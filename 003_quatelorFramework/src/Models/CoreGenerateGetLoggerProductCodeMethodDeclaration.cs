@@ -27,7 +27,7 @@ namespace quatelor.Framework.Models
             // ProductCode is null the literal 0 is emitted, so the generated method always
             // compiles.
             yield return this.DeclareMethod(
-                returnType: PredefinedType(Token(kind: SyntaxKind.IntKeyword)),
+                returnType: NullableType(PredefinedType(Token(kind: SyntaxKind.IntKeyword))),
                 body: Block(
                     statements: List<StatementSyntax>(
                         new StatementSyntax[]

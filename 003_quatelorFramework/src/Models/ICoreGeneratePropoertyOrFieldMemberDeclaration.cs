@@ -1,3 +1,4 @@
+using Microsoft.CodeAnalysis;
 using Microsoft.CodeAnalysis.CSharp.Syntax;
 
 
@@ -8,4 +9,8 @@ namespace quatelor.Framework.Models;
 ///   Provides access to a generated property or field declaration.</summary>
 internal interface ICoreGeneratePropoertyOrFieldMemberDeclaration
     : ICoreGenerateMemberDeclaration
-{ }
+{
+    /// <summary>
+    ///   Gets the type of the property or field.</summary>
+    ITypeSymbol MemberType { get; }
+}
