@@ -1,5 +1,4 @@
 using quatelor.Framework.Components;
-using quatelor.Framework.Fluent.Bridges;
 using quatelor.Framework.Helpers;
 using quatelor.Framework.Models;
 
