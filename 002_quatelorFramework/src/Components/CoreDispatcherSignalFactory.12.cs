@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Threading.Tasks;
 using quatelor.Framework.Enums;
 using quatelor.Framework.Fluent;
-using quatelor.Framework.Interfaces;
 using quatelor.Framework.Models;
 
 namespace quatelor.Framework.Components

@@ -3,7 +3,6 @@ using System.Linq.Expressions;
 
 using quatelor.Framework.Enums;
 using quatelor.Framework.Fluent;
-using quatelor.Framework.Locks;
 using quatelor.Framework.Models;
 
 

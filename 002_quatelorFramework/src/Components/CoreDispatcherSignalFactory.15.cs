@@ -1,7 +1,5 @@
 using quatelor.Framework.Enums;
 using quatelor.Framework.Fluent;
-using quatelor.Framework.Helper;
-using quatelor.Framework.Interfaces;
 using quatelor.Framework.Models;
 
 namespace quatelor.Framework.Components;

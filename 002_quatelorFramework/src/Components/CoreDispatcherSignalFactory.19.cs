@@ -4,7 +4,6 @@ using System.Diagnostics;
 
 using quatelor.Framework.Models;
 using quatelor.Framework.Enums;
-using quatelor.Framework.Interfaces;
 using quatelor.Framework.Fluent;
 
 

@@ -1,6 +1,5 @@
 using quatelor.Framework.Enums;
 using quatelor.Framework.Fluent;
-using quatelor.Framework.Interfaces;
 using quatelor.Framework.Models;
 using System;
 using System.Collections.Generic;

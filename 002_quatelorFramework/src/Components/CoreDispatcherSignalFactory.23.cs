@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using quatelor.Framework.Enums;
 using quatelor.Framework.Fluent;
-using quatelor.Framework.HelperFunctionTemplates;
 using quatelor.Framework.MemberTemplates;
 using quatelor.Framework.Models;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using quatelor.Framework.Models;
-using quatelor.Framework.Utils;
 
 namespace quatelor.Framework.Components
 {

@@ -1,7 +1,6 @@
 using quatelor.Framework.Enums;
 using quatelor.Framework.Fluent;
 using quatelor.Framework.Models;
-using quatelor.Framework.Services;
 
 namespace quatelor.Framework.Components;
 

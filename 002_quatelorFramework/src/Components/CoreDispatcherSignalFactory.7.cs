@@ -3,7 +3,6 @@ using quatelor.Framework.Enums;
 using quatelor.Framework.Exceptions;
 using quatelor.Framework.Fluent;
 using quatelor.Framework.MemberTemplates;
-using quatelor.Framework.Misc;
 using quatelor.Framework.Models;
 using System;
 using System.Diagnostics.CodeAnalysis;

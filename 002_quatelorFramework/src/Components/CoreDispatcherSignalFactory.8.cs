@@ -1,7 +1,6 @@
 using quatelor.Framework.Enums;
 using quatelor.Framework.Fluent;
 using quatelor.Framework.Helpers;
-using quatelor.Framework.Interfaces;
 using quatelor.Framework.Models;
 
 namespace quatelor.Framework.Components;

@@ -8,7 +8,6 @@ using quatelor.Framework.Enums;
 using quatelor.Framework.Exceptions;
 using quatelor.Framework.Fluent;
 using quatelor.Framework.Helpers;
-using quatelor.Framework.Interfaces;
 using quatelor.Framework.Models;
 #endregion
 

@@ -1,7 +1,6 @@
 using quatelor.Framework.Components;
 using quatelor.Framework.Enums;
 using quatelor.Framework.Exceptions;
-using quatelor.Framework.Interfaces;
 using quatelor.Framework.MemberTemplates;
 using System.Diagnostics;
 using System.Reflection;

@@ -2,12 +2,10 @@ using System;
 using quatelor.Framework.Components;
 using quatelor.Framework.Enums;
 using quatelor.Framework.Exceptions;
-using quatelor.Framework.Interfaces;
 using quatelor.Framework.MemberTemplates;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Reflection;
-using quatelor.Framework.Extensions;
 
 
 #if NET5_0

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 
 using quatelor.Framework.Components;
-using quatelor.Framework.Extensions;
 
 namespace quatelor.Framework.Models;
 
