@@ -19,7 +19,7 @@ namespace quatelor.Framework.Components
 		/// per-parameter entry points and turns the base's untyped comparer array into one tuple
 		/// comparer.
 		/// </summary>
-		private sealed class ComparerSelector<TDispatcherSignal, TParameter1, TParameter2, TParameter3, TParameter4,
+		private sealed partial class ComparerSelector<TDispatcherSignal, TParameter1, TParameter2, TParameter3, TParameter4,
 				TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11>
 			: ComparerSelectorBase<TDispatcherSignal, CoreEditableTuple<
 				TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8,
@@ -223,7 +223,7 @@ namespace quatelor.Framework.Components
 		/// CoreEditableTuple of all twelve arguments. It adds typed per-parameter entry points and
 		/// builds the tuple comparer from the base's comparer array.
 		/// </summary>
-		private sealed class ComparerSelector<TDispatcherSignal, TParameter1, TParameter2, TParameter3, TParameter4,
+		private sealed partial class ComparerSelector<TDispatcherSignal, TParameter1, TParameter2, TParameter3, TParameter4,
 				TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11, TParameter12>
 			: ComparerSelectorBase<TDispatcherSignal, CoreEditableTuple<TParameter1, TParameter2,
 				TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10,
