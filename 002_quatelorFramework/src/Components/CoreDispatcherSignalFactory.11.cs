@@ -43,7 +43,7 @@ public sealed partial class CoreDispatcherSignalFactory:ICoreDispatcherSignalFac
 					_owner.GetSignalCache<CoreEditableTuple<TParameter1, TParameter2, TParameter3, TParameter4>>,
 					(signalCache, coalesceMode) => new CoreDispatcherSignalFactory<TInstance, ICoreDispatcherSignal<TParameter1, TParameter2, TParameter3, TParameter4>>(
 						instance => new CoreDispatcherSignal<TParameter1, TParameter2, TParameter3, TParameter4>(
-							dispatcherRelay: _dispatcherRelayFactory.CreateRelay(instance),
+							dispatcher: _dispatcherRelayFactory.CreateRelay(instance),
 							lockFactory: _owner._lockFactory,
 							signalCache: signalCache,
 							tupleInstancePool: tupleInstancePool,
@@ -77,7 +77,7 @@ public sealed partial class CoreDispatcherSignalFactory:ICoreDispatcherSignalFac
 					_owner.GetSignalCache<CoreEditableTuple<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5>>,
 					(signalCache, coalesceMode) => new CoreDispatcherSignalFactory<TInstance, ICoreDispatcherSignal<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5>>(
 						instance => new CoreDispatcherSignal<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5>(
-							dispatcherRelay: _dispatcherRelayFactory.CreateRelay(instance),
+							dispatcher: _dispatcherRelayFactory.CreateRelay(instance),
 							lockFactory: _owner._lockFactory,
 							signalCache: signalCache,
 							tupleInstancePool: tupleInstancePool,
@@ -107,7 +107,7 @@ public sealed partial class CoreDispatcherSignalFactory:ICoreDispatcherSignalFac
 					_owner.GetSignalCache<CoreEditableTuple<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5>>,
 					(signalCache, coalesceMode) => new CoreDispatcherSignalFactory<TInstance, ICoreDispatcherSignal<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5>>(
 						instance => new CoreDispatcherSignal<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5>(
-							dispatcherRelay: _dispatcherRelayFactory.CreateRelay(instance),
+							dispatcher: _dispatcherRelayFactory.CreateRelay(instance),
 							lockFactory: _owner._lockFactory,
 							signalCache: signalCache,
 							tupleInstancePool: tupleInstancePool,
@@ -140,7 +140,7 @@ public sealed partial class CoreDispatcherSignalFactory:ICoreDispatcherSignalFac
 					_owner.GetSignalCache<CoreEditableTuple<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6>>,
 					(signalCache, coalesceMode) => new CoreDispatcherSignalFactory<TInstance, ICoreDispatcherSignal<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6>>(
 						instance => new CoreDispatcherSignal<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6>(
-							dispatcherRelay: _dispatcherRelayFactory.CreateRelay(instance),
+							dispatcher: _dispatcherRelayFactory.CreateRelay(instance),
 							lockFactory: _owner._lockFactory,
 							signalCache: signalCache,
 							tupleInstancePool: tupleInstancePool,

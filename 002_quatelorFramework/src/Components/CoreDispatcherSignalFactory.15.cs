@@ -41,8 +41,8 @@ public sealed partial class CoreDispatcherSignalFactory : ICoreDispatcherSignalF
             // is decided inside CoalesceSelector, and the cache it hands to the coalesce callback
             // is the one every signal from that branch shares.
             return new CoalesceSelector<TInstance, ICoreDispatcherSignal<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11>, ComparerSelector<ICoreDispatcherSignalFactory<TInstance, ICoreDispatcherSignal<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11>>, TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11>, CoreDispatcherSignalCache<CoreEditableTuple<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11>>>(
-                signalCacheSelector: _owner.GetSignalCache<CoreEditableTuple<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11>>,
-                createAcceptingCoalesceModeSelector: (signalCache, coalesceMode) =>
+                getDispatcherSignalCache: _owner.GetSignalCache<CoreEditableTuple<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11>>,
+                createDispatcherSignal: (signalCache, coalesceMode) =>
                 {
                     // The factory built here is shared by every instance passed to it; each call
                     // creates a new signal with its own relay and invocator, while the signal
@@ -56,7 +56,7 @@ public sealed partial class CoreDispatcherSignalFactory : ICoreDispatcherSignalF
                         return new CoreDispatcherSignal<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11>(_dispatcherRelayFactory.CreateRelay(instance), _owner._lockFactory, signalCache, tupleInstancePool, invocatorFactory.CreateInvocator(instance), coalesceMode);
                     });
                 },
-                createAcceptingComparerSelector: (createDispatcherSignal, coalesceMode) =>
+                createNextStep: (createDispatcherSignal, coalesceMode) =>
                 {
                     // The comparer branch receives the already-built signal creator and the chosen
                     // coalesce mode, so argument comparison is layered on top of a factory whose
@@ -92,8 +92,8 @@ public sealed partial class CoreDispatcherSignalFactory : ICoreDispatcherSignalF
             });
 
             return new CoalesceSelector<TInstance, ICoreDispatcherSignal<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11, TParameter12>, ComparerSelector<ICoreDispatcherSignalFactory<TInstance, ICoreDispatcherSignal<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11, TParameter12>>, TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11, TParameter12>, CoreDispatcherSignalCache<CoreEditableTuple<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11, TParameter12>>>(
-                signalCacheSelector: _owner.GetSignalCache<CoreEditableTuple<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11, TParameter12>>,
-                createAcceptingCoalesceModeSelector: (signalCache, coalesceMode) =>
+                getDispatcherSignalCache: _owner.GetSignalCache<CoreEditableTuple<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11, TParameter12>>,
+                createDispatcherSignal: (signalCache, coalesceMode) =>
                 {
                     // As in the 11-argument overload, one factory per coalesce choice, one new
                     // signal per instance.
@@ -104,7 +104,7 @@ public sealed partial class CoreDispatcherSignalFactory : ICoreDispatcherSignalF
                         return new CoreDispatcherSignal<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11, TParameter12>(_dispatcherRelayFactory.CreateRelay(instance), _owner._lockFactory, signalCache, tupleInstancePool, invocatorFactory.CreateInvocator(instance), coalesceMode);
                     });
                 },
-                createAcceptingComparerSelector: (createDispatcherSignal, coalesceMode) =>
+                createNextStep: (createDispatcherSignal, coalesceMode) =>
                 {
                     return new ComparerSelector<ICoreDispatcherSignalFactory<TInstance, ICoreDispatcherSignal<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11, TParameter12>>, TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11, TParameter12>(_owner, createDispatcherSignal, coalesceMode);
                 });
@@ -135,8 +135,8 @@ public sealed partial class CoreDispatcherSignalFactory : ICoreDispatcherSignalF
             });
 
             return new CoalesceSelector<TInstance, ICoreDispatcherSignal<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11, TParameter12>, ComparerSelector<ICoreDispatcherSignalFactory<TInstance, ICoreDispatcherSignal<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11, TParameter12>>, TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11, TParameter12>, CoreDispatcherSignalCache<CoreEditableTuple<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11, TParameter12>>>(
-                signalCacheSelector: _owner.GetSignalCache<CoreEditableTuple<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11, TParameter12>>,
-                createAcceptingCoalesceModeSelector: (signalCache, coalesceMode) =>
+                getDispatcherSignalCache: _owner.GetSignalCache<CoreEditableTuple<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11, TParameter12>>,
+                createDispatcherSignal: (signalCache, coalesceMode) =>
                 {
                     // One factory per coalesce choice; each instance gets its own signal over the
                     // shared cache.
@@ -147,7 +147,7 @@ public sealed partial class CoreDispatcherSignalFactory : ICoreDispatcherSignalF
                         return new CoreDispatcherSignal<TParameter1, TParameter2, TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11, TParameter12>(_dispatcherRelayFactory.CreateRelay(instance), _owner._lockFactory, signalCache, tupleInstancePool, invocatorFactory.CreateInvocator(instance), coalesceMode);
                     });
                 },
-                createAcceptingComparerSelector: (createDispatcherSignal, coalesceMode) =>
+                createNextStep: (createDispatcherSignal, coalesceMode) =>
                 {
                     // Comparers are chosen after the coalesce mode, on top of the signal creator
                     // built for it.

@@ -61,17 +61,17 @@ namespace quatelor.Framework.Components
 							TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10,
 							TParameter11>, TParameter1, TParameter2, TParameter3, TParameter4, TParameter5,
 							TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11>(
-						parameter1Comparer: (IEqualityComparer<TParameter1>)parameterComparers[0],
-						parameter2Comparer: (IEqualityComparer<TParameter2>)parameterComparers[1],
-						parameter3Comparer: (IEqualityComparer<TParameter3>)parameterComparers[2],
-						parameter4Comparer: (IEqualityComparer<TParameter4>)parameterComparers[3],
-						parameter5Comparer: (IEqualityComparer<TParameter5>)parameterComparers[4],
-						parameter6Comparer: (IEqualityComparer<TParameter6>)parameterComparers[5],
-						parameter7Comparer: (IEqualityComparer<TParameter7>)parameterComparers[6],
-						parameter8Comparer: (IEqualityComparer<TParameter8>)parameterComparers[7],
-						parameter9Comparer: (IEqualityComparer<TParameter9>)parameterComparers[8],
-						parameter10Comparer: (IEqualityComparer<TParameter10>)parameterComparers[9],
-						parameter11Comparer: (IEqualityComparer<TParameter11>)parameterComparers[10]);
+						item1EqualityComparer: (IEqualityComparer<TParameter1>)parameterComparers[0],
+						item2EqualityComparer: (IEqualityComparer<TParameter2>)parameterComparers[1],
+						item3EqualityComparer: (IEqualityComparer<TParameter3>)parameterComparers[2],
+						item4EqualityComparer: (IEqualityComparer<TParameter4>)parameterComparers[3],
+						item5EqualityComparer: (IEqualityComparer<TParameter5>)parameterComparers[4],
+						item6EqualityComparer: (IEqualityComparer<TParameter6>)parameterComparers[5],
+						item7EqualityComparer: (IEqualityComparer<TParameter7>)parameterComparers[6],
+						item8EqualityComparer: (IEqualityComparer<TParameter8>)parameterComparers[7],
+						item9EqualityComparer: (IEqualityComparer<TParameter9>)parameterComparers[8],
+						item10EqualityComparer: (IEqualityComparer<TParameter10>)parameterComparers[9],
+						item11EqualityComparer: (IEqualityComparer<TParameter11>)parameterComparers[10]);
 			}
 
 			/// <summary>
@@ -313,18 +313,18 @@ namespace quatelor.Framework.Components
 							TParameter10, TParameter11, TParameter12>, TParameter1, TParameter2, TParameter3, TParameter4,
 							TParameter5, TParameter6, TParameter7, TParameter8, TParameter9, TParameter10, TParameter11,
 							TParameter12>(
-						parameter1Comparer: (IEqualityComparer<TParameter1>)parameterComparers[0],
-						parameter2Comparer: (IEqualityComparer<TParameter2>)parameterComparers[1],
-						parameter3Comparer: (IEqualityComparer<TParameter3>)parameterComparers[2],
-						parameter4Comparer: (IEqualityComparer<TParameter4>)parameterComparers[3],
-						parameter5Comparer: (IEqualityComparer<TParameter5>)parameterComparers[4],
-						parameter6Comparer: (IEqualityComparer<TParameter6>)parameterComparers[5],
-						parameter7Comparer: (IEqualityComparer<TParameter7>)parameterComparers[6],
-						parameter8Comparer: (IEqualityComparer<TParameter8>)parameterComparers[7],
-						parameter9Comparer: (IEqualityComparer<TParameter9>)parameterComparers[8],
-						parameter10Comparer: (IEqualityComparer<TParameter10>)parameterComparers[9],
-						parameter11Comparer: (IEqualityComparer<TParameter11>)parameterComparers[10],
-						parameter12Comparer: (IEqualityComparer<TParameter12>)parameterComparers[11]);
+						item1EqualityComparer: (IEqualityComparer<TParameter1>)parameterComparers[0],
+						item2EqualityComparer: (IEqualityComparer<TParameter2>)parameterComparers[1],
+						item3EqualityComparer: (IEqualityComparer<TParameter3>)parameterComparers[2],
+						item4EqualityComparer: (IEqualityComparer<TParameter4>)parameterComparers[3],
+						item5EqualityComparer: (IEqualityComparer<TParameter5>)parameterComparers[4],
+						item6EqualityComparer: (IEqualityComparer<TParameter6>)parameterComparers[5],
+						item7EqualityComparer: (IEqualityComparer<TParameter7>)parameterComparers[6],
+						item8EqualityComparer: (IEqualityComparer<TParameter8>)parameterComparers[7],
+						item9EqualityComparer: (IEqualityComparer<TParameter9>)parameterComparers[8],
+						item10EqualityComparer: (IEqualityComparer<TParameter10>)parameterComparers[9],
+						item11EqualityComparer: (IEqualityComparer<TParameter11>)parameterComparers[10],
+						item12EqualityComparer: (IEqualityComparer<TParameter12>)parameterComparers[11]);
 			}
 
 			/// <summary>

@@ -75,18 +75,18 @@ internal abstract class CoreDispatcherSignalBase<TItem>
             {
                 switch (CoalesceMode)
                 {
-                    case eCoreDispatcherCoalesceMode.AllDistinct:
+                    case eCoreDispatcherCoalesceMode.Unique:
                         if (AddKnown(item) is false) { return; }
                         break;
 
-                    case eCoreDispatcherCoalesceMode.LastDistinct:
+                    case eCoreDispatcherCoalesceMode.Sequence:
                         // The previous item survives across flushes only until Flush pops it, so
                         // this check spans the current batch alone.
                         if (TryGetLastItem(out var lastItem) && _signalCache.EqualityComparer.Equals(item, lastItem)) { return; }
                         SetLastItem(item);
                         break;
 
-                    case eCoreDispatcherCoalesceMode.BothDistinct:
+                    case eCoreDispatcherCoalesceMode.UniqueAndLast:
                         // In BothDistinct the last item is updated before the set check. That way,
                         // for A, B, A the final A is recorded as last even though it is dropped as
                         // a duplicate.
@@ -169,7 +169,7 @@ internal abstract class CoreDispatcherSignalBase<TItem>
                 // Because & binds tighter than &&, this reads as mode-equals-BothDistinct and
                 // lastItemIsKnown. For A, B, A the trailing A was dropped as a duplicate, so it is
                 // delivered again here because it differs from the last delivered item, B.
-                if (IsCoalescingSignals && CoalesceMode == eCoreDispatcherCoalesceMode.BothDistinct & lastItemIsKnown
+                if (IsCoalescingSignals && CoalesceMode == eCoreDispatcherCoalesceMode.UniqueAndLast & lastItemIsKnown
                     && _signalCache.EqualityComparer.Equals(lastItem, lastInvokedItem) is false)
                 {
                     try { EndInvoke(lastItem); } catch (Exception ex) { (exceptions ??= new List<Exception>(items.Count + 1)).Add(ex); }
