@@ -1,3 +1,4 @@
+using System;
 using quatelor.Framework.MemberTemplates;
 
 namespace quatelor.Framework.Models
@@ -5,7 +6,7 @@ namespace quatelor.Framework.Models
 	/// <summary>
 	/// Array-backed list that can be cloned into an independent copy.
 	/// </summary>
-	public interface ICoreArrayList<TItem> : ICoreArrayListBase<TItem>, ICoreCloneable<ICoreArrayList<TItem>>
+	public interface ICoreArrayList<TItem> : ICoreArrayListBase<TItem>, ICoreAddRangeAsync<TItem>, ICoreInsertRangeAsync<TItem>, ICoreRemoveRangeAsync<TItem>, ICoreCloneable<ICoreArrayList<TItem>>, ICloneable
 	{
 	}
 }

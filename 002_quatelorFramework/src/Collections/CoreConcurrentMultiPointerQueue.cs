@@ -3,6 +3,7 @@ namespace quatelor.Framework.Collections
     #region Using Directives
 
     using quatelor.Framework.Enums;
+    using quatelor.Framework.Models;
 
     using System;
     using System.Collections.Generic;

@@ -4,6 +4,7 @@ namespace quatelor.Framework.Collections
 
     using quatelor.Framework.Components;
     using quatelor.Framework.Enums;
+    using quatelor.Framework.Models;
 
     using System;
     using System.Collections.Generic;

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using quatelor.Framework.Collections;
 using quatelor.Framework.Components;
 using quatelor.Framework.Exceptions;
 using quatelor.Framework.Helpers;
@@ -175,7 +176,7 @@ public sealed class CoreCollectionFactory : ICoreCollectionFactory
     /// <summary>
     /// Creates a <see cref="ICoreBinaryHeap{T}"/> from a new instance of the <see cref="CoreBinaryHeap{T}"/> class.
     /// </summary>
-    public ICoreBinaryHeap<TItem> CreateBinaryHeap<TItem>(NCObject? owner = null, int? initialCapacity = null, IComparer<TItem>? comparer = null, eCoreTriState autoClear = eCoreTriState.Undefined)
+    public ICoreBinaryHeap<TItem> CreateBinaryHeap<TItem>(NCObject? owner = null, int? initialCapacity = null, IComparer<TItem>? comparer = null, eCoreTriState autoClear = eCoreTriState.UseDefault)
     {
         // The capacity is passed on as nullable, unlike the queue and stack, which fall back to
         // 10.
@@ -183,14 +184,14 @@ public sealed class CoreCollectionFactory : ICoreCollectionFactory
     }
 
     /// <see cref="ICoreCollectionFactory.CreateQueue{TItem}"/>
-    public ICoreQueue<TItem> CreateQueue<TItem>(NCObject? owner = null, int? initialCapacity = null, eCoreTriState autoClear = eCoreTriState.Undefined, IEqualityComparer<TItem>? equalityComparer = null)
+    public ICoreQueue<TItem> CreateQueue<TItem>(NCObject? owner = null, int? initialCapacity = null, eCoreTriState autoClear = eCoreTriState.UseDefault, IEqualityComparer<TItem>? equalityComparer = null)
     {
         // A missing capacity defaults to 10 slots.
         return new CoreQueue<TItem>(initialCapacity ?? 10, autoClear, equalityComparer);
     }
 
     /// <see cref="ICoreCollectionFactory.CreatePrioritizedQueue{TPriority,TItem}(NCObject?, eCoreTriState, int?, Func{TPriority}?, Func{TPriority, (bool Found, TPriority NextHigherPriority)}?, IComparer{TPriority}?, IEqualityComparer{TItem}?)"/>
-    public ICorePrioritizedQueue<TPriority, TItem> CreatePrioritizedQueue<TPriority, TItem>(NCObject? owner = null, eCoreTriState autoClear = eCoreTriState.Undefined, int? initialCapacityPerPriority = null, Func<TPriority>? getDefaultPriority = null, Func<TPriority, (bool Found, TPriority NextHigherPriority)>? getNextHigherPriority = null, IComparer<TPriority>? priorityComparer = null, IEqualityComparer<TItem>? itemEqualityComparer = null)
+    public ICorePrioritizedQueue<TPriority, TItem> CreatePrioritizedQueue<TPriority, TItem>(NCObject? owner = null, eCoreTriState autoClear = eCoreTriState.UseDefault, int? initialCapacityPerPriority = null, Func<TPriority>? getDefaultPriority = null, Func<TPriority, (bool hasNextHigherPriority, TPriority nextHigherPriority)>? getNextHigherPriority = null, IComparer<TPriority>? priorityComparer = null, IEqualityComparer<TItem>? itemEqualityComparer = null)
     {
         // Both comparers are filled in before either kind of queue is built, so the queue types
         // never receive null.
@@ -229,7 +230,7 @@ public sealed class CoreCollectionFactory : ICoreCollectionFactory
     }
 
     /// <see cref="ICoreCollectionFactory.CreatePrioritizedQueue{TPriority,TItem}(IEnumerable{TPriority}, NCObject?, eCoreTriState, int?, Func{TPriority}?, IComparer{TPriority}?, IEqualityComparer{TItem}?)"/>
-    public ICorePrioritizedQueue<TPriority, TItem> CreatePrioritizedQueue<TPriority, TItem>(IEnumerable<TPriority> priorities, NCObject? owner = null, eCoreTriState autoClear = eCoreTriState.Undefined, int? initialCapacityPerPriority = null, Func<TPriority>? getDefaultPriority = null, IComparer<TPriority>? priorityComparer = null, IEqualityComparer<TItem>? itemEqualityComparer = null)
+    public ICorePrioritizedQueue<TPriority, TItem> CreatePrioritizedQueue<TPriority, TItem>(IEnumerable<TPriority> priorities, NCObject? owner = null, eCoreTriState autoClear = eCoreTriState.UseDefault, int? initialCapacityPerPriority = null, Func<TPriority>? getDefaultPriority = null, IComparer<TPriority>? priorityComparer = null, IEqualityComparer<TItem>? itemEqualityComparer = null)
     {
         if (priorities is null)
         {
@@ -249,7 +250,7 @@ public sealed class CoreCollectionFactory : ICoreCollectionFactory
     /// Queue entries are item and error pairs, so an error can travel through the queue in the
     /// place of a value.
     /// </summary>
-    public ICoreAsyncQueue<TItem> CreateAsyncQueue<TItem>(NCObject? owner = null, int? initialCapacity = null, eCoreTriState autoClear = eCoreTriState.Undefined, IEqualityComparer<TItem>? equalityComparer = null)
+    public ICoreAsyncQueue<TItem> CreateAsyncQueue<TItem>(NCObject? owner = null, int? initialCapacity = null, eCoreTriState autoClear = eCoreTriState.UseDefault, IEqualityComparer<TItem>? equalityComparer = null)
     {
         // The pair comparer is used only when an item comparer is given. Otherwise null is passed
         // through and the queue falls back to its default for the tuple.
@@ -260,7 +261,7 @@ public sealed class CoreCollectionFactory : ICoreCollectionFactory
         return new CoreAsyncQueue<TItem>(CreateQueue<(TItem, Exception)>(owner, initialCapacity, autoClear, itemEqualityComparer));
     }
 
-    public ICoreAsyncPrioritizedQueue<TPriority, TItem> CreateAsyncPrioritizedQueue<TPriority, TItem>(NCObject? owner = null, eCoreTriState autoClear = eCoreTriState.Undefined, int? initialCapacityPerPriority = null, Func<TPriority>? getDefaultPriority = null, Func<TPriority, (bool Found, TPriority NextHigherPriority)>? getNextHigherPriority = null, IComparer<TPriority>? priorityComparer = null, IEqualityComparer<TItem>? itemEqualityComparer = null)
+    public ICoreAsyncPrioritizedQueue<TPriority, TItem> CreateAsyncPrioritizedQueue<TPriority, TItem>(NCObject? owner = null, eCoreTriState autoClear = eCoreTriState.UseDefault, int? initialCapacityPerPriority = null, Func<TPriority>? getDefaultPriority = null, Func<TPriority, (bool hasNextHigherPriority, TPriority nextHigherPriority)>? getNextHigherPriority = null, IComparer<TPriority>? priorityComparer = null, IEqualityComparer<TItem>? itemEqualityComparer = null)
     {
         // Unlike the plain prioritized queue, a null comparer stays null here. The nested
         // CreatePrioritizedQueue call then supplies the default tuple comparer, which compares
@@ -273,7 +274,7 @@ public sealed class CoreCollectionFactory : ICoreCollectionFactory
         return new CoreAsyncPrioritizedQueue<TPriority, TItem>(CreatePrioritizedQueue<TPriority, (TItem, Exception)>(owner, autoClear, initialCapacityPerPriority, getDefaultPriority, getNextHigherPriority, priorityComparer, comparer));
     }
 
-    public ICoreAsyncPrioritizedQueue<TPriority, TItem> CreateAsyncPrioritizedQueue<TPriority, TItem>(IEnumerable<TPriority> priorities, NCObject? owner = null, eCoreTriState autoClear = eCoreTriState.Undefined, int? initialCapacityPerPriority = null, Func<TPriority>? getDefaultPriority = null, IComparer<TPriority>? priorityComparer = null, IEqualityComparer<TItem>? itemEqualityComparer = null)
+    public ICoreAsyncPrioritizedQueue<TPriority, TItem> CreateAsyncPrioritizedQueue<TPriority, TItem>(IEnumerable<TPriority> priorities, NCObject? owner = null, eCoreTriState autoClear = eCoreTriState.UseDefault, int? initialCapacityPerPriority = null, Func<TPriority>? getDefaultPriority = null, IComparer<TPriority>? priorityComparer = null, IEqualityComparer<TItem>? itemEqualityComparer = null)
     {
         var comparer = itemEqualityComparer is not null
             ? new CoreAsyncQueueItemEqualityComparer<TItem>(itemEqualityComparer)
@@ -283,14 +284,14 @@ public sealed class CoreCollectionFactory : ICoreCollectionFactory
     }
 
     /// <see cref="ICoreCollectionFactory.CreateStack{TItem}"/>
-    public ICoreStack<TItem> CreateStack<TItem>(NCObject? owner = null, int? initialCapacity = null, eCoreTriState autoClear = eCoreTriState.Undefined, IEqualityComparer<TItem>? equalityComparer = null)
+    public ICoreStack<TItem> CreateStack<TItem>(NCObject? owner = null, int? initialCapacity = null, eCoreTriState autoClear = eCoreTriState.UseDefault, IEqualityComparer<TItem>? equalityComparer = null)
     {
         // A missing capacity defaults to 10 slots, the same as the queue.
         return new CoreStack<TItem>(initialCapacity ?? 10, autoClear, equalityComparer);
     }
 
     /// <see cref="ICoreCollectionFactory.CreatePrioritizedStack{TPriority,TItem}(NCObject?, eCoreTriState, int?, Func{TPriority}?, Func{TPriority, (bool Found, TPriority NextHigherPriority)}?, IComparer{TPriority}?, IEqualityComparer{TItem}?)"/>
-    public ICorePrioritizedStack<TPriority, TItem> CreatePrioritizedStack<TPriority, TItem>(NCObject? owner = null, eCoreTriState autoClear = eCoreTriState.Undefined, int? initialCapacityPerPriority = null, Func<TPriority>? getDefaultPriority = null, Func<TPriority, (bool Found, TPriority NextHigherPriority)>? getNextHigherPriority = null, IComparer<TPriority>? priorityComparer = null, IEqualityComparer<TItem>? itemEqualityComparer = null)
+    public ICorePrioritizedStack<TPriority, TItem> CreatePrioritizedStack<TPriority, TItem>(NCObject? owner = null, eCoreTriState autoClear = eCoreTriState.UseDefault, int? initialCapacityPerPriority = null, Func<TPriority>? getDefaultPriority = null, Func<TPriority, (bool hasNextHigherPriority, TPriority nextHigherPriority)>? getNextHigherPriority = null, IComparer<TPriority>? priorityComparer = null, IEqualityComparer<TItem>? itemEqualityComparer = null)
     {
         priorityComparer ??= Comparer<TPriority>.Default;
         itemEqualityComparer ??= EqualityComparer<TItem>.Default;
@@ -322,7 +323,7 @@ public sealed class CoreCollectionFactory : ICoreCollectionFactory
     }
 
     /// <see cref="ICoreCollectionFactory.CreatePrioritizedStack{TPriority,TItem}(IEnumerable{TPriority}, NCObject?, eCoreTriState, int?, Func{TPriority}?, IComparer{TPriority}?, IEqualityComparer{TItem}?)"/>
-    public ICorePrioritizedStack<TPriority, TItem> CreatePrioritizedStack<TPriority, TItem>(IEnumerable<TPriority> priorities, NCObject? owner = null, eCoreTriState autoClear = eCoreTriState.Undefined, int? initialCapacityPerPriority = null, Func<TPriority>? getDefaultPriority = null, IComparer<TPriority>? priorityComparer = null, IEqualityComparer<TItem>? itemEqualityComparer = null)
+    public ICorePrioritizedStack<TPriority, TItem> CreatePrioritizedStack<TPriority, TItem>(IEnumerable<TPriority> priorities, NCObject? owner = null, eCoreTriState autoClear = eCoreTriState.UseDefault, int? initialCapacityPerPriority = null, Func<TPriority>? getDefaultPriority = null, IComparer<TPriority>? priorityComparer = null, IEqualityComparer<TItem>? itemEqualityComparer = null)
     {
         if (priorities is null)
         {
@@ -439,7 +440,7 @@ public sealed class CoreCollectionFactory : ICoreCollectionFactory
     }
 
     /// <see cref="ICoreCollectionFactory.CreateMultiPointerQueue{TItem}(NCObject?, int?, eCoreTriState, bool)"/>
-    public ICoreMultiPointerQueue<TItem> CreateMultiPointerQueue<TItem>(NCObject? owner = null, int? initialCapacity = null, eCoreTriState autoClear = eCoreTriState.Undefined, bool isThreadSafe = false)
+    public ICoreMultiPointerQueue<TItem> CreateMultiPointerQueue<TItem>(NCObject? owner = null, int? initialCapacity = null, eCoreTriState autoClear = eCoreTriState.UseDefault, bool isThreadSafe = false)
     {
         // Whether the queue is thread-safe is fixed when it is created, since the concurrent and
         // plain versions are different types.

@@ -233,7 +233,7 @@ namespace quatelor.Framework.Components;
 			CoreValueConverterFactory owner,
 			ICoreValueConverter<TSourceValue, TIntermediateValue> currentValueConverter)
 		:
-			ICoreValueConverterChainSuccessor<TSourceValue, TIntermediateValue>
+			ICoreValueConverterChainOperationSelector<TSourceValue, TIntermediateValue>
 		{
 			readonly CoreValueConverterFactory _owner = owner;
 			readonly ICoreValueConverter<TSourceValue, TIntermediateValue> _currentValueConverter = currentValueConverter;

@@ -1,8 +1,4 @@
-using quatelor.Framework.Classes.MemberTemplates;
-using quatelor.Framework.Classes.Models;
 using quatelor.Framework.Exceptions;
-using quatelor.Framework.Interfaces.MemberTemplates;
-using quatelor.Framework.Interfaces.Models;
 using quatelor.Framework.MemberTemplates;
 using System;
 using System.Collections;

@@ -137,7 +137,7 @@ internal sealed partial class CoreCollectionMerger<TItem> : ICoreCollectionMerge
     public int ForEach(Func<TItem, bool> itemCallback)
         => _items.ForEach(itemCallback);
 
-    public ICoreOwnerToken<ICoreCollectionObserverOutput<TCustom>> CreateObserver<TCustom>(IEqualityComparer<TCustom>? equalityComparer = null, eCoreTriState useWeakEvents = eCoreTriState.Undefined)
+    public ICoreOwnerToken<ICoreCollectionObserverOutput<TCustom>> CreateObserver<TCustom>(IEqualityComparer<TCustom>? equalityComparer = null, eCoreTriState useWeakEvents = eCoreTriState.UseDefault)
     {
         // Undefined inherits the weak-event setting the merger was created with.
         bool useWeak = useWeakEvents switch

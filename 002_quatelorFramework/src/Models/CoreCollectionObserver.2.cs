@@ -697,7 +697,7 @@ namespace quatelor.Framework.Models
 
         #region CreateObserver
 
-        public override ICoreOwnerToken<ICoreCollectionObserverOutput<TCustom>> CreateObserver<TCustom>(IEqualityComparer<TCustom>? equalityComparer = null, eCoreTriState useWeakEvents = eCoreTriState.Default)
+        public override ICoreOwnerToken<ICoreCollectionObserverOutput<TCustom>> CreateObserver<TCustom>(IEqualityComparer<TCustom>? equalityComparer = null, eCoreTriState useWeakEvents = eCoreTriState.UseDefault)
         {
             return CoreCollectionObserver.CreateObserver(
                 tokenFactory: _tokenFactory,

@@ -591,7 +591,7 @@ namespace quatelor.Framework.Models
                 collectionHelper: _collectionHelper,
                 collectionFactory: _collectionFactory,
                 equalityComparer: equalityComparer,
-                useWeakEvents: useWeakEvents == eCoreTriState.Unset ? _useWeakEvents : useWeakEvents == eCoreTriState.Yes,
+                useWeakEvents: useWeakEvents == eCoreTriState.UseDefault ? _useWeakEvents : useWeakEvents == eCoreTriState.True,
                 itemSourceProvider: this);
         }
 

@@ -238,7 +238,7 @@ namespace quatelor.Framework.Models
         /// Reduces the selector to a property name and defers to the base class. sortAscending set
         /// to Null leaves the choice of direction to the base class.
         /// </summary>
-        public void PushOrToggle<TValue>(int groupIndex, Expression<Func<TItem, TValue>> propertySelector, NCObject? nc = null, eCoreTriState sortAscending = eCoreTriState.Null, IComparer<TValue>? comparer = null)
+        public void PushOrToggle<TValue>(int groupIndex, Expression<Func<TItem, TValue>> propertySelector, NCObject? nc = null, eCoreTriState sortAscending = eCoreTriState.UseDefault, IComparer<TValue>? comparer = null)
         {
             if (groupIndex < 0)
                 throw new CoreArgumentValueTooLowException(nameof(groupIndex), groupIndex, 0);
@@ -250,7 +250,7 @@ namespace quatelor.Framework.Models
             base.PushOrToggle(groupIndex, propertyName, nc, sortAscending, comparer);
         }
 
-        public void PushOrToggle<TValue>(Expression<Func<TItem, TValue>> propertySelector, NCObject? nc = null, eCoreTriState sortAscending = eCoreTriState.Null, IComparer<TValue>? comparer = null)
+        public void PushOrToggle<TValue>(Expression<Func<TItem, TValue>> propertySelector, NCObject? nc = null, eCoreTriState sortAscending = eCoreTriState.UseDefault, IComparer<TValue>? comparer = null)
         {
             if (propertySelector == null)
                 throw new ArgumentNullException(nameof(propertySelector));

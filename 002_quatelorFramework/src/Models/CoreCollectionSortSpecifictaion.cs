@@ -3,7 +3,6 @@ using quatelor.Framework.Enums;
 using quatelor.Framework.Exceptions;
 using quatelor.Framework.Helpers;
 using quatelor.Framework.MemberTemplates;
-using quatelor.Framework.ModelInterfaces;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -63,20 +62,20 @@ internal abstract class CoreCollectionSortSpecifictaion
         internal eCoreTriState IsSortingAscending(PropertyInfo property, bool checkOnlyPrimaryCriterion = true)
         {
             if (_sortDirections.Count == 0)
-                return eCoreTriState.Indeterminate;
+                return eCoreTriState.UseDefault;
 
             if (checkOnlyPrimaryCriterion)
             {
                 var criterion = _sortDirections[0];
                 if (!ReferenceEquals(criterion.PropertyInfo, property))
-                    return eCoreTriState.Indeterminate;
+                    return eCoreTriState.UseDefault;
 
                 return ToTriState(criterion.SortDirection);
             }
 
             var index = _sortDirections.FindIndex(x => ReferenceEquals(x.PropertyInfo, property));
             if (index == -1)
-                return eCoreTriState.Indeterminate;
+                return eCoreTriState.UseDefault;
 
             return ToTriState(_sortDirections[index].SortDirection);
         }
@@ -130,7 +129,7 @@ internal abstract class CoreCollectionSortSpecifictaion
         /// with B and Indeterminate gives [B asc, A asc]; calling again with B gives [B desc, A
         /// asc].
         /// </summary>
-        internal bool PushOrToggle(PropertyInfo property, eCoreTriState sortAscending = eCoreTriState.Indeterminate, [AllowNull] object comparer = null)
+        internal bool PushOrToggle(PropertyInfo property, eCoreTriState sortAscending = eCoreTriState.UseDefault, [AllowNull] object comparer = null)
         {
             var isChanged = false;
 
@@ -153,7 +152,7 @@ internal abstract class CoreCollectionSortSpecifictaion
                 {
                     newSortDirection = ListSortDirection.Descending;
                 }
-                else if (sortAscending == eCoreTriState.Yes)
+                else if (sortAscending == eCoreTriState.True)
                 {
                     newSortDirection = ListSortDirection.Ascending;
                 }
@@ -274,7 +273,7 @@ internal abstract class CoreCollectionSortSpecifictaion
     /// </summary>
     private static eCoreTriState ToTriState(ListSortDirection sortDirection)
         => sortDirection == ListSortDirection.Ascending
-            ? eCoreTriState.Yes
+            ? eCoreTriState.True
             : eCoreTriState.No;
 
     /// <summary>
@@ -369,7 +368,7 @@ internal abstract class CoreCollectionSortSpecifictaion
             throw new MissingMemberException(TypeOfItem.Name, propertyName);
 
         if (!_sortingGroupByGroupIndex.TryGetValue(groupIndex, out var sortingGroup))
-            return eCoreTriState.Indeterminate;
+            return eCoreTriState.UseDefault;
 
         return sortingGroup.IsSortingAscending(propertyInfo, checkOnlyPrimaryCriterion);
     }
@@ -384,7 +383,7 @@ internal abstract class CoreCollectionSortSpecifictaion
             throw new ArgumentNullException(nameof(property));
 
         if (!_sortingGroupByGroupIndex.TryGetValue(groupIndex, out var sortingGroup))
-            return eCoreTriState.Indeterminate;
+            return eCoreTriState.UseDefault;
 
         return sortingGroup.IsSortingAscending(property, checkOnlyPrimaryCriterion);
     }
@@ -561,7 +560,7 @@ internal abstract class CoreCollectionSortSpecifictaion
     }
 
     public void PushOrToggle(int groupIndex, string propertyName, NCObject? context = null,
-        eCoreTriState sortAscending = eCoreTriState.Indeterminate, [AllowNull] object comparer = null)
+        eCoreTriState sortAscending = eCoreTriState.UseDefault, [AllowNull] object comparer = null)
     {
         if (groupIndex < 0)
             throw new CoreArgumentValueTooLowException(nameof(groupIndex), groupIndex, 0);
@@ -595,7 +594,7 @@ internal abstract class CoreCollectionSortSpecifictaion
     }
 
     public void PushOrToggle(int groupIndex, PropertyInfo property, NCObject? context = null,
-        eCoreTriState sortAscending = eCoreTriState.Indeterminate, [AllowNull] object comparer = null)
+        eCoreTriState sortAscending = eCoreTriState.UseDefault, [AllowNull] object comparer = null)
     {
         if (groupIndex < 0)
             throw new CoreArgumentValueTooLowException(nameof(groupIndex), groupIndex, 0);
@@ -629,7 +628,7 @@ internal abstract class CoreCollectionSortSpecifictaion
     /// first, with the relay suspended around both steps.
     /// </summary>
     public void PushOrToggle(string propertyName, NCObject? context = null,
-        eCoreTriState sortAscending = eCoreTriState.Indeterminate, [AllowNull] object comparer = null)
+        eCoreTriState sortAscending = eCoreTriState.UseDefault, [AllowNull] object comparer = null)
     {
         if (propertyName is null)
             throw new ArgumentNullException(nameof(propertyName));
@@ -648,7 +647,7 @@ internal abstract class CoreCollectionSortSpecifictaion
     }
 
     public void PushOrToggle(PropertyInfo property, NCObject? context = null,
-        eCoreTriState sortAscending = eCoreTriState.Indeterminate, [AllowNull] object comparer = null)
+        eCoreTriState sortAscending = eCoreTriState.UseDefault, [AllowNull] object comparer = null)
     {
         if (property is null)
             throw new ArgumentNullException(nameof(property));

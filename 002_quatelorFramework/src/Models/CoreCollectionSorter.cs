@@ -234,14 +234,14 @@ internal abstract class CoreCollectionSorterBase
 
     public ICoreOwnerToken<ICoreCollectionObserverOutput<TCustom>> CreateObserver<TCustom>(
         IEqualityComparer<TCustom> equalityComparer = null,
-        eCoreTriState useWeakEvents = eCoreTriState.Unset)
+        eCoreTriState useWeakEvents = eCoreTriState.UseDefault)
     {
         // If no comparer is given, the sorter's comparer is used, but only when it is an
         // IEqualityComparer of TCustom; otherwise null is passed on.
         var observer = _collectionObserverFactory
             .CreateCollectionObserver<TCustom>(
                 equalityComparer: equalityComparer ?? this.GetEqualityComparer() as IEqualityComparer<TCustom>,
-                useWeakEvents: useWeakEvents == eCoreTriState.Unset ? _useWeakEvents : useWeakEvents == eCoreTriState.Yes);
+                useWeakEvents: useWeakEvents == eCoreTriState.UseDefault ? _useWeakEvents : useWeakEvents == eCoreTriState.True);
 
         ((ICoreCollectionObserverInput)observer).ItemsSource = this.GetItemsReadOnly();
 

@@ -1,7 +1,6 @@
 using quatelor.Framework.Attributes;
 using quatelor.Framework.Exceptions;
 using quatelor.Framework.Helpers;
-using quatelor.Framework.Interfaces.Enums;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

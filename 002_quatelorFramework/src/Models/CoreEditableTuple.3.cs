@@ -5,7 +5,6 @@ using quatelor.Framework.Exceptions;
 using quatelor.Framework.Helpers;
 using System.Diagnostics;
 using System.Reflection;
-using quatelor.Framework.ConstraintTemplates;
 #pragma warning disable CS8618
 
 

@@ -11,7 +11,7 @@ namespace quatelor.Framework.Models;
 /// range, move and bulk operation here is built from those six members.
 /// </summary>
 public abstract class CoreListBase<TItem> :
-    ICoreList<TItem>
+    ICoreList<TItem>, IList, IReadOnlyList<TItem>, ICoreAdd<TItem>
 {
     /// <summary>
     /// Built once, on first call to AsReadOnly, so every call returns the same view instance.

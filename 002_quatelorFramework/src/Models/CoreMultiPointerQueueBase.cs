@@ -147,7 +147,7 @@ namespace quatelor.Framework.Models {
 		/// </summary>
 		/// <param name="capacity">The initial capacity of the queue.</param>
 		protected CoreMultiPointerQueueBase(int capacity)
-			: this(capacity, eCoreTriState.Unset) {
+			: this(capacity, eCoreTriState.UseDefault) {
 		}
 
 		/// <summary>

@@ -11,7 +11,7 @@ namespace quatelor.Framework.Models
     /// </summary>
     sealed public class CorePolymorphList<TItemClass, TItemInterface>
         : CoreListBase<TItemInterface>
-        , ICorePolymorphList<TItemClass, TItemInterface>
+        , ICorePolymorphList<TItemClass, TItemInterface>, MemberTemplates.ICoreCloneable<ICoreArrayList<TItemInterface>>
         where TItemClass : TItemInterface
     {
         #region Fields

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Reflection;
 using quatelor.Framework.Exceptions;
 using quatelor.Framework.Helpers;
-using quatelor.Framework.Interfaces.Models;
 
 namespace quatelor.Framework.Models
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using quatelor.Framework.Core.Interfaces.Models;
 
 namespace quatelor.Framework.Models;
 

@@ -2,6 +2,7 @@ using System;
 using System.Linq.Expressions;
 
 namespace quatelor.Framework.Models;
+#if STANDS_TWICE // second copy; ICoreCollectionSplitterBranchFactory is built from CoreCollectionSplitterBranchFactory.cs
 internal interface ICoreCollectionSplitterBranchFactory
 {
   /// <summary>
@@ -10,6 +11,7 @@ internal interface ICoreCollectionSplitterBranchFactory
   /// </summary>
   ICoreOwnerToken<ICoreCollectionSplitterBranch> CreateBranch(CoreCollectionSplitterBase owner, LambdaExpression keySelector, object? expectedKey, object? priority, object? keyEqualityComparer);
 }
+#endif
 internal interface ICoreCollectionSplitterBranchFactoryProvider
 {
   /// <summary>

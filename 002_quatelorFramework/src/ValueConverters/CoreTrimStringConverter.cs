@@ -108,7 +108,7 @@ namespace quatelor.Framework.ValueConverters
 		public CoreTrimStringConverter()
 		{
 			TrimChars = null;
-			_trimStart = _trimEnd = eCoreTriState.Inherited;
+			_trimStart = _trimEnd = eCoreTriState.UseDefault;
 		}
 
 		#endregion
