@@ -1,4 +1,3 @@
-using System;
 using quatelor.Framework.MemberTemplates;
 
 namespace quatelor.Framework.Models
@@ -6,7 +5,7 @@ namespace quatelor.Framework.Models
 	/// <summary>
 	/// Array-backed list that can be cloned into an independent copy.
 	/// </summary>
-	public interface ICoreArrayList<TItem> : ICoreArrayListBase<TItem>, ICoreAddRangeAsync<TItem>, ICoreInsertRangeAsync<TItem>, ICoreRemoveRangeAsync<TItem>, ICoreCloneable<ICoreArrayList<TItem>>, ICloneable
+	public interface ICoreArrayList<TItem> : ICoreArrayListBase<TItem>, ICoreAddRangeAsync<TItem>, ICoreInsertRangeAsync<TItem>, ICoreRemoveRangeAsync<TItem>, ICoreCloneable<ICoreArrayList<TItem>>
 	{
 	}
 }

@@ -72,9 +72,8 @@ namespace quatelor.Framework.BootstrapperModules
 
             // The null-conditional means AsSingletonOf runs only when TryRegister returns a
             // non-null builder; on null, nothing is registered and no error is raised. The search
-            // scope combines FromRoot and FromCore as flags, so both scopes are consulted for an
-            // existing ICoreCollectionFactory registration.
-            registry.TryRegister<ICoreCollectionFactory>(eCoreIOCSearchScope.FromRoot | eCoreIOCSearchScope.FromCore)?
+            // includes the ancestors, so an ICoreCollectionFactory registered above is kept.
+            registry.TryRegister<ICoreCollectionFactory>(eCoreIOCSearchScope.IncludeAncestors)?
                 .AsSingletonOf<CoreCollectionFactory>();
         }
     }

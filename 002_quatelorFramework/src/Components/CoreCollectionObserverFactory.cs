@@ -232,7 +232,7 @@ namespace quatelor.Framework.Components
             // The pool is requested as thread-safe because a single pool per (item, key) pair is
             // shared by every key splitter of those types, and those splitters may be used from
             // different threads.
-            return _instancePoolFactory.CreateInstancePool(nodeType, threadSafe: true);
+            return _instancePoolFactory.CreateInstancePool(nodeType, isThreadSafe: true);
         }
 
         /// <summary>
@@ -408,7 +408,7 @@ namespace quatelor.Framework.Components
         private ICoreInstancePool CreateSorterNodeInstancePool(Type typeOfItem)
         {
             var nodeType = typeof(CoreCollectionSorterNode<>).MakeGenericType(typeOfItem);
-            return _instancePoolFactory.CreateInstancePool(nodeType, threadSafe: true);
+            return _instancePoolFactory.CreateInstancePool(nodeType, isThreadSafe: true);
         }
 
         private ICoreCollectionSorter<TItem> CreateCollectionSorter<[DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.PublicProperties | DynamicallyAccessedMemberTypes.NonPublicProperties)] TItem>(
@@ -485,7 +485,7 @@ namespace quatelor.Framework.Components
         private ICoreInstancePool CreateCollectionSplitterNodeInstancePool(Type typeOfItem)
         {
             var nodeType = typeof(CoreCollectionSplitterNode<>).MakeGenericType(typeOfItem);
-            return _instancePoolFactory.CreateInstancePool(nodeType, threadSafe: true);
+            return _instancePoolFactory.CreateInstancePool(nodeType, isThreadSafe: true);
         }
 
         /// <summary>
@@ -595,7 +595,7 @@ namespace quatelor.Framework.Components
             // instead of allocating a new one.
             var setType = typeof(HashSet<>).MakeGenericType(branchType);
 
-            return _instancePoolFactory.CreateInstancePool(setType, threadSafe: true);
+            return _instancePoolFactory.CreateInstancePool(setType, isThreadSafe: true);
         }
 
         #endregion
@@ -636,8 +636,8 @@ namespace quatelor.Framework.Components
                 // with a cleanup callback.
                 return _owner._instancePoolFactory
                     .CreateInstancePool<CoreCollectionObserverNode<TItem>>(
-                        cleanupAction: CoreCollectionObserverNode<TItem>.Cleanup,
-                        threadSafe: true);
+                        cleanup: CoreCollectionObserverNode<TItem>.Cleanup,
+                        isThreadSafe: true);
             }
             #endregion
             #region Methods internal

@@ -19,7 +19,7 @@ namespace quatelor.Framework.Helpers
         /// </summary>
         /// <param name="itemTypes">An array of item types.</param>
         /// <returns>The type information as a tuple that contains the item count as the first, the item types next and the array of type info objects as the third member.</returns>
-        public static (int itemCount, IReadOnlyList<Type> itemTypes, IReadOnlyList<TypeInfo> itemTypeInfos)
+        public static (int ItemCount, IReadOnlyList<Type> ItemTypes, IReadOnlyList<TypeInfo> ItemTypeInfos)
             GetTypeInformation(params Type[] itemTypes)
         {
             // A null array is rejected here. An empty array passes and yields a count of 0 with

@@ -14,7 +14,7 @@ namespace quatelor.Framework.Models
 	/// List of strongly typed objects that can be accessed by index.<br />
 	/// </summary>
 	/// <typeparam name="TItem">Specifies the type of elements.</typeparam>
-    public class CoreArrayList<TItem> : CoreListBase<TItem>, ICoreArrayList<TItem>
+    public class CoreArrayList<TItem> : CoreListBase<TItem>, ICoreArrayList<TItem>, ICloneable
 	{
 		#region Private fields
 

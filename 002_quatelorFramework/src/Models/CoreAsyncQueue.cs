@@ -21,7 +21,7 @@ namespace quatelor.Framework.Models;
 /// </remarks>
 public sealed class CoreAsyncQueue<TItem>
     : CoreDisposable,
-      ICoreAsyncQueue<TItem>
+      ICoreAsyncQueue<TItem>, IObserver<TItem>, ICoreAsyncObserver<TItem>
 {
     /// <summary>
     /// Tracks whether the queue has been completed and no more items will be enqueued.

@@ -16,7 +16,7 @@ namespace quatelor.Framework.Models
     /// item has one node that counts its occurrences and watches its affected properties; branches
     /// live while they hold items or are in use through a token.
     /// </summary>
-    internal abstract class CoreCollectionKeySplitterBase<TClass, TInterface, TKey> : CoreCollectionKeySplitterBase, ICoreCollectionKeySplitter<TClass, TInterface, TKey>, ICoreCollectionKeySplitterNodeAdapter<TClass, TKey>, ICoreCollectionSplitterBranchBaseAdapter<TClass, TInterface>
+    internal abstract class CoreCollectionKeySplitterBase<TClass, TInterface, TKey> : CoreCollectionKeySplitterBase, ICoreCollectionKeySplitter<TClass, TInterface, TKey>, ICoreCollectionKeyBranchAccessor<TClass, TInterface, TKey>, ICoreCollectionKeySplitterNodeAdapter<TClass, TKey>, ICoreCollectionSplitterBranchBaseAdapter<TClass, TInterface>
         where TClass : TInterface
     {
         // Const

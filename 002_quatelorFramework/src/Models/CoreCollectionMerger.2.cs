@@ -205,6 +205,8 @@ internal sealed partial class CoreCollectionMerger<TItem> : ICoreCollectionMerge
             }
         }
 
+        partial void OnRefCounterChanged(int oldRefCounter, int newRefCounter);
+
         internal Node(CoreCollectionMerger<TItem> owner, int level)
         {
             _owner = owner;

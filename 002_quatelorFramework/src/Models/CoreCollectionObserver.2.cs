@@ -165,9 +165,8 @@ namespace quatelor.Framework.Models
             // tracked item.
             Items = newValue ?
                 _collectionFactory.CreateObservableCollection<TItem>(
-                    capacity: Count,
-                    equalityComparer: _equalityComparer,
-                    notifySize: false)
+                    initialCapacity: Count,
+                    equalityComparer: _equalityComparer)
                 :
                 null;
         }

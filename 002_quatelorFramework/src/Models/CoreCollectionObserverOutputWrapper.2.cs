@@ -513,11 +513,10 @@ namespace quatelor.Framework.Models
 
         private void OnHasItemsUserChanged(bool newValue)
         {
-            // Because skipEvents is false the collection raises its own events, which drive Count
-            // through Items_CollectionChanged.
+            // The collection raises its own events, which drive Count through
+            // Items_CollectionChanged.
             this.Items = newValue ? _collectionFactory
                 .CreateObservableCollection(
-                    skipEvents: false,
                     equalityComparer: _equalityComparer)
                        : null;
         }
@@ -592,7 +591,7 @@ namespace quatelor.Framework.Models
                 collectionFactory: _collectionFactory,
                 equalityComparer: equalityComparer,
                 useWeakEvents: useWeakEvents == eCoreTriState.UseDefault ? _useWeakEvents : useWeakEvents == eCoreTriState.True,
-                itemSourceProvider: this);
+                observer: this);
         }
 
         /// <summary>

@@ -136,7 +136,7 @@ internal abstract class CoreCollectionSortSpecifictaion
             var index = _sortDirections.FindIndex(x => ReferenceEquals(x.PropertyInfo, property));
             if (index == -1)
             {
-                var sortDirection = sortAscending != eCoreTriState.No
+                var sortDirection = sortAscending != eCoreTriState.False
                     ? ListSortDirection.Ascending : ListSortDirection.Descending;
 
                 _sortDirections.Insert(0, new CoreCollectionSortDirection(property, sortDirection, comparer: comparer));
@@ -148,7 +148,7 @@ internal abstract class CoreCollectionSortSpecifictaion
                 var currentSortDirection = _sortDirections[index].SortDirection;
 
                 ListSortDirection newSortDirection;
-                if (sortAscending == eCoreTriState.No)
+                if (sortAscending == eCoreTriState.False)
                 {
                     newSortDirection = ListSortDirection.Descending;
                 }
@@ -274,7 +274,7 @@ internal abstract class CoreCollectionSortSpecifictaion
     private static eCoreTriState ToTriState(ListSortDirection sortDirection)
         => sortDirection == ListSortDirection.Ascending
             ? eCoreTriState.True
-            : eCoreTriState.No;
+            : eCoreTriState.False;
 
     /// <summary>
     /// Comparers are compared by reference, so two equivalent comparer instances still count as a

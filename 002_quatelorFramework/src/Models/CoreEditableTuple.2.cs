@@ -198,11 +198,11 @@ namespace quatelor.Framework.Models
             // Negative indexes are checked before the fallthrough, so every other non-zero index
             // is reported as too high rather than too low.
             if (index < 0)
-                throw new CoreArgumentValueTooLowException(paramName: nameof(index), value: index, minValue: 0);
+                throw new CoreArgumentValueTooLowException(paramName: nameof(index), actualValue: index, lowerBoundary: 0);
 
             // The upper bound comes from the item count computed once per closed type in the
             // static constructor. For a count of 1 the reported maximum is 0.
-            throw new CoreArgumentValueTooHighException(paramName: nameof(index), value: index, maxValue: _itemCount - 1);
+            throw new CoreArgumentValueTooHighException(paramName: nameof(index), actualValue: index, upperBoundary: _itemCount - 1);
         }
 
         #endregion
@@ -227,11 +227,11 @@ namespace quatelor.Framework.Models
             }
 
             if (index < 0)
-                throw new CoreArgumentValueTooLowException(paramName: nameof(index), value: index, minValue: 0);
+                throw new CoreArgumentValueTooLowException(paramName: nameof(index), actualValue: index, lowerBoundary: 0);
 
             // Uses the same bound rule as GetItem, so both accessors report identical ranges for
             // an invalid index.
-            throw new CoreArgumentValueTooHighException(paramName: nameof(index), value: index, maxValue: _itemCount - 1);
+            throw new CoreArgumentValueTooHighException(paramName: nameof(index), actualValue: index, upperBoundary: _itemCount - 1);
         }
 
         #endregion

@@ -45,7 +45,7 @@ namespace quatelor.Framework.Models
 		/// Stores items as TItemClass in State.ClassList and exposes them as TItemInterface. Every
 		/// incoming item goes through the converter before it reaches the stored list.
 		/// </summary>
-		internal abstract class Collection<TItemClass, TItemInterface> : CoreListBase<TItemInterface>, ICorePolymorphList<TItemClass, TItemInterface>
+		internal abstract class Collection<TItemClass, TItemInterface> : CoreListBase<TItemInterface>, ICorePolymorphList<TItemClass, TItemInterface>, ICoreArrayList<TItemInterface>
 			where TItemClass : TItemInterface
 		{
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]

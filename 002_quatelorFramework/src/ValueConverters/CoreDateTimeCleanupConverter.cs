@@ -26,7 +26,7 @@ namespace quatelor.Framework.ValueConverters
                 throw new ArgumentNullException(nameof(timeProvider));
             _timeProvider = timeProvider;
             // UseUtc starts as FALSE, not as an unset state.
-            UseUtc = eCoreTriState.FALSE; // Recommended default
+            UseUtc = eCoreTriState.False; // Recommended default
         }
         public CoreDateTimeCleanupConverter() : this(new CoreSystemTimeProvider(new CoreProcessStartTimeProvider()))
         {

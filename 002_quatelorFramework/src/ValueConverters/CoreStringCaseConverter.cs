@@ -119,7 +119,7 @@ namespace quatelor.Framework.ValueConverters
 				case eCoreStringCase.Lower:
 					return (culture ?? CurrentCulture()).TextInfo.ToLower(value);
 				
-				case eCoreStringCase.FirstUpperInWord:
+				case eCoreStringCase.FirstUpper:
 				{
 					var stringWriter = _stringWriterInstancePool.GetInstance();
 					try

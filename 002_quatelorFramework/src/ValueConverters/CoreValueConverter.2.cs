@@ -27,6 +27,11 @@ namespace quatelor.Framework.ValueConverters
         public abstract object ConvertObjectBack(object value, CultureInfo culture = null, object parameter = null);
 
         /// <summary>
+        /// The culture used where a conversion is given none.
+        /// </summary>
+        protected static CultureInfo CurrentCulture() => CultureInfo.CurrentCulture;
+
+        /// <summary>
         /// The converter that runs this one backwards.
         /// </summary>
         internal abstract ICoreValueConverter GetReverseValueConverter();
