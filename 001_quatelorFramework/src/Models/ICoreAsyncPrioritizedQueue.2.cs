@@ -10,9 +10,9 @@ namespace quatelor.Framework.Models
   public interface ICoreAsyncPrioritizedQueue<TPriority, TItem> : ICoreAsyncPrioritizedQueue<TPriority>,
     ICorePrioritizedQueueInput<TPriority, TItem>
   {
-    IAsyncEnumerable<(TPriority priority, TItem item)> AsPrioritizedEnumerable { get; }
+    IAsyncEnumerable<(TPriority Priority, TItem Item)> AsPrioritizedEnumerable { get; }
 
-    IObserver<(TPriority priority, TItem item)> Observer { get; }
+    IObserver<(TPriority Priority, TItem Item)> Observer { get; }
 
     /// <summary>
     /// Observer that enqueues items without naming a priority.

@@ -8,7 +8,7 @@ using quatelor.Framework.MemberTemplates;
 namespace quatelor.Framework.Models;
 
 /// <inheritdoc cref="ICoreAsyncPrioritizedQueue{TPriority, TItem}" />
-public sealed class CoreAsyncPrioritizedQueue<TPriority, TItem> : ICoreAsyncPrioritizedQueue<TPriority, TItem>
+public sealed class CoreAsyncPrioritizedQueue<TPriority, TItem> : ICoreAsyncPrioritizedQueue<TPriority, TItem>, IObserver<(TPriority Priority, TItem Item)>, IObserver<TItem>, IAsyncEnumerable<(TPriority Priority, TItem Item)>
 {
     private bool _isCompleted;
 

@@ -25,7 +25,7 @@ namespace quatelor.Framework.Models;
 /// <para/>
 /// For details on how to prevent memory leaks and for additional details please refer remarks in <see cref="ICoreEventFactory.CreateGenericEvent{TDelegate,TEventArgs}"/> or <see cref="ICoreEventFactory.CreateGenericEvent{TDelegate,TEventArgs}(ICoreEventOwner)"/>.
 /// </remarks>
-public class CoreObservableCollection<TItem> : ICoreObservableCollection<TItem>
+public class CoreObservableCollection<TItem> : ICoreObservableCollection<TItem>, IList, ICoreIsReadOnly, INotifyCollectionChanged
 {
 #pragma warning disable
    /// <summary>

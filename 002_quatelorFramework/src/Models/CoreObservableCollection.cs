@@ -94,7 +94,7 @@ namespace quatelor.Framework.Models
         /// properties, and every event is raised with the owner as sender.
         /// </summary>
         internal abstract class BaseCollection<TItem>
-            : ICoreObservableCollection<TItem>
+            : ICoreObservableCollection<TItem>, ICoreReadOnlyObservableCollection<TItem>, IList, INotifyCollectionChanged
         {
             public bool IsSuspended => _flushActiveStep.IsSuspended;
 

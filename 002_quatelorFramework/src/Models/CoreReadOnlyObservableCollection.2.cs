@@ -4,7 +4,6 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using quatelor.Framework.Components;
-using quatelor.Framework.CoreEventExtension;
 using quatelor.Framework.Exceptions;
 using quatelor.Framework.MemberTemplates;
 
@@ -15,7 +14,7 @@ namespace quatelor.Framework.Models;
 /// own, so every read reflects the wrapped collection at the time of the call.
 /// </summary>
 internal sealed class CoreReadOnlyObservableCollection<TBaseItem, TDerivedItem> :
-    ICoreReadOnlyObservableCollection<TBaseItem>
+    ICoreReadOnlyObservableCollection<TBaseItem>, IList<TBaseItem>, IList, INotifyCollectionChanged
     where TDerivedItem : TBaseItem
 {
     private readonly CoreObservableCollection.BaseCollection<TDerivedItem> _baseCollection;

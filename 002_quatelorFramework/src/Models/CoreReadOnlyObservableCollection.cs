@@ -13,7 +13,7 @@ namespace quatelor.Framework.Models;
 /// Read-only wrapper over an observable collection's backing store, sharing its data and change
 /// events.
 /// </summary>
-public sealed class CoreReadOnlyObservableCollection<TItem> : ICoreReadOnlyObservableCollection<TItem>
+public sealed class CoreReadOnlyObservableCollection<TItem> : ICoreReadOnlyObservableCollection<TItem>, IList<TItem>, IList, INotifyCollectionChanged
 {
     private readonly CoreObservableCollection.BaseCollection<TItem> _baseCollection;
 
