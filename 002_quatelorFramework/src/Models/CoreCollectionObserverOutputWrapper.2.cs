@@ -513,11 +513,10 @@ namespace quatelor.Framework.Models
 
         private void OnHasItemsUserChanged(bool newValue)
         {
-            // Because skipEvents is false the collection raises its own events, which drive Count
-            // through Items_CollectionChanged.
+            // The collection raises its own events, which drive Count through
+            // Items_CollectionChanged.
             this.Items = newValue ? _collectionFactory
                 .CreateObservableCollection(
-                    skipEvents: false,
                     equalityComparer: _equalityComparer)
                        : null;
         }
@@ -591,8 +590,8 @@ namespace quatelor.Framework.Models
                 collectionHelper: _collectionHelper,
                 collectionFactory: _collectionFactory,
                 equalityComparer: equalityComparer,
-                useWeakEvents: useWeakEvents == eCoreTriState.Unset ? _useWeakEvents : useWeakEvents == eCoreTriState.Yes,
-                itemSourceProvider: this);
+                useWeakEvents: useWeakEvents == eCoreTriState.UseDefault ? _useWeakEvents : useWeakEvents == eCoreTriState.True,
+                observer: this);
         }
 
         /// <summary>
