@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 
-using quatelor.Framework.Descriptors;
 using quatelor.Framework.MemberTemplates;
 
 namespace quatelor.Framework

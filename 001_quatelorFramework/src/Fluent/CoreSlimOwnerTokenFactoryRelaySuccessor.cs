@@ -1,6 +1,5 @@
 using quatelor.Framework.Components;
 using quatelor.Framework.Exceptions;
-using quatelor.Framework.Extensions;
 using quatelor.Framework.Models;
 using System;
 using System.Threading.Tasks;

@@ -22,7 +22,7 @@ public interface ICoreOwnerTokenFactoryRelayCallbackSelector<out TToken, in TCal
 /// <summary>
 /// Inherits both callback sets, so a callback may ignore the instance or receive it as an argument.
 /// </summary>
-public interface ICoreOwnerTokenFactoryRelayInstanceCallbackSelector<out TInstance>
+public interface ICoreOwnerTokenFactoryRelayInstanceCallbackSelector<TInstance>
     : ICoreOwnerTokenFactoryRelayCallbackSelector<ICoreOwnerToken<TInstance>, Action, Func<Task>, Func<ValueTask>>,
         ICoreOwnerTokenFactoryRelayCallbackSelector<ICoreOwnerToken<TInstance>, Action<TInstance>, Func<TInstance, Task>, Func<TInstance, ValueTask>>
 {
@@ -32,8 +32,34 @@ public interface ICoreOwnerTokenFactoryRelayInstanceCallbackSelector<out TInstan
 /// <summary>
 /// Callbacks receive the key; a further WithInstance adds the instance.
 /// </summary>
-public interface ICoreOwnerTokenFactoryRelayKeyCallbackSelector<out TKey>
+public interface ICoreOwnerTokenFactoryRelayKeyCallbackSelector<TKey>
     : ICoreOwnerTokenFactoryRelayCallbackSelector<ICoreOwnerToken, Action<TKey>, Func<TKey, Task>, Func<TKey, ValueTask>>
 {
     ICoreOwnerTokenFactoryRelayKeyCallbackSelector<TKey, TInstance> WithInstance<TInstance>(TInstance instance);
+}
+
+/// <summary>
+/// Untyped marker of the relay callback selectors.
+/// </summary>
+public interface ICoreOwnerTokenFactoryRelayCallbackSelector
+{
+}
+
+/// <summary>
+/// Relay with an instance exposed through an interface type; the callbacks get the class.
+/// </summary>
+public interface ICoreOwnerTokenFactoryRelayInstanceCallbackSelector<TInstanceClass, TInstanceInterface>
+    : ICoreOwnerTokenFactoryRelayCallbackSelector<ICoreOwnerToken<TInstanceInterface>, Action, Func<Task>, Func<ValueTask>>,
+        ICoreOwnerTokenFactoryRelayCallbackSelector<ICoreOwnerToken<TInstanceInterface>, Action<TInstanceClass>, Func<TInstanceClass, Task>, Func<TInstanceClass, ValueTask>>
+    where TInstanceClass : TInstanceInterface
+{
+}
+
+/// <summary>
+/// Relay with a key and an instance; the callbacks get the key, or the key and the instance.
+/// </summary>
+public interface ICoreOwnerTokenFactoryRelayKeyCallbackSelector<TKey, TInstance>
+    : ICoreOwnerTokenFactoryRelayCallbackSelector<ICoreOwnerToken<TInstance>, Action<TKey>, Func<TKey, Task>, Func<TKey, ValueTask>>,
+        ICoreOwnerTokenFactoryRelayCallbackSelector<ICoreOwnerToken<TInstance>, Action<TKey, TInstance>, Func<TKey, TInstance, Task>, Func<TKey, TInstance, ValueTask>>
+{
 }

@@ -17,3 +17,10 @@ public interface ICoreSlimOwnerTokenFactoryRelayCallbackSelector<TToken, out TSu
     TSuccessor CallAsync(TCallbackAsyncTask callback);
     TSuccessor CallAsync(TCallbackAsyncValueTask callback);
 }
+
+/// <summary>
+/// Untyped marker of the slim relay callback selectors.
+/// </summary>
+public interface ICoreSlimOwnerTokenFactoryRelayCallbackSelector
+{
+}

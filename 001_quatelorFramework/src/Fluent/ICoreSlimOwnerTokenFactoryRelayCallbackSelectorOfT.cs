@@ -22,3 +22,21 @@ public interface ICoreSlimOwnerTokenFactoryRelayCallbackSelectorWithKey<TKey>
 {
     CoreSlimOwnerTokenFactoryRelayCallbackSelectorWithKey<TKey, TInstance> WithInstance<TInstance>(TInstance instance);
 }
+
+/// <summary>
+/// Instance exposed through an interface type; the callbacks get the class.
+/// </summary>
+public interface ICoreSlimOwnerTokenFactoryRelayCallbackSelectorWithInstance<TInstanceClass, TInstanceInterface>
+    : ICoreSlimOwnerTokenFactoryRelayCallbackSelector<CoreSlimOwnerToken<TInstanceInterface>, CoreSlimOwnerTokenFactoryRelaySuccessorWithInstance<TInstanceClass, TInstanceInterface>, Action<TInstanceClass>, Func<TInstanceClass, Task>, Func<TInstanceClass, ValueTask>>
+    where TInstanceClass : class, TInstanceInterface
+{
+}
+
+/// <summary>
+/// Key and instance; the callbacks get the key, or the key and the instance.
+/// </summary>
+public interface ICoreSlimOwnerTokenFactoryRelayCallbackSelectorWithKey<TKey, TInstance>
+    : ICoreSlimOwnerTokenFactoryRelayCallbackSelector<CoreSlimOwnerToken<TInstance>, CoreSlimOwnerTokenFactoryRelaySuccessorWithKey<TKey, TInstance>, Action<TKey>, Func<TKey, Task>, Func<TKey, ValueTask>>,
+        ICoreSlimOwnerTokenFactoryRelayCallbackSelector<CoreSlimOwnerToken<TInstance>, CoreSlimOwnerTokenFactoryRelaySuccessorWithKey<TKey, TInstance>, Action<TKey, TInstance>, Func<TKey, TInstance, Task>, Func<TKey, TInstance, ValueTask>>
+{
+}

@@ -9,3 +9,11 @@ public interface ICoreSlimOwnerTokenFactorySuccessor : ICoreOwnerTokenFactorySuc
 {
     new CoreSlimOwnerToken Create();
 }
+
+/// <summary>
+/// Typed form; Create returns the struct token without boxing.
+/// </summary>
+public interface ICoreSlimOwnerTokenFactorySuccessor<TToken> : ICoreOwnerTokenFactorySuccessor<TToken>
+    where TToken : struct, ICoreOwnerToken
+{
+}

@@ -23,4 +23,11 @@ namespace quatelor.Framework.Models
 
 		#endregion
 	}
+
+	/// <summary>
+	/// Untyped view of a pool of instances.
+	/// </summary>
+	public interface ICoreInstancePool : ICoreInstancePoolBase
+	{
+	}
 }

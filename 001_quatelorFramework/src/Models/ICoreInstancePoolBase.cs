@@ -23,4 +23,11 @@ namespace quatelor.Framework.Models
 
 		#endregion
 	}
+
+	/// <summary>
+	/// Untyped view of a pool, for pools created from a Type.
+	/// </summary>
+	public interface ICoreInstancePoolBase : ICoreClear, ICoreIsThreadSafeProperty
+	{
+	}
 }

@@ -11,10 +11,10 @@ namespace quatelor.Framework.Models
 	/// </summary>
 	/// <typeparam name="TInstance">
 	/// <para>
-	/// The type of instances contained in the pool (the only constraints are that the type of instances is a class type and implements <see cref="IDisposable"/>).
+	/// The type of instances contained in the pool; instances that implement <see cref="IDisposable"/> or <see cref="IAsyncDisposable"/> are disposed.
 	/// </para>
 	/// </typeparam>
-	public interface ICoreInstancePoolDisposable<TInstance> : ICoreInstancePoolDisposable, ICoreInstancePool, ICoreInstancePool<TInstance> where TInstance : class, IDisposable
+	public interface ICoreInstancePoolDisposable<TInstance> : ICoreInstancePoolDisposable, ICoreInstancePool, ICoreInstancePool<TInstance>
 	{
 		#region Methods
 
@@ -31,5 +31,12 @@ namespace quatelor.Framework.Models
 		bool Recycle(TInstance instance, NCObject p1 = null, bool autoDispose = true);
 
 		#endregion
+	}
+
+	/// <summary>
+	/// Untyped view of a pool whose instances are disposed when the pool does not keep them.
+	/// </summary>
+	public interface ICoreInstancePoolDisposable : ICoreInstancePool
+	{
 	}
 }

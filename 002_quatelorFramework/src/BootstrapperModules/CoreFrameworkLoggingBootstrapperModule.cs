@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 using quatelor.Framework.Attributes;
 using quatelor.Framework.Components;
-using quatelor.Framework.Constants;
 using quatelor.Framework.Helpers;
 using quatelor.Framework.MemberTemplates;
 using quatelor.Framework.Models;

@@ -3,7 +3,6 @@ using quatelor.Framework.Components;
 using quatelor.Framework.Enums;
 using quatelor.Framework.Helpers;
 using quatelor.Framework.Models;
-using quatelor.Framework.ObjectActivation;
 
 namespace quatelor.Framework.BootstrapperModules;
 

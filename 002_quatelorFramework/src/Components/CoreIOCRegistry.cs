@@ -7,7 +7,6 @@ using quatelor.Framework.Common;
 using quatelor.Framework.Enums;
 using quatelor.Framework.Exceptions;
 using quatelor.Framework.Fluent;
-using quatelor.Framework.Internal;
 using quatelor.Framework.MemberTemplates;
 
 namespace quatelor.Framework.Components;

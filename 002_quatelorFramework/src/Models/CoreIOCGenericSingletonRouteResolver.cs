@@ -1,6 +1,5 @@
 using quatelor.Framework.Components;
 using quatelor.Framework.Exceptions;
-using quatelor.Framework.Extenders;
 
 using System;
 using System.Collections.Concurrent;
