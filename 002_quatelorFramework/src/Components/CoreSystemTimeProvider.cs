@@ -1,6 +1,5 @@
 using quatelor.Framework.Enums;
 using quatelor.Framework.Exceptions;
-using quatelor.Framework.Interfaces.Components;
 using quatelor.Framework.Models;
 using System;
 using System.Diagnostics;
@@ -118,7 +117,7 @@ public sealed class CoreSystemTimeProvider : ICoreSystemTimeProvider
     }
 
     /// <inheritdoc />
-    public DateTime Cleanup(DateTime value, NCObject? id = null, eCoreTriState useUtc = eCoreTriState.Detect)
+    public DateTime Cleanup(DateTime value, NCObject? id = null, eCoreTriState useUtc = eCoreTriState.UseDefault)
     {
         if (value.Kind != DateTimeKind.Unspecified)
             return value;
