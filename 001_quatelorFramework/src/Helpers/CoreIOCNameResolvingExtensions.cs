@@ -17,8 +17,8 @@ public static class CoreIOCNameResolvingExtensions
         return value switch
         {
             eCoreIOCNameResolving.Default       => @default,
-            eCoreIOCNameResolving.WithInstance  => value,
-            eCoreIOCNameResolving.WithoutAttach => value,
+            eCoreIOCNameResolving.NameOnly  => value,
+            eCoreIOCNameResolving.NameFirst => value,
             _                                   => throw new CoreArgumentOutOfRangeException(nameof(value), value)
         };
     }
@@ -41,8 +41,8 @@ public static class CoreIOCNameResolvingExtensions
         return value switch
         {
             eCoreIOCNameResolving.Default       => instanceName == null ? withoutInstanceName : withInstanceName,
-            eCoreIOCNameResolving.WithInstance  => value,
-            eCoreIOCNameResolving.WithoutAttach => value,
+            eCoreIOCNameResolving.NameOnly  => value,
+            eCoreIOCNameResolving.NameFirst => value,
             _                                   => throw new CoreArgumentOutOfRangeException(nameof(value), value)
         };
     }

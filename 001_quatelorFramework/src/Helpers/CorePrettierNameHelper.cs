@@ -88,7 +88,7 @@ namespace quatelor.Framework.Helpers
         /// of the CLR name with backtick arity. A null type gives null.
         /// </summary>
         [return: NotNullIfNotNull("type")]
-        public static string? ToPrettierString(Type? type)
+        public static string? ToPrettierString(this Type? type)
         {
             if (type == null)
             {

@@ -730,7 +730,7 @@ namespace quatelor.Framework.Components
         /// </summary>
         private ICoreOwnerTokenFactory GetTokenFactory()
         {
-            if (TryGetInstance(typeof(ICoreOwnerTokenFactory), instanceName: null, eCoreIOCNameResolving.Exact, out var tokenFactory))
+            if (TryGetInstance(typeof(ICoreOwnerTokenFactory), instanceName: null, eCoreIOCNameResolving.NameOnly, out var tokenFactory))
                 return (ICoreOwnerTokenFactory)tokenFactory;
 
             if (!IsRootContainer)
@@ -743,7 +743,7 @@ namespace quatelor.Framework.Components
 
         private ICoreInstancePoolFactory GetInstancePoolFactory()
         {
-            if (TryGetInstance(typeof(ICoreInstancePoolFactory), instanceName: null, eCoreIOCNameResolving.Exact, out var instancePoolFactory))
+            if (TryGetInstance(typeof(ICoreInstancePoolFactory), instanceName: null, eCoreIOCNameResolving.NameOnly, out var instancePoolFactory))
                 return (ICoreInstancePoolFactory)instancePoolFactory;
 
             if (!IsRootContainer)
@@ -756,7 +756,7 @@ namespace quatelor.Framework.Components
 
         private ICoreCollectionHelper GetCollectionHelper()
         {
-            if (TryGetInstance(typeof(ICoreCollectionHelper), instanceName: null, eCoreIOCNameResolving.Exact, out var collectionHelper))
+            if (TryGetInstance(typeof(ICoreCollectionHelper), instanceName: null, eCoreIOCNameResolving.NameOnly, out var collectionHelper))
                 return (ICoreCollectionHelper)collectionHelper;
 
             if (!IsRootContainer)
@@ -769,7 +769,7 @@ namespace quatelor.Framework.Components
 
         private ICoreReflectionHelper GetReflectionHelper()
         {
-            if (TryGetInstance(typeof(ICoreReflectionHelper), instanceName: null, eCoreIOCNameResolving.Exact, out var reflectionHelper))
+            if (TryGetInstance(typeof(ICoreReflectionHelper), instanceName: null, eCoreIOCNameResolving.NameOnly, out var reflectionHelper))
                 return (ICoreReflectionHelper)reflectionHelper;
 
             if (!IsRootContainer)
@@ -789,7 +789,7 @@ namespace quatelor.Framework.Components
             if (_rootRegistrationFactory != null)
                 return _rootRegistrationFactory;
 
-            if (TryGetInstance(typeof(ICoreIOCRegistrationFactory), instanceName: null, eCoreIOCNameResolving.Exact, out var registrationFactory))
+            if (TryGetInstance(typeof(ICoreIOCRegistrationFactory), instanceName: null, eCoreIOCNameResolving.NameOnly, out var registrationFactory))
                 return (ICoreIOCRegistrationFactory)registrationFactory;
 
             if (!IsRootContainer)
@@ -966,7 +966,7 @@ namespace quatelor.Framework.Components
         /// </summary>
         private bool TryGetRegistration(Type typeOfInstance, string? instanceName, eCoreIOCNameResolving nameResolving, eCoreIOCSearchScope searchScope, [MaybeNullWhen(returnValue: false)] out CoreIOCRegistrationBase registration)
         {
-            nameResolving = nameResolving.Resolve(eCoreIOCNameResolving.BestMatch);
+            nameResolving = nameResolving.Resolve(eCoreIOCNameResolving.NameFirst);
 
             CoreIOCRegistrationBase? closestRegistration = null;
             // Must be called with at least the read lock held.
@@ -1031,7 +1031,7 @@ namespace quatelor.Framework.Components
             where TRegistration : class, ICoreIOCRegistrationBase
         {
             // The name-resolving mode also depends on whether an instance name was given.
-            nameResolving = nameResolving.Resolve(instanceName, eCoreIOCNameResolving.BestMatch, eCoreIOCNameResolving.FallbackToOriginal);
+            nameResolving = nameResolving.Resolve(instanceName, eCoreIOCNameResolving.NameFirst, eCoreIOCNameResolving.NameFirst);
 
             var typeSet = TypeSetPool.GetInstance();
             try

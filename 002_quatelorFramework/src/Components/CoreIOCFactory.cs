@@ -60,7 +60,7 @@ namespace quatelor.Framework.Components
         /// <summary>
         /// Overloads without a filter apply All.
         /// </summary>
-        private const eCoreIOCMappingFilter DefaultMappingFilter = eCoreIOCMappingFilter.All;
+        private const eCoreIOCMappingFilter DefaultMappingFilter = eCoreIOCMappingFilter.Singleton | eCoreIOCMappingFilter.Transient | eCoreIOCMappingFilter.Scoped;
 
         /// <summary>
         /// The container that does the actual work. A scope factory holds its child container,
@@ -1649,7 +1649,7 @@ namespace quatelor.Framework.Components
             var success = Container.TryGetOrCreateInstance(
                 registration.TypeOfInstance,
                 registration.InstanceName,
-                eCoreIOCNameResolving.Exact,
+                eCoreIOCNameResolving.NameOnly,
                 CoreIOCEmptyParameterDictionary.DefaultInstance,
                 out var result,
                 out var exception
@@ -1672,7 +1672,7 @@ namespace quatelor.Framework.Components
             return Container.TryGetOrCreateInstance(
                 registration.TypeOfInstance,
                 registration.InstanceName,
-                eCoreIOCNameResolving.Exact,
+                eCoreIOCNameResolving.NameOnly,
                 CoreIOCEmptyParameterDictionary.DefaultInstance,
                 out instance
             );

@@ -58,7 +58,7 @@ internal sealed class CoreIOCInstanceEnumerator<TInstance> : CoreIOCInstanceEnum
     /// </summary>
     [CoreIOCConstructor]
     internal CoreIOCInstanceEnumerator(ICoreIOCFactory factory)
-    { _factory = factory; _instanceName = null;  _nameResolving = eCoreIOCNameResolving.Regular; }
+    { _factory = factory; _instanceName = null;  _nameResolving = eCoreIOCNameResolving.NameFirst; }
 }
 
 internal abstract class CoreIOCInstanceEnumeratorFactory

@@ -70,7 +70,7 @@ internal sealed class CoreIOCInstanceProvider<TInstance>
 
         if (!this.Container.TryGetOrCreateInstance(
                 registration.TypeOfInstance, registration.InstanceName,
-                eCoreIOCNameResolving.Exact,
+                eCoreIOCNameResolving.NameOnly,
                 CoreIOCEmptyParameterDictionary.DefaultInstance,
                 out instance, out exception))
         {
@@ -99,7 +99,7 @@ internal sealed class CoreIOCInstanceProvider<TInstance>
 
         if (!this.Container.TryGetOrCreateInstance(
             registration.TypeOfInstance, registration.InstanceName,
-            eCoreIOCNameResolving.Exact,
+            eCoreIOCNameResolving.NameOnly,
             CoreIOCEmptyParameterDictionary.DefaultInstance,
             out instanceObject))
         {

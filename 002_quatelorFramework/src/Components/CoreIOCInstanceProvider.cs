@@ -39,10 +39,10 @@ internal abstract class CoreIOCInstanceProvider
         // is a scope, so providers on a root container never see scope registrations.
         get
         {
-            var filter = eCoreIOCMappingFilter.AllStandard;
+            var filter = eCoreIOCMappingFilter.Singleton | eCoreIOCMappingFilter.Transient | eCoreIOCMappingFilter.Scoped;
 
             if (this.Container.IsScope)
-                filter |= eCoreIOCMappingFilter.ScopeFilter;
+                filter |= eCoreIOCMappingFilter.Scoped;
 
             return filter;
         }
@@ -115,7 +115,7 @@ internal abstract class CoreIOCInstanceProvider
         // ignoring this provider's NameResolving, so it hits precisely the named registration.
         if (!this.Container.TryGetOrCreateInstance(
                 registration.TypeOfInstance, registration.InstanceName,
-                eCoreIOCNameResolving.Exact,
+                eCoreIOCNameResolving.NameOnly,
                 CoreIOCEmptyParameterDictionary.DefaultInstance,
                 out instance, out exception))
         {
@@ -142,7 +142,7 @@ internal abstract class CoreIOCInstanceProvider
 
         return this.Container.TryGetOrCreateInstance(
             registration.TypeOfInstance, registration.InstanceName,
-            eCoreIOCNameResolving.Exact,
+            eCoreIOCNameResolving.NameOnly,
             CoreIOCEmptyParameterDictionary.DefaultInstance,
             out instance);
     }

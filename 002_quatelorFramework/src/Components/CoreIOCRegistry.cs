@@ -55,7 +55,7 @@ public sealed class CoreIOCRegistry
 
         // An unnamed query passes a null name with NullFails; the name-taking overloads reject
         // null themselves, so null only reaches the adapter through this path.
-        return CanCreateInstanceInternal(typeOfInstance, null, eCoreIOCNameResolving.NullFails);
+        return CanCreateInstanceInternal(typeOfInstance, null, eCoreIOCNameResolving.NameOnly);
     }
 
     public bool CanCreateInstance(Type typeOfInstance, string instanceName)
@@ -70,7 +70,7 @@ public sealed class CoreIOCRegistry
             throw new ArgumentNullException(nameof(instanceName));
         }
 
-        return CanCreateInstanceInternal(typeOfInstance, instanceName, eCoreIOCNameResolving.NullFails);
+        return CanCreateInstanceInternal(typeOfInstance, instanceName, eCoreIOCNameResolving.NameOnly);
     }
 
     public bool CanCreateInstance(Type typeOfInstance, string instanceName, eCoreIOCNameResolving nameResolving)
@@ -97,7 +97,7 @@ public sealed class CoreIOCRegistry
     {
         // No null check is needed because typeof always yields a non-null Type; the class
         // constraint keeps value types out of these generic queries.
-        return CanCreateInstanceInternal(typeof(TInstance), null, eCoreIOCNameResolving.NullFails);
+        return CanCreateInstanceInternal(typeof(TInstance), null, eCoreIOCNameResolving.NameOnly);
     }
 
     public bool CanCreateInstanceOf<TInstance>(string instanceName)
@@ -108,7 +108,7 @@ public sealed class CoreIOCRegistry
             throw new ArgumentNullException(nameof(instanceName));
         }
 
-        return CanCreateInstanceInternal(typeof(TInstance), instanceName, eCoreIOCNameResolving.NullFails);
+        return CanCreateInstanceInternal(typeof(TInstance), instanceName, eCoreIOCNameResolving.NameOnly);
     }
 
     public bool CanCreateInstanceOf<TInstance>(string instanceName, eCoreIOCNameResolving nameResolving)
@@ -148,7 +148,7 @@ public sealed class CoreIOCRegistry
 
         // Overloads without fromScope always pass false, so only the guarded overloads can ask
         // about scope-level availability.
-        return CanGetInstanceInternal(typeOfInstance, null, eCoreIOCNameResolving.NullFails, false);
+        return CanGetInstanceInternal(typeOfInstance, null, eCoreIOCNameResolving.NameOnly, false);
     }
 
     /// <summary>
@@ -162,7 +162,7 @@ public sealed class CoreIOCRegistry
             throw new ArgumentNullException(nameof(typeOfInstance));
         }
 
-        return CanGetInstanceInternal(typeOfInstance, null, eCoreIOCNameResolving.NullFails, fromScope);
+        return CanGetInstanceInternal(typeOfInstance, null, eCoreIOCNameResolving.NameOnly, fromScope);
     }
 
     public bool CanGetInstance(Type typeOfInstance, string instanceName)
@@ -177,7 +177,7 @@ public sealed class CoreIOCRegistry
             throw new ArgumentNullException(nameof(instanceName));
         }
 
-        return CanGetInstanceInternal(typeOfInstance, instanceName, eCoreIOCNameResolving.NullFails, false);
+        return CanGetInstanceInternal(typeOfInstance, instanceName, eCoreIOCNameResolving.NameOnly, false);
     }
 
     public bool CanGetInstance(Type typeOfInstance, string instanceName, NCObject? namedArgumentGuard = null, bool fromScope = false)
@@ -192,7 +192,7 @@ public sealed class CoreIOCRegistry
             throw new ArgumentNullException(nameof(instanceName));
         }
 
-        return CanGetInstanceInternal(typeOfInstance, instanceName, eCoreIOCNameResolving.NullFails, fromScope);
+        return CanGetInstanceInternal(typeOfInstance, instanceName, eCoreIOCNameResolving.NameOnly, fromScope);
     }
 
     public bool CanGetInstance(Type typeOfInstance, string instanceName, eCoreIOCNameResolving nameResolving)
@@ -232,13 +232,13 @@ public sealed class CoreIOCRegistry
     public bool CanGetInstanceOf<TInstance>()
         where TInstance : class
     {
-        return CanGetInstanceInternal(typeof(TInstance), null, eCoreIOCNameResolving.NullFails, false);
+        return CanGetInstanceInternal(typeof(TInstance), null, eCoreIOCNameResolving.NameOnly, false);
     }
 
     public bool CanGetInstanceOf<TInstance>(NCObject? namedArgumentGuard = null, bool fromScope = false)
         where TInstance : class
     {
-        return CanGetInstanceInternal(typeof(TInstance), null, eCoreIOCNameResolving.NullFails, fromScope);
+        return CanGetInstanceInternal(typeof(TInstance), null, eCoreIOCNameResolving.NameOnly, fromScope);
     }
 
     public bool CanGetInstanceOf<TInstance>(string instanceName)
@@ -249,7 +249,7 @@ public sealed class CoreIOCRegistry
             throw new ArgumentNullException(nameof(instanceName));
         }
 
-        return CanGetInstanceInternal(typeof(TInstance), instanceName, eCoreIOCNameResolving.NullFails, false);
+        return CanGetInstanceInternal(typeof(TInstance), instanceName, eCoreIOCNameResolving.NameOnly, false);
     }
 
     public bool CanGetInstanceOf<TInstance>(string instanceName, NCObject? namedArgumentGuard = null, bool fromScope = false)
@@ -260,7 +260,7 @@ public sealed class CoreIOCRegistry
             throw new ArgumentNullException(nameof(instanceName));
         }
 
-        return CanGetInstanceInternal(typeof(TInstance), instanceName, eCoreIOCNameResolving.NullFails, fromScope);
+        return CanGetInstanceInternal(typeof(TInstance), instanceName, eCoreIOCNameResolving.NameOnly, fromScope);
     }
 
     public bool CanGetInstanceOf<TInstance>(string instanceName, eCoreIOCNameResolving nameResolving)
@@ -511,7 +511,7 @@ public sealed class CoreIOCRegistry
 
         // A null name together with NullFails selects the unnamed registration; the named
         // overloads reject null so that an explicit name is never silently treated as unnamed.
-        return TryGetLifetimeInternal(typeOfInstance, null, eCoreIOCNameResolving.NullFails, out lifetime);
+        return TryGetLifetimeInternal(typeOfInstance, null, eCoreIOCNameResolving.NameOnly, out lifetime);
     }
 
     /// <inheritdoc/>
@@ -527,7 +527,7 @@ public sealed class CoreIOCRegistry
             throw new ArgumentNullException(nameof(instanceName));
         }
 
-        return TryGetLifetimeInternal(typeOfInstance, instanceName, eCoreIOCNameResolving.NullFails, out lifetime);
+        return TryGetLifetimeInternal(typeOfInstance, instanceName, eCoreIOCNameResolving.NameOnly, out lifetime);
     }
 
     /// <inheritdoc/>
@@ -550,7 +550,7 @@ public sealed class CoreIOCRegistry
     public bool TryGetLifetimeOf<TInstance>(out eCoreIOCLifetime lifetime)
         where TInstance : class
     {
-        return TryGetLifetimeInternal(typeof(TInstance), null, eCoreIOCNameResolving.NullFails, out lifetime);
+        return TryGetLifetimeInternal(typeof(TInstance), null, eCoreIOCNameResolving.NameOnly, out lifetime);
     }
 
     /// <inheritdoc/>
@@ -562,7 +562,7 @@ public sealed class CoreIOCRegistry
             throw new ArgumentNullException(nameof(instanceName));
         }
 
-        return TryGetLifetimeInternal(typeof(TInstance), instanceName, eCoreIOCNameResolving.NullFails, out lifetime);
+        return TryGetLifetimeInternal(typeof(TInstance), instanceName, eCoreIOCNameResolving.NameOnly, out lifetime);
     }
 
     /// <inheritdoc/>
@@ -598,7 +598,7 @@ public sealed class CoreIOCRegistry
             throw new ArgumentNullException(nameof(typeOfInstance));
         }
 
-        return GetLifetimeInternal(typeOfInstance, null, eCoreIOCNameResolving.NullFails);
+        return GetLifetimeInternal(typeOfInstance, null, eCoreIOCNameResolving.NameOnly);
     }
 
     /// <inheritdoc/>
@@ -614,7 +614,7 @@ public sealed class CoreIOCRegistry
             throw new ArgumentNullException(nameof(instanceName));
         }
 
-        return GetLifetimeInternal(typeOfInstance, instanceName, eCoreIOCNameResolving.NullFails);
+        return GetLifetimeInternal(typeOfInstance, instanceName, eCoreIOCNameResolving.NameOnly);
     }
 
     /// <inheritdoc/>
@@ -637,7 +637,7 @@ public sealed class CoreIOCRegistry
     public eCoreIOCLifetime GetLifetimeOf<TInstance>()
         where TInstance : class
     {
-        return GetLifetimeInternal(typeof(TInstance), null, eCoreIOCNameResolving.NullFails);
+        return GetLifetimeInternal(typeof(TInstance), null, eCoreIOCNameResolving.NameOnly);
     }
 
     /// <inheritdoc/>
@@ -649,7 +649,7 @@ public sealed class CoreIOCRegistry
             throw new ArgumentNullException(nameof(instanceName));
         }
 
-        return GetLifetimeInternal(typeof(TInstance), instanceName, eCoreIOCNameResolving.NullFails);
+        return GetLifetimeInternal(typeof(TInstance), instanceName, eCoreIOCNameResolving.NameOnly);
     }
 
     /// <inheritdoc/>

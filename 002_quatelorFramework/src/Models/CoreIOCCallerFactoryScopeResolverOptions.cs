@@ -63,7 +63,7 @@ namespace quatelor.Framework.Models
         {
             // Only the Own filter considers ownership. A Null option also opts out, and both cases
             // return Null, so parent scopes are not used.
-            if (filter != eCoreIOCMappingFilter.Own || OwnedByScope == eCoreTriState.Null)
+            if (filter != eCoreIOCMappingFilter.Scoped || OwnedByScope == eCoreTriState.Null)
             {
                 return eCoreTriState.Null;
             }

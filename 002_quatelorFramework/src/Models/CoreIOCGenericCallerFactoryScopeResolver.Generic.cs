@@ -43,7 +43,7 @@ internal abstract class CoreIOCGenericCallerFactoryScopeResolver : CoreIOCGeneri
     {
         // Only scope-filtered registrations cache in the scope; every other filter builds a new
         // instance on each call.
-        if (Filter == eCoreIOCMappingFilter.Scope)
+        if (Filter == eCoreIOCMappingFilter.Scoped)
         {
             var cacheKey = GetCacheKey(requestedType);
             var objectCache = factory.ScopeInstanceCache;

@@ -16,7 +16,7 @@ internal sealed class CoreIOCGenericInstancePerCallRegistration : CoreIOCGeneric
 	/// <summary>
 	/// Filter and lifetime are fixed by the class, not taken from the constructor.
 	/// </summary>
-	public override eCoreIOCMappingFilter Filter => eCoreIOCMappingFilter.GenericTransient;
+	public override eCoreIOCMappingFilter Filter => eCoreIOCMappingFilter.Transient;
 	public override eCoreIOCLifetime Lifetime => eCoreIOCLifetime.InstancePerCall;
 
 	internal CoreIOCGenericCallerFactoryScopeResolver Resolver { get; }

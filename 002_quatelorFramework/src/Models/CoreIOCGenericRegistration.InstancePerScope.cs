@@ -13,7 +13,7 @@ internal sealed class CoreIOCGenericInstancePerScopeRegistration : CoreIOCGeneri
 {
 	public override Type TypeOfInstance { get; }
 
-	public override eCoreIOCMappingFilter Filter => eCoreIOCMappingFilter.GenericScoped;
+	public override eCoreIOCMappingFilter Filter => eCoreIOCMappingFilter.Scoped;
 	public override eCoreIOCLifetime Lifetime => eCoreIOCLifetime.InstancePerScope;
 
 	internal CoreIOCGenericCallerFactoryScopeResolver Resolver { get; }

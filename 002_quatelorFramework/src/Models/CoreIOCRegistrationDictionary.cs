@@ -140,7 +140,7 @@ namespace quatelor.Framework.Models
                     return true;
                 }
                 // Strict mode never substitutes the default for a missing name.
-                if (nameResolving == eCoreIOCNameResolving.Strict)
+                if (nameResolving == eCoreIOCNameResolving.NameOnly)
                 {
                     return false;
                 }
@@ -192,7 +192,7 @@ namespace quatelor.Framework.Models
                 {
                     yield break;
                 }
-                else if (nameResolving == eCoreIOCNameResolving.Strict)
+                else if (nameResolving == eCoreIOCNameResolving.NameOnly)
                 {
                     yield break;
                 }
@@ -213,7 +213,7 @@ namespace quatelor.Framework.Models
                 }
 
                 // Go through all named registrations?
-                if (instanceName == null && nameResolving != eCoreIOCNameResolving.Strict)
+                if (instanceName == null && nameResolving != eCoreIOCNameResolving.NameOnly)
                 {
                     foreach (var instance in instanceLevel!.Values)
                     {
