@@ -1040,7 +1040,7 @@
             /// </summary>
             /// <typeparam name="TParameter">The command parameter type.</typeparam>
             /// <returns>Successor component.</returns>
-            ICoreCommandFactoryRelayExecuteMethodSelector<TParameter, ICoreStatelessCommand> WithParameter<TParameter>();
+            ICoreCommandFactoryRelayExecuteMethodSelector<TParameter> WithParameter<TParameter>();
 
             /// <summary>
             /// Overrides the command parameter with the result of the <paramref name="getParameter"/> function.

@@ -7,7 +7,7 @@ namespace quatelor.Framework.Models
 	/// Represents an event invocator whose event data type is known.
 	/// </para>
 	/// </summary>
-	public interface ICoreEventInvocatorEventSpecific<in TEventArgs> : ICoreEventInvocator, ICoreEventInvocatorInvokeMethodPropertyEventSpecific<TEventArgs>
+	public interface ICoreEventInvocatorEventSpecific<in TEventArgs> : ICoreEventInvocator, ICoreEventInvocatorInvokeMethodPropertyEventSpecific<TEventArgs>, ICoreEventInvocatorEventSpecificInvokeMethod<TEventArgs>
 	{
 	}
 
@@ -16,7 +16,7 @@ namespace quatelor.Framework.Models
 	/// Represents an event invocator whose target type is known.
 	/// </para>
 	/// </summary>
-	public interface ICoreEventInvocatorTargetSpecific<in TTarget> : ICoreEventInvocator, ICoreEventInvocatorInvokeMethodPropertyTargetSpecific<TTarget>
+	public interface ICoreEventInvocatorTargetSpecific<in TTarget> : ICoreEventInvocator, ICoreEventInvocatorInvokeMethodPropertyTargetSpecific<TTarget>, ICoreEventInvocatorTargetSpecificInvokeMethod<TTarget>
 	{
 	}
 
@@ -25,7 +25,7 @@ namespace quatelor.Framework.Models
 	/// Represents an event invocator whose target type and event data type are both known.
 	/// </para>
 	/// </summary>
-	public interface ICoreEventInvocator<in TTarget, in TEventArgs> : ICoreEventInvocatorEventSpecific<TEventArgs>, ICoreEventInvocatorTargetSpecific<TTarget>, ICoreEventInvocatorInvokeMethodProperty<TTarget, TEventArgs>
+	public interface ICoreEventInvocator<in TTarget, in TEventArgs> : ICoreEventInvocatorEventSpecific<TEventArgs>, ICoreEventInvocatorTargetSpecific<TTarget>, ICoreEventInvocatorInvokeMethodProperty<TTarget, TEventArgs>, ICoreEventInvocatorInvokeMethod<TTarget, TEventArgs>
 	{
 	}
 }

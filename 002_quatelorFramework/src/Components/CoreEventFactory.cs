@@ -34,9 +34,9 @@ public sealed class CoreEventFactory : ICoreEventFactory
         // The pool factories are instance methods that read the pool fields, so a binding created
         // later returns itself to the same pool; the pools are unlimited, so taking a binding
         // never fails for lack of capacity.
-        _staticEventBiningInstancePool = instancePoolFactory.CreateInstancePool(CreateStaticEventBinding, isUnlimited: true);
-        _weakEventBindingInstancePool = instancePoolFactory.CreateInstancePool(CreateWeakEventBinding, isUnlimited: true);
-        _strongEventBindingInstancePool = instancePoolFactory.CreateInstancePool(CreateStrongEventBinding, isUnlimited: true);
+        _staticEventBiningInstancePool = instancePoolFactory.CreateInstancePool(CreateStaticEventBinding, maxCapacity: 0);
+        _weakEventBindingInstancePool = instancePoolFactory.CreateInstancePool(CreateWeakEventBinding, maxCapacity: 0);
+        _strongEventBindingInstancePool = instancePoolFactory.CreateInstancePool(CreateStrongEventBinding, maxCapacity: 0);
     }
 
     public ICoreNonGenericEvent CreateEvent(Type typeOfHandler)

@@ -71,7 +71,7 @@ namespace quatelor.Framework.Components
 		///         call.
 		///     </para>
 		/// </summary>
-		public sealed override Type TypeOfTarget => typeof(TEventArgs);
+		public sealed override Type TypeOfTarget => typeof(TTarget);
 
 		/// <summary>
 		///     <para>

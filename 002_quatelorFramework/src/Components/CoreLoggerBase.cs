@@ -123,7 +123,7 @@ public abstract class CoreLoggerBase
         var eventAttribute = GetEventAttribute(members);
         var propertyAttributes = GetPropertyAttributes(members);
 
-        var loggingEventOptions = new CoreLoggingEventOptions(memberName, eCoreLoggingLevel.Verbose);
+        var loggingEventOptions = new CoreLoggingEventOptions(memberName, eCoreLoggingLevel.Trace);
         if (eventAttribute is not null)
         {
             var eventName = eventAttribute.EventName;

@@ -175,10 +175,10 @@ namespace quatelor.Framework.Components
 				text = "i=" + loggingTime.Counter.ToString("N0", entry.CultureInfo);
 				headerWidth = Math.Max(headerWidth, text.Length);
 				instance.HeaderRows.Enqueue(text);
-				text = "s≈" + _timeFormatProvider.ToString(loggingTime.TimeSinceLoggingStart, null, NumberOfDecimalPlacesTimeSinceStart, NumberOfDecimalPlacesTimeSinceStart, entry.CultureInfo, plus: false, complete: false, ignoreZeroComponents: false, forceSeconds: true);
+				text = "s≈" + _timeFormatProvider.ToString(loggingTime.TimeSinceLoggingStart, null, NumberOfDecimalPlacesTimeSinceStart, NumberOfDecimalPlacesTimeSinceStart, entry.CultureInfo);
 				headerWidth = Math.Max(headerWidth, text.Length);
 				instance.HeaderRows.Enqueue(text);
-				text = "l≈" + _timeFormatProvider.ToString(loggingTime.TimeSinceLastEntry, null, NumberOfDecimalPlacesTimeSinceLastEntry, NumberOfDecimalPlacesTimeSinceLastEntry, entry.CultureInfo, plus: false, complete: false, ignoreZeroComponents: false, forceSeconds: true);
+				text = "l≈" + _timeFormatProvider.ToString(loggingTime.TimeSinceLastEntry, null, NumberOfDecimalPlacesTimeSinceLastEntry, NumberOfDecimalPlacesTimeSinceLastEntry, entry.CultureInfo);
 				headerWidth = Math.Max(headerWidth, text.Length);
 				instance.HeaderRows.Enqueue(text);
 				// The level and score text joins the width measure, but it is not queued as a

@@ -127,9 +127,9 @@ namespace quatelor.Framework.Components
 				instance.StringBuilder.AppendLine(value);
 				value = "i=" + loggingTime.Counter.ToString("N0", entry.CultureInfo);
 				instance.StringBuilder.AppendLine(value);
-				value = "s≈" + _timeFormatProvider.ToString(loggingTime.TimeSinceLoggingStart, null, NumberOfDecimalPlacesTimeSinceStart, NumberOfDecimalPlacesTimeSinceStart, entry.CultureInfo, plus: false, complete: false, ignoreZeroComponents: false, forceSeconds: true);
+				value = "s≈" + _timeFormatProvider.ToString(loggingTime.TimeSinceLoggingStart, null, NumberOfDecimalPlacesTimeSinceStart, NumberOfDecimalPlacesTimeSinceStart, entry.CultureInfo);
 				instance.StringBuilder.AppendLine(value);
-				value = "l≈" + _timeFormatProvider.ToString(loggingTime.TimeSinceLastEntry, null, NumberOfDecimalPlacesTimeSinceLastEntry, NumberOfDecimalPlacesTimeSinceLastEntry, entry.CultureInfo, plus: false, complete: false, ignoreZeroComponents: false, forceSeconds: true);
+				value = "l≈" + _timeFormatProvider.ToString(loggingTime.TimeSinceLastEntry, null, NumberOfDecimalPlacesTimeSinceLastEntry, NumberOfDecimalPlacesTimeSinceLastEntry, entry.CultureInfo);
 				instance.StringBuilder.AppendLine(value);
 				instance.StringBuilder.Append("Product=");
 				instance.StringBuilder.AppendLine(product.ProductName);

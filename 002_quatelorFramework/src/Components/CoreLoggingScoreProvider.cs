@@ -22,7 +22,7 @@ namespace quatelor.Framework.Components
     static CoreLoggingScoreProvider()
     {
       // Off is excluded from the range because it has no score; it maps to -1 instead.
-      GetEnumRange<eCoreLoggingLevel>(out var level, out var levelMax, x => x != eCoreLoggingLevel.Off);
+      GetEnumRange<eCoreLoggingLevel>(out var level, out var levelMax, x => x != eCoreLoggingLevel.None);
       // Offsets shift the lowest enum value to index 0; for priorities that start at -2 the offset
       // is 2.
       _loggingLevelOffset = -level;
@@ -76,7 +76,7 @@ namespace quatelor.Framework.Components
     {
       // Level-major layout: score = levelIndex * priorityCount + priorityIndex, e.g. level index 2
       // and priority index 3 with 5 priorities gives 13.
-      return level == eCoreLoggingLevel.Off ? -1 : ((int)level + _loggingLevelOffset) * _priorityCount + (int)priority + _priorityOffset;
+      return level == eCoreLoggingLevel.None ? -1 : ((int)level + _loggingLevelOffset) * _priorityCount + (int)priority + _priorityOffset;
     }
 
     /// <summary>
@@ -89,7 +89,7 @@ namespace quatelor.Framework.Components
     {
       // Negative scores, as produced for Off, map back to Off with no priority.
       if (score < 0)
-        return (eCoreLoggingLevel.Off, eCorePriority5.None);
+        return (eCoreLoggingLevel.None, eCorePriority5.Regular);
       // Inverse of CalculateScore: 13 with 5 priorities gives priority index 3 and level index 2.
       var priority = score % _priorityCount;
       score -= priority;
@@ -105,7 +105,7 @@ namespace quatelor.Framework.Components
     /// <returns>All scores.</returns>
     public IEnumerable<int> CalculateScores(eCoreLoggingLevel level)
     {
-      return level == eCoreLoggingLevel.Off
+      return level == eCoreLoggingLevel.None
           ? [-1]
           : Enumerable.Range(((int)level + _loggingLevelOffset) * _priorityCount, _priorityCount);
     }

@@ -40,7 +40,7 @@ namespace quatelor.Framework.Fluent
             /// No parameter override: commands built from here are stateless and take their
             /// parameter from the caller.
             /// </summary>
-            ICoreCommandFactoryRelayExecuteMethodSelector<TParameter, ICoreStatelessCommand> ICoreCommandFactoryRelayParameterSelector.WithParameter<TParameter>()
+            ICoreCommandFactoryRelayExecuteMethodSelector<TParameter> ICoreCommandFactoryRelayParameterSelector.WithParameter<TParameter>()
             {
                 return new StatelessRelayExecuteMethodSelector<TParameter>(Adapter);
             }
@@ -318,7 +318,7 @@ namespace quatelor.Framework.Fluent
         /// <summary>
         /// Execute step for commands whose parameter is supplied by the caller.
         /// </summary>
-        private sealed class StatelessRelayExecuteMethodSelector<TParameter> :
+        private sealed class StatelessRelayExecuteMethodSelector<TParameter> : ICoreCommandFactoryRelayExecuteMethodSelector<TParameter>,
             ICoreCommandFactoryRelayExecuteMethodSelector<TParameter, ICoreStatelessCommand>, ICoreCommandFactoryRelayExecuteAsyncMethodSelector<TParameter, ICoreStatelessCommand>
         {
             private readonly ICoreCommandFactoryAdapter _adapter;

@@ -32,7 +32,7 @@ namespace quatelor.Framework.Models
         {
             // NOTE: Only implementations that work with event bindings do need cleanups; for all other
             //       implementations this method does nothing.
-            if (EventImplementation == eCoreEventImplementation.BindingBased)
+            if (EventImplementation == eCoreEventImplementation.Weak)
                 RemoveDeadEventBindings();
         }
 
