@@ -39,7 +39,7 @@ public abstract class CoreLoggingAsyncTarget : CoreLoggingTarget
 
         // Manual reset: the handle stays signalled while idle so every waiter in Flush is
         // released, and is reset whenever an entry is queued.
-        _flushWaitHandle = lockFactory.CreateWaitHandle(manualReset: true);
+        _flushWaitHandle = lockFactory.CreateWaitHandle(isSet: true);
         _lock = lockFactory.CreateExclusiveLock();
         _pendingEntries = new List<ICoreLoggingEntry>();
         _processingEntries = new List<ICoreLoggingEntry>();
@@ -54,7 +54,7 @@ public abstract class CoreLoggingAsyncTarget : CoreLoggingTarget
             throw new ArgumentNullException(nameof(lockFactory));
         }
 
-        _flushWaitHandle = lockFactory.CreateWaitHandle(manualReset: true);
+        _flushWaitHandle = lockFactory.CreateWaitHandle(isSet: true);
         _lock = lockFactory.CreateExclusiveLock();
         _pendingEntries = new List<ICoreLoggingEntry>();
         _processingEntries = new List<ICoreLoggingEntry>();

@@ -205,7 +205,7 @@ namespace quatelor.Framework.Components
 				instance.StringBuilder.Append("0x");
 				// The product code and event code are combined into one 64-bit value and printed
 				// as 16 hex digits.
-				ulong code = _binaryOperationsHelper.Join(entry.LoggingEvent.Product.ProductCode, loggingEvent.EventCode);
+				long code = _binaryOperationsHelper.Join(entry.LoggingEvent.Product.ProductCode, loggingEvent.EventCode);
 				instance.StringBuilder.Append(code.ToString("X16", entry.CultureInfo));
 				string[] tags = entry.Tags;
 				if (tags != null)

@@ -71,7 +71,7 @@ abstract class CoreStatelessCommand : ICoreStatelessCommand
 
         if (dispatcherSignal is not null)
         {
-            dispatcherSignal();
+            dispatcherSignal.Invoke();
             return;
         }
 
