@@ -17,7 +17,7 @@ namespace quatelor.Framework.Components
         /// <summary>
         /// CreateDedicatedGenerator
         /// </summary>
-        public ICoreOwnerToken<ICoreRandomDataGenerator> CreateDedicatedGenerator(object? userState = null, byte[]? seed = null, bool isThreadSafe = true, int cryptographicStrength = 0);
+        public ICoreOwnerToken<ICoreRandomDataGenerator> CreateDedicatedGenerator(NCObject? userState = null, byte[]? seed = null, bool isThreadSafe = true, int cryptographicStrength = 0);
 
     }
 

@@ -1,6 +1,5 @@
 using System.Reflection;
 
-using quatelor.Framework.Interfaces;
 
 namespace quatelor.Framework.Models;
 

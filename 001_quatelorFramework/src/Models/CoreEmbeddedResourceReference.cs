@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 
 using quatelor.Framework.Exceptions;
-using quatelor.Framework.Interfaces;
 
 namespace quatelor.Framework.Models;
 

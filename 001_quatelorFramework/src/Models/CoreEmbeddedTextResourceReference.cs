@@ -2,7 +2,6 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 
-using quatelor.Framework.Interfaces;
 
 namespace quatelor.Framework.Models;
 

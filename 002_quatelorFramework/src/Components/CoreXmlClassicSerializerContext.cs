@@ -1,4 +1,5 @@
 using quatelor.Framework.Helpers;
+using quatelor.Framework.Models;
 
 using System.Collections.Concurrent;
 using System.Diagnostics.CodeAnalysis;
