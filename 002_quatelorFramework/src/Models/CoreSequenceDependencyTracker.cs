@@ -549,6 +549,7 @@ internal sealed class CoreSequenceDependencyTracker<TStep>
 		try
 		{
 			_ = EnsureStep(step);
+			_sequence = null;
 		}
 		finally
 		{
@@ -646,6 +647,7 @@ internal sealed class CoreSequenceDependencyTracker<TStep>
 		try
 		{
 			int sequenceIndex = stepIsDependencyOnly ? EnsureDependency(step) : EnsureStep(step);
+			_sequence = null;
 			if (dependedSteps is IList<TStep> dependedStepList)
 			{
 				int numberOfDependedSteps = dependedStepList.Count;
