@@ -63,18 +63,6 @@ public class CoreQueue<TItem> : CoreSequentialCollectionBase<TItem>, ICoreQueue<
 		_version++;
 	}
 
-	/// <summary>
-	/// Puts the item in front, so it is read next, before the items already waiting.
-	/// </summary>
-	public void Push(TItem item)
-	{
-		EnsureRoom();
-		_head = (_head == 0 ? _array.Length : _head) - 1;
-		_array[_head] = item;
-		_count++;
-		_version++;
-	}
-
 	public void Enqueue(IEnumerable<TItem> items)
 	{
 		ArgumentNullException.ThrowIfNull(items);
