@@ -36,7 +36,7 @@ namespace quatelor.Framework.BootstrapperModules
 
             // Registration is skipped when TryRegister returns null, which leaves an earlier
             // registration of the interface in place.
-            registry.TryRegister<ICoreBootstrapperHostProvider>(eCoreIOCSearchScope.RegistrationContext)?.AsSingletonOf<CoreBootstrapperHostProvider>();
+            registry.TryRegister<ICoreBootstrapperHostProvider>(eCoreIOCSearchScope.CurrentLevelOnly)?.AsSingletonOf<CoreBootstrapperHostProvider>();
         }
 
     #endregion

@@ -71,10 +71,9 @@ namespace quatelor.Framework.BootstrapperModules
                 throw new System.ArgumentNullException(nameof(registry));
 
             // The null-conditional means AsSingletonOf runs only when TryRegister returns a
-            // non-null builder; on null, nothing is registered and no error is raised. The search
-            // scope combines FromRoot and FromCore as flags, so both scopes are consulted for an
-            // existing ICoreCollectionFactory registration.
-            registry.TryRegister<ICoreCollectionFactory>(eCoreIOCSearchScope.FromRoot | eCoreIOCSearchScope.FromCore)?
+            // non-null builder; on null, nothing is registered and no error is raised. The
+            // ancestors are consulted too for an existing ICoreCollectionFactory registration.
+            registry.TryRegister<ICoreCollectionFactory>(eCoreIOCSearchScope.IncludeAncestors)?
                 .AsSingletonOf<CoreCollectionFactory>();
         }
     }

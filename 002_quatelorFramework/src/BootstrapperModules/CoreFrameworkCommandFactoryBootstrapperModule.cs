@@ -66,7 +66,7 @@ namespace quatelor.Framework.BootstrapperModules
                 throw new System.ArgumentNullException(nameof(registry));
             }
 
-            registry.TryRegister<ICoreCommandFactoryAdapter>(eCoreIOCSearchScope.RegistrationContext)?.AsSingletonOf<CoreCommandFactoryAdapter>();
+            registry.TryRegister<ICoreCommandFactoryAdapter>(eCoreIOCSearchScope.CurrentLevelOnly)?.AsSingletonOf<CoreCommandFactoryAdapter>();
         }
 
         public virtual void RegisterCommandFactoryInitiator(ICoreIOCRegistry registry)
@@ -76,7 +76,7 @@ namespace quatelor.Framework.BootstrapperModules
                 throw new System.ArgumentNullException(nameof(registry));
             }
 
-            registry.TryRegister<ICoreCommandFactoryInitiator>(eCoreIOCSearchScope.RegistrationContext)?.AsSingletonOf<CoreCommandFactoryInitiator>();
+            registry.TryRegister<ICoreCommandFactoryInitiator>(eCoreIOCSearchScope.CurrentLevelOnly)?.AsSingletonOf<CoreCommandFactoryInitiator>();
         }
 
         /// <summary>
@@ -90,7 +90,7 @@ namespace quatelor.Framework.BootstrapperModules
                 throw new System.ArgumentNullException(nameof(registry));
             }
 
-            registry.TryRegister<ICoreCommandFactory>(eCoreIOCSearchScope.RegistrationContext)?.AsSingletonOf<CoreCommandFactory>();
+            registry.TryRegister<ICoreCommandFactory>(eCoreIOCSearchScope.CurrentLevelOnly)?.AsSingletonOf<CoreCommandFactory>();
         }
 
     #endregion

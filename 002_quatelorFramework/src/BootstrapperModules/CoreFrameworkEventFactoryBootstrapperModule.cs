@@ -55,7 +55,7 @@ namespace quatelor.Framework.BootstrapperModules
 
             // Uses the registration context as the search scope, and binds CoreEventFactory only
             // when no event factory is registered yet.
-            registry.TryRegister<ICoreEventFactory>(eCoreIOCSearchScope.RegistrationContext)?.AsSingletonOf<CoreEventFactory>();
+            registry.TryRegister<ICoreEventFactory>(eCoreIOCSearchScope.CurrentLevelOnly)?.AsSingletonOf<CoreEventFactory>();
         }
 
     #endregion

@@ -55,7 +55,7 @@ public class CoreFrameworkIsThreadPoolThreadTrackerBootstrapperModule : CoreBoot
         // TryRegister returns null when the service is already registered in this scope, and the
         // null-conditional then skips the binding, so an earlier override wins.
         registry
-            .TryRegister<ICoreIsThreadPoolThreadTracker>(eCoreIOCSearchScope.CoreFramework)?
+            .TryRegister<ICoreIsThreadPoolThreadTracker>(eCoreIOCSearchScope.IncludeAncestors)?
             .AsSingletonOf<CoreIsThreadPoolThreadTracker>();
     }
 

@@ -54,7 +54,7 @@ public class CoreFrameworkLockFactoryBootstrapperModule : CoreBootstrapperModule
         // Null from TryRegister means an existing registration stays in place and no singleton is
         // bound.
         registry
-            .TryRegister<ICoreLockFactory>(eCoreIOCSearchScope.CoreFramework)?
+            .TryRegister<ICoreLockFactory>(eCoreIOCSearchScope.IncludeAncestors)?
             .AsSingletonOf<CoreLockFactory>();
     }
 

@@ -40,7 +40,7 @@ namespace quatelor.Framework.BootstrapperModules
 
             // TryRegister yields null when the registration is not made, and the conditional call
             // then skips binding, leaving any existing ICoreObserverFactory in place.
-            registry.TryRegister<ICoreObserverFactory>(eCoreIOCSearchScope.Default)?.AsSingletonOf<CoreObserverFactory>();
+            registry.TryRegister<ICoreObserverFactory>(eCoreIOCSearchScope.IncludeAncestors)?.AsSingletonOf<CoreObserverFactory>();
         }
 
         #endregion

@@ -46,7 +46,7 @@ namespace quatelor.Framework.BootstrapperModules
 
             // Bound as a singleton only if TryRegister returns a builder; a null result leaves an
             // earlier adapter registration untouched.
-            registry.TryRegister<ICoreOwnerTokenFactoryAdapter>(eCoreIOCSearchScope.Default)?.AsSingletonOf<CoreOwnerTokenFactoryAdapter>();
+            registry.TryRegister<ICoreOwnerTokenFactoryAdapter>(eCoreIOCSearchScope.IncludeAncestors)?.AsSingletonOf<CoreOwnerTokenFactoryAdapter>();
         }
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace quatelor.Framework.BootstrapperModules
 
             // Same conditional pattern: a null from TryRegister means no
             // CoreOwnerTokenFactoryInitiator binding is made here.
-            registry.TryRegister<ICoreOwnerTokenFactoryInitiator>(eCoreIOCSearchScope.Default)?.AsSingletonOf<CoreOwnerTokenFactoryInitiator>();
+            registry.TryRegister<ICoreOwnerTokenFactoryInitiator>(eCoreIOCSearchScope.IncludeAncestors)?.AsSingletonOf<CoreOwnerTokenFactoryInitiator>();
         }
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace quatelor.Framework.BootstrapperModules
 
             // The factory is registered last of the three, and like the others only when
             // TryRegister hands back a builder.
-            registry.TryRegister<ICoreOwnerTokenFactory>(eCoreIOCSearchScope.Default)?.AsSingletonOf<CoreOwnerTokenFactory>();
+            registry.TryRegister<ICoreOwnerTokenFactory>(eCoreIOCSearchScope.IncludeAncestors)?.AsSingletonOf<CoreOwnerTokenFactory>();
         }
 
         #endregion

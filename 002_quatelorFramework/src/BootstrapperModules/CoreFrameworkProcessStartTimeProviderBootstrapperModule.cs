@@ -47,7 +47,7 @@ namespace quatelor.Framework.BootstrapperModules
 
             // A null from TryRegister skips binding, so an ICoreProcessStartTimeProvider
             // registered elsewhere is the one the initialize step resolves.
-            registry.TryRegister<ICoreProcessStartTimeProvider>(eCoreIOCSearchScope.Default)?.AsSingletonOf<CoreProcessStartTimeProvider>();
+            registry.TryRegister<ICoreProcessStartTimeProvider>(eCoreIOCSearchScope.IncludeAncestors)?.AsSingletonOf<CoreProcessStartTimeProvider>();
         }
 
         /// <summary>

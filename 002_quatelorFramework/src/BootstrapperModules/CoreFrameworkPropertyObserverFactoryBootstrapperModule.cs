@@ -56,7 +56,7 @@ namespace quatelor.Framework.BootstrapperModules
 
             // Only binds CorePropertyObserverFactory when TryRegister returns a builder; otherwise
             // an existing registration stays as it is.
-            registry.TryRegister<ICorePropertyObserverFactory>(eCoreIOCSearchScope.Default)?.AsSingletonOf<CorePropertyObserverFactory>();
+            registry.TryRegister<ICorePropertyObserverFactory>(eCoreIOCSearchScope.IncludeAncestors)?.AsSingletonOf<CorePropertyObserverFactory>();
         }
 
         #endregion

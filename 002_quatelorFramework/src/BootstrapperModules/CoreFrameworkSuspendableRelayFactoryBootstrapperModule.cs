@@ -41,7 +41,7 @@ namespace quatelor.Framework.BootstrapperModules
 
             // Skipped when the factory is already registered in the scope, so an earlier
             // registration takes precedence.
-            registry.TryRegister<ICoreSuspendableRelayFactory>(eCoreIOCSearchScope.Scope)
+            registry.TryRegister<ICoreSuspendableRelayFactory>(eCoreIOCSearchScope.CurrentLevelOnly)
                 ?.AsSingletonOf<CoreSuspendableRelayFactory>();
         }
     }

@@ -53,7 +53,7 @@ public class CoreFrameworkTaskFactoryBootstrapperModule : CoreBootstrapperModule
         // A prior registration of ICoreTaskFactory makes TryRegister return null, so this default
         // is skipped.
         registry
-            .TryRegister<ICoreTaskFactory>(eCoreIOCSearchScope.CoreFramework)?
+            .TryRegister<ICoreTaskFactory>(eCoreIOCSearchScope.IncludeAncestors)?
             .AsSingletonOf<CoreTaskFactory>();
     }
 

@@ -92,7 +92,7 @@ public class CoreFrameworkTaskSchedulerBootstrapperModule : CoreBootstrapperModu
         // Skipped when an operator factory is already registered, which keeps a replacement from
         // being overwritten.
         registry
-            .TryRegister<ICoreSystemTaskSchedulerOperatorFactory>(eCoreIOCSearchScope.CoreFramework)?
+            .TryRegister<ICoreSystemTaskSchedulerOperatorFactory>(eCoreIOCSearchScope.IncludeAncestors)?
             .AsSingletonOf<CoreSystemTaskSchedulerOperatorFactory>();
     }
     /// <summary>
@@ -106,7 +106,7 @@ public class CoreFrameworkTaskSchedulerBootstrapperModule : CoreBootstrapperModu
         // Routes the general interface to the system one, so both resolve to the same
         // registration; it is not a second singleton.
         registry
-            .TryRegister<ICoreTaskSchedulerOperatorFactory>(eCoreIOCSearchScope.CoreFramework)?
+            .TryRegister<ICoreTaskSchedulerOperatorFactory>(eCoreIOCSearchScope.IncludeAncestors)?
             .AsRouteTo<ICoreSystemTaskSchedulerOperatorFactory>();
     }
     /// <summary>
@@ -119,7 +119,7 @@ public class CoreFrameworkTaskSchedulerBootstrapperModule : CoreBootstrapperModu
 
         // Null from TryRegister leaves an existing scheduler registration untouched.
         registry
-            .TryRegister<ICoreSystemTaskScheduler>(eCoreIOCSearchScope.CoreFramework)?
+            .TryRegister<ICoreSystemTaskScheduler>(eCoreIOCSearchScope.IncludeAncestors)?
             .AsSingletonOf<CoreSystemTaskScheduler>();
     }
     /// <summary>
@@ -133,7 +133,7 @@ public class CoreFrameworkTaskSchedulerBootstrapperModule : CoreBootstrapperModu
         // Requests for ICoreTaskScheduler resolve through ICoreSystemTaskScheduler, whichever
         // implementation is registered for it.
         registry
-            .TryRegister<ICoreTaskScheduler>(eCoreIOCSearchScope.CoreFramework)?
+            .TryRegister<ICoreTaskScheduler>(eCoreIOCSearchScope.IncludeAncestors)?
             .AsRouteTo<ICoreSystemTaskScheduler>();
     }
 

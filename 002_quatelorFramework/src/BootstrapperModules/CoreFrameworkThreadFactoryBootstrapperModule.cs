@@ -58,7 +58,7 @@ public class CoreFrameworkThreadFactoryBootstrapperModule : CoreBootstrapperModu
         // Binds CoreThreadFactory as a singleton only when no ICoreThreadFactory is already
         // registered in this scope.
         registry
-            .TryRegister<ICoreThreadFactory>(eCoreIOCSearchScope.CoreFramework)?
+            .TryRegister<ICoreThreadFactory>(eCoreIOCSearchScope.IncludeAncestors)?
             .AsSingletonOf<CoreThreadFactory>();
     }
 

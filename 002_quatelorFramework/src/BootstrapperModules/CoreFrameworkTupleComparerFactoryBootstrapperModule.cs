@@ -38,7 +38,7 @@ namespace quatelor.Framework.BootstrapperModules
 
             // Registered as a singleton only if no tuple comparer factory is already registered in
             // the scope.
-            registry.TryRegister<ICoreTupleComparerFactory>(eCoreIOCSearchScope.Scope)
+            registry.TryRegister<ICoreTupleComparerFactory>(eCoreIOCSearchScope.CurrentLevelOnly)
                 ?.AsSingletonOf<CoreTupleComparerFactory>();
         }
     }

@@ -215,7 +215,7 @@ namespace quatelor.Framework.Components
             }
 
             // Ensure an essential singleton exists at the very end of the registration step execution.
-            registry.TryRegister<ICoreBootstrapperHostProvider>(eCoreIOCSearchScope.Self)?.AsSingletonOf<CoreBootstrapperHostProvider>();
+            registry.TryRegister<ICoreBootstrapperHostProvider>(eCoreIOCSearchScope.CurrentLevelOnly)?.AsSingletonOf<CoreBootstrapperHostProvider>();
         }
 
         private void InvokeInitializeSteps(ICoreIOCFactory factory)

@@ -156,7 +156,7 @@ namespace quatelor.Framework.Components
             EnterReadLock(out doExitLock);
             try
             {
-                return TryGetRegistration(typeOfInstance, instanceName, nameResolving, eCoreIOCSearchScope.AllLevels, out var registration) 
+                return TryGetRegistration(typeOfInstance, instanceName, nameResolving, eCoreIOCSearchScope.IncludeAncestors, out var registration) 
                     && (registration.Filter & eCoreIOCMappingFilter.Transient) > 0;
             }
             finally
@@ -180,7 +180,7 @@ namespace quatelor.Framework.Components
             EnterReadLock(out doExitLock);
             try
             {
-                return TryGetRegistration(typeOfInstance, instanceName, nameResolving, eCoreIOCSearchScope.AllLevels, out var registration) 
+                return TryGetRegistration(typeOfInstance, instanceName, nameResolving, eCoreIOCSearchScope.IncludeAncestors, out var registration) 
                     && (registration.Filter & filter) > 0;
             }
             finally
@@ -970,7 +970,7 @@ namespace quatelor.Framework.Components
 
             CoreIOCRegistrationBase? closestRegistration = null;
             // Must be called with at least the read lock held.
-            int numberOfHierarchyLevels = searchScope == eCoreIOCSearchScope.AllLevels ? _flatContainerHierarchy.Length : 1;
+            int numberOfHierarchyLevels = searchScope == eCoreIOCSearchScope.IncludeAncestors ? _flatContainerHierarchy.Length : 1;
             for (int i = 0; i < numberOfHierarchyLevels; i++)
             {
                 if (_flatContainerHierarchy[i].TryGetRegistrationDictionary(out var registrationDictionary) && registrationDictionary.TryGetRegistration(typeOfInstance, instanceName, nameResolving, out registration))
@@ -983,6 +983,26 @@ namespace quatelor.Framework.Components
             }
 
             return (registration = closestRegistration) != null;
+        }
+
+
+        /// <summary>
+        /// True when a registration of the type stands under exactly that name (null: the default
+        /// registration) in the searched levels.
+        /// </summary>
+        internal bool IsRegistered(Type typeOfInstance, string? instanceName, eCoreIOCSearchScope searchScope)
+        {
+            bool doExitLock;
+            EnterReadLock(out doExitLock);
+            try
+            {
+                return TryGetRegistration(typeOfInstance, instanceName, eCoreIOCNameResolving.NameOnly, searchScope, out var registration)
+                    && InstanceNameComparer.Equals(registration.InstanceName, instanceName);
+            }
+            finally
+            {
+                ExitReadLock(doExitLock);
+            }
         }
 
 
@@ -1074,7 +1094,7 @@ namespace quatelor.Framework.Components
             EnterReadLock(out doExitLock);
             try
             {
-                if (!TryGetRegistration(typeOfInstance, instanceName, nameResolving, eCoreIOCSearchScope.AllLevels, out registration))
+                if (!TryGetRegistration(typeOfInstance, instanceName, nameResolving, eCoreIOCSearchScope.IncludeAncestors, out registration))
                 {
                     instance = null;
                     return false;
@@ -1139,7 +1159,7 @@ namespace quatelor.Framework.Components
             EnterReadLock(out doExitLock);
             try
             {
-                if (!TryGetRegistration(typeOfInstance, instanceName, nameResolving, eCoreIOCSearchScope.AllLevels, out registration))
+                if (!TryGetRegistration(typeOfInstance, instanceName, nameResolving, eCoreIOCSearchScope.IncludeAncestors, out registration))
                 {
                     instance = null;
                     exception = new CoreUnknownTypeException(typeOfInstance, instanceName);
@@ -1212,7 +1232,7 @@ namespace quatelor.Framework.Components
             EnterReadLock(out doExitLock);
             try
             {
-                if (!TryGetRegistration(typeOfInstance, instanceName, nameResolving, eCoreIOCSearchScope.AllLevels, out registration))
+                if (!TryGetRegistration(typeOfInstance, instanceName, nameResolving, eCoreIOCSearchScope.IncludeAncestors, out registration))
                 {
                     instance = null;
                     return false;
@@ -1282,7 +1302,7 @@ namespace quatelor.Framework.Components
             EnterReadLock(out doExitLock);
             try
             {
-                if (!TryGetRegistration(typeOfInstance, instanceName, nameResolving, eCoreIOCSearchScope.AllLevels, out registration))
+                if (!TryGetRegistration(typeOfInstance, instanceName, nameResolving, eCoreIOCSearchScope.IncludeAncestors, out registration))
                 {
                     instance = null;
                     exception = new CoreUnknownTypeException(typeOfInstance, instanceName);
@@ -1408,7 +1428,7 @@ namespace quatelor.Framework.Components
             EnterReadLock(out doExitLock);
             try
             {
-                if (!TryGetRegistration(typeOfInstance, instanceName, nameResolving, eCoreIOCSearchScope.AllLevels, out registration))
+                if (!TryGetRegistration(typeOfInstance, instanceName, nameResolving, eCoreIOCSearchScope.IncludeAncestors, out registration))
                 {
                     instanceFactory = null;
                     return false;
@@ -1449,7 +1469,7 @@ namespace quatelor.Framework.Components
             EnterReadLock(out doExitLock);
             try
             {
-                if (!TryGetRegistration(typeOfInstance, instanceName, nameResolving, eCoreIOCSearchScope.AllLevels, out registration))
+                if (!TryGetRegistration(typeOfInstance, instanceName, nameResolving, eCoreIOCSearchScope.IncludeAncestors, out registration))
                 {
                     instanceFactory = null;
                     exception = new CoreUnknownTypeException(typeOfInstance, instanceName);
@@ -1533,7 +1553,7 @@ namespace quatelor.Framework.Components
             EnterReadLock(out doExitLock);
             try
             {
-                if (!TryGetRegistration(typeOfInstance, instanceName, nameResolving, eCoreIOCSearchScope.AllLevels, out var registration))
+                if (!TryGetRegistration(typeOfInstance, instanceName, nameResolving, eCoreIOCSearchScope.IncludeAncestors, out var registration))
                 {
                     // The lifetime is set to 0 only to satisfy the out parameter, and callers must
                     // check the return value.
@@ -1562,7 +1582,7 @@ namespace quatelor.Framework.Components
             EnterReadLock(out doExitLock);
             try
             {
-                if (!TryGetRegistration(typeOfInstance, instanceName, nameResolving, eCoreIOCSearchScope.AllLevels, out registration))
+                if (!TryGetRegistration(typeOfInstance, instanceName, nameResolving, eCoreIOCSearchScope.IncludeAncestors, out registration))
                 {
                     instance = null;
                     return false;
@@ -1633,7 +1653,7 @@ namespace quatelor.Framework.Components
             EnterReadLock(out doExitLock);
             try
             {
-                if (!TryGetRegistration(typeOfInstance, instanceName, nameResolving, eCoreIOCSearchScope.AllLevels, out registration))
+                if (!TryGetRegistration(typeOfInstance, instanceName, nameResolving, eCoreIOCSearchScope.IncludeAncestors, out registration))
                 {
                     instance = null;
                     exception = new CoreUnknownTypeException(typeOfInstance, instanceName);
@@ -1740,10 +1760,10 @@ namespace quatelor.Framework.Components
             // triggers a lookup of the registration's own route mode.
             switch (routeMode)
             {
-                case eCoreIOCRouteMode.Direct: break;
-                case eCoreIOCRouteMode.RouteAsSingleton:
-                case eCoreIOCRouteMode.RouteAsTransient:
-                case eCoreIOCRouteMode.RouteAsScoped:
+                case eCoreIOCRouteMode.Auto: break;
+                case eCoreIOCRouteMode.Singleton:
+                case eCoreIOCRouteMode.Transient:
+                case eCoreIOCRouteMode.Scoped:
                     {
                         return true;
                     }
@@ -1755,11 +1775,11 @@ namespace quatelor.Framework.Components
             EnterReadLock(out doExitLock);
             try
             {
-                if (!TryGetRegistration(typeOfReference, instanceName, nameResolving, eCoreIOCSearchScope.AllLevels, out registration))
+                if (!TryGetRegistration(typeOfReference, instanceName, nameResolving, eCoreIOCSearchScope.IncludeAncestors, out registration))
                 {
                     // An unknown reference resets the mode to Direct so the caller resolves the
                     // type itself.
-                    routeMode = eCoreIOCRouteMode.Direct;
+                    routeMode = eCoreIOCRouteMode.Auto;
                     return false;
                 }
             }
@@ -1769,7 +1789,7 @@ namespace quatelor.Framework.Components
             }
 
             routeMode = registration.RouteMode;
-            return routeMode != eCoreIOCRouteMode.Direct;
+            return routeMode != eCoreIOCRouteMode.Auto;
         }
 
 
@@ -1817,7 +1837,7 @@ namespace quatelor.Framework.Components
             EnterReadLock(out doExitLock);
             try
             {
-                if (!TryGetRegistration(typeOfReference, instanceName, nameResolving, eCoreIOCSearchScope.AllLevels, out registration))
+                if (!TryGetRegistration(typeOfReference, instanceName, nameResolving, eCoreIOCSearchScope.IncludeAncestors, out registration))
                 {
                     registration = null;
                     exception = new CoreUnknownTypeException(typeOfReference, instanceName);
@@ -1833,9 +1853,9 @@ namespace quatelor.Framework.Components
             {
                 switch (registration.RouteMode)
                 {
-                    case eCoreIOCRouteMode.RouteAsSingleton: exception = new CoreIOCTypeIsRegisteredAsSingletonException(typeOfReference, instanceName); break;
-                    case eCoreIOCRouteMode.RouteAsTransient: exception = new CoreIOCTypeIsRegisteredAsTransientException(typeOfReference, instanceName); break;
-                    case eCoreIOCRouteMode.RouteAsScoped: exception = new CoreIOCTypeIsRegisteredAsScopedException(typeOfReference, instanceName); break;
+                    case eCoreIOCRouteMode.Singleton: exception = new CoreIOCTypeIsRegisteredAsSingletonException(typeOfReference, instanceName); break;
+                    case eCoreIOCRouteMode.Transient: exception = new CoreIOCTypeIsRegisteredAsTransientException(typeOfReference, instanceName); break;
+                    case eCoreIOCRouteMode.Scoped: exception = new CoreIOCTypeIsRegisteredAsScopedException(typeOfReference, instanceName); break;
                     default: throw new CoreInvalidOperationException(this, nameof(TryResolveRoute));
                 }
                 registration = null;

@@ -1369,7 +1369,7 @@ namespace quatelor.Framework.Components
             // TryGetLifetime makes that distinction.
             return Container.TryGetLifetime(typeOfInstance, instanceName, nameResolving, out var result)
                 ? result
-                : eCoreIOCLifetime.None;
+                : eCoreIOCLifetime.NotRegistered;
         }
 
         #endregion
@@ -2558,7 +2558,7 @@ namespace quatelor.Framework.Components
         {
             // The Default search scope is always used here; this API does not expose a way to pick
             // another one.
-            return Container.TryGetRegistration(typeOfInstance, instanceName, nameResolving, filter, eCoreIOCSearchScope.Default, out registration);
+            return Container.TryGetRegistration(typeOfInstance, instanceName, nameResolving, filter, eCoreIOCSearchScope.IncludeAncestors, out registration);
         }
 
         #endregion

@@ -667,11 +667,11 @@ public sealed class CoreIOCRegistry
     private eCoreIOCLifetime GetLifetimeInternal(Type typeOfInstance, string? instanceName, eCoreIOCNameResolving nameResolving)
     {
         // Unlike TryGetLifetime, an unknown registration is not an error here: it maps to
-        // eCoreIOCLifetime.Undefined, so callers must treat Undefined as "not registered" rather
+        // eCoreIOCLifetime.NotRegistered, so callers must treat Undefined as "not registered" rather
         // than as a real lifetime.
         return _registryAdapter.TryGetLifetime(typeOfInstance, instanceName, nameResolving, out var lifetime)
             ? lifetime
-            : eCoreIOCLifetime.Undefined;
+            : eCoreIOCLifetime.NotRegistered;
     }
 
     #endregion

@@ -43,6 +43,11 @@ public sealed class CoreOwnerTokenFactory : ICoreOwnerTokenFactory, ICoreOwnerTo
     public ICoreOwnerTokenFactoryRelayInstanceSelector RelayToken { get => _typeSelector.RelayToken; }
 
     /// <summary>
+    /// The same token kinds as struct tokens, built on the same adapter.
+    /// </summary>
+    public ICoreSlimOwnerTokenFactoryTokenTypeSelector Slim { get; }
+
+    /// <summary>
     /// Creates a new instance of <see cref="CoreOwnerTokenFactory"/>.
     /// </summary>
     /// <param name="initiator">An implementation of <see cref="ICoreOwnerTokenFactoryInitiator"/> to call <see cref="ICoreOwnerTokenFactoryInitiator.WithAdapter(ICoreOwnerTokenFactoryAdapter)"/> on.</param>
@@ -79,6 +84,7 @@ public sealed class CoreOwnerTokenFactory : ICoreOwnerTokenFactory, ICoreOwnerTo
         // The selector returned here is the only one this factory ever uses; the adapter decides
         // which concrete token types are built.
         _typeSelector = initiator.WithAdapter(adapter);
+        Slim = initiator.WithAdapter(new CoreSlimOwnerTokenFactoryAdapter(adapter));
     }
 
     /// <summary>

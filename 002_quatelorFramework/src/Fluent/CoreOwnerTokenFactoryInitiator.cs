@@ -18,7 +18,7 @@ namespace quatelor.Framework.Fluent
 	/// It hands out the private implementation class <see cref="TokenTypeSelector"/> that processes states and produces
 	/// <see cref="ICoreOwnerToken"/> or <see cref="ICoreOwnerToken{TInstance}"/> instances.
 	/// </summary>
-	public sealed class CoreOwnerTokenFactoryInitiator : ICoreOwnerTokenFactoryInitiator
+	public sealed partial class CoreOwnerTokenFactoryInitiator : ICoreOwnerTokenFactoryInitiator
 		{
 		/// <summary>
 		/// Initializes the fluent token creation process by assigning an adapter to the token builder.

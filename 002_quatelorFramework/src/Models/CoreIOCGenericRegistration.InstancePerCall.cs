@@ -17,7 +17,7 @@ internal sealed class CoreIOCGenericInstancePerCallRegistration : CoreIOCGeneric
 	/// Filter and lifetime are fixed by the class, not taken from the constructor.
 	/// </summary>
 	public override eCoreIOCMappingFilter Filter => eCoreIOCMappingFilter.Transient;
-	public override eCoreIOCLifetime Lifetime => eCoreIOCLifetime.InstancePerCall;
+	public override eCoreIOCLifetime Lifetime => eCoreIOCLifetime.Transient;
 
 	internal CoreIOCGenericCallerFactoryScopeResolver Resolver { get; }
 

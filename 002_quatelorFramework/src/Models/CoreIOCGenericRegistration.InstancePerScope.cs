@@ -14,7 +14,7 @@ internal sealed class CoreIOCGenericInstancePerScopeRegistration : CoreIOCGeneri
 	public override Type TypeOfInstance { get; }
 
 	public override eCoreIOCMappingFilter Filter => eCoreIOCMappingFilter.Scoped;
-	public override eCoreIOCLifetime Lifetime => eCoreIOCLifetime.InstancePerScope;
+	public override eCoreIOCLifetime Lifetime => eCoreIOCLifetime.Scoped;
 
 	internal CoreIOCGenericCallerFactoryScopeResolver Resolver { get; }
 

@@ -90,7 +90,7 @@ internal sealed class CoreIOCGenericSingletonRouteResolver : CoreIOCGenericExpli
 		if (!_container.TryResolveRoute(referenceType,
 										_referenceInstanceName,
 										_nameResolving,
-										quatelor.Framework.Enums.eCoreIOCRouteMode.WithoutScope,
+										quatelor.Framework.Enums.eCoreIOCRouteMode.Singleton,
 										out var registration,
 										out var error))
 		{

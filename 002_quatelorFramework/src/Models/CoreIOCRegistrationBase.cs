@@ -28,7 +28,7 @@ namespace quatelor.Framework.Models
                 eCoreIOCLifetime.Transient => eCoreIOCRouteMode.Transient,
                 eCoreIOCLifetime.Scoped => eCoreIOCRouteMode.Scoped,
                 eCoreIOCLifetime.Singleton => eCoreIOCRouteMode.Singleton,
-                _ => eCoreIOCRouteMode.None
+                _ => eCoreIOCRouteMode.Auto
             };
         }
 

@@ -27,7 +27,7 @@ namespace quatelor.Framework.Models
         {
             // The container's own failure is rethrown unchanged, so callers see the exception it
             // built for the missing or ambiguous route.
-            if (!_container.TryResolveRoute(typeof(TReference), _instanceName, _nameResolving, eCoreIOCRouteMode.Namespace, out var registration, out var exception))
+            if (!_container.TryResolveRoute(typeof(TReference), _instanceName, _nameResolving, eCoreIOCRouteMode.Singleton, out var registration, out var exception))
                 throw exception;
 
             // The order matters only for readability: each registration kind maps to exactly one
