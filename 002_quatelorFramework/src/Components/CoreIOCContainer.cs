@@ -279,7 +279,7 @@ namespace quatelor.Framework.Components
             where TClass : class, TInterface
         {
             container.RegistrationDictionary.Add(new CoreIOCSingletonRegistration<TInterface, TClass>(
-                owner: null,
+                instanceName: null,
                 new CoreIOCSingletonInstanceCreatorResolver<TInterface, TClass>(container)));
         }
 
@@ -293,7 +293,7 @@ namespace quatelor.Framework.Components
             where TClass : class, TInterface
         {
             container.RegistrationDictionary.Add(new CoreIOCSingletonRegistration<TInterface, TClass>(
-                owner: null,
+                instanceName: null,
                 new CoreIOCSingletonFixedInstanceResolver<TInterface, TClass>(instance)));
         }
 
@@ -307,7 +307,7 @@ namespace quatelor.Framework.Components
             where TClass : class, TInterface
         {
             container.RegistrationDictionary.Add(new CoreIOCInstancePerCallRegistration<TInterface, TClass>(
-                owner: null,
+                instanceName: null,
                 new CoreIOCFactoryInstanceCreatorResolver<TInterface, TClass>(eCoreIOCMappingFilter.Transient, default)
             ));
         }
@@ -321,8 +321,8 @@ namespace quatelor.Framework.Components
         private static void RegisterGenericInstancePerCall(CoreIOCContainer container, Type genericTypeDefinition, Type typeOfClass)
         {
             container.RegistrationDictionary.Add(new CoreIOCGenericInstancePerCallRegistration(
-                owner: null,
-                genericTypeDefinition: genericTypeDefinition,
+                instanceName: null,
+                typeOfInstance: genericTypeDefinition,
                 new CoreIOCGenericFactoryInstanceCreatorResolver(container, genericTypeDefinition, eCoreIOCMappingFilter.Transient, typeOfClass, default)
             ));
         }

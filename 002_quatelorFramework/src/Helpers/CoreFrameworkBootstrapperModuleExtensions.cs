@@ -17,12 +17,8 @@ namespace quatelor.Framework.Helpers
         public static Framework.Components.ICoreBootstrapperModuleRegistry RegisterCollectionFactoryModule(
             this Framework.Fluent.CoreFrameworkBootstrapperModuleSelector moduleSelector)
         {
-            // The registry is cast to IModuleRegistry<CoreBootstrapper> because the generic
-            // RegisterModule call lives on that interface, not on the selector's registry type. If
-            // the registry does not implement it, the cast throws InvalidCastException before
-            // anything is registered. The result of RegisterModule is returned so calls can be
-            // chained.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            // The result of RegisterModule is returned so calls can be chained.
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkCollectionFactoryBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkCollectionFactoryBootstrapperModule>();
         }
@@ -38,7 +34,7 @@ namespace quatelor.Framework.Helpers
             // The implementation type comes first and the interface second. Swapping the two type
             // arguments would register the module under the wrong key, and lookups by the
             // interface would not find it.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkCollectionHelperBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkCollectionHelperBootstrapperModule>();
         }
@@ -53,10 +49,10 @@ namespace quatelor.Framework.Helpers
             RegisterCollectionObserverFactoryModule(
                 this Framework.Fluent.CoreFrameworkBootstrapperModuleSelector moduleSelector)
         {
-            // This follows the same cast-and-register pattern as the other methods. The returned
+            // This follows the same register pattern as the other methods. The returned
             // registry is what RegisterModule yields, so a chained call keeps working on that same
             // registry instance.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkCollectionObserverFactoryBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkCollectionObserverFactoryBootstrapperModule>();
         }
@@ -72,10 +68,8 @@ namespace quatelor.Framework.Helpers
                 this Framework.Fluent.CoreFrameworkBootstrapperModuleSelector moduleSelector)
         {
             // This registers CoreFrameworkCollectionSortSpecificationFactoryBootstrapperModule as
-            // the ICoreFrameworkCollectionSortSpecificationFactoryBootstrapperModule service. A
-            // registry that is not an IModuleRegistry<CoreBootstrapper> makes the cast fail at
-            // runtime rather than at compile time.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            // the ICoreFrameworkCollectionSortSpecificationFactoryBootstrapperModule service.
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkCollectionSortSpecificationFactoryBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkCollectionSortSpecificationFactoryBootstrapperModule>();
         }
@@ -91,7 +85,7 @@ namespace quatelor.Framework.Helpers
             // The base module uses the unprefixed ICoreFrameworkBootstrapperModule interface as
             // its key. That keeps it separate from the more specific module interfaces registered
             // by the other methods.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkBootstrapperModule>();
         }
@@ -109,7 +103,7 @@ namespace quatelor.Framework.Helpers
             // The registration pairs CoreFrameworkBinaryOperationsHelperBootstrapperModule with
             // its own interface. A null selector gives a NullReferenceException when
             // ModuleRegistry is read, because extension methods do not guard their this argument.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkBinaryOperationsHelperBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkBinaryOperationsHelperBootstrapperModule>();
         }
@@ -127,7 +121,7 @@ namespace quatelor.Framework.Helpers
             // The host provider module is registered like the rest. Nothing here checks whether it
             // was registered before, so how a repeated call behaves depends entirely on
             // RegisterModule.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkBootstrapperHostProviderBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkBootstrapperHostProviderBootstrapperModule>();
         }
@@ -144,7 +138,7 @@ namespace quatelor.Framework.Helpers
             // This registers the command factory module under
             // ICoreFrameworkCommandFactoryBootstrapperModule and hands back the registry so the
             // fluent chain can go on.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkCommandFactoryBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkCommandFactoryBootstrapperModule>();
         }
@@ -160,7 +154,7 @@ namespace quatelor.Framework.Helpers
         {
             // This pairs CoreFrameworkDataSizeHelperBootstrapperModule with its interface key. If
             // a module name changes, both generic arguments must be kept in step.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkDataSizeHelperBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkDataSizeHelperBootstrapperModule>();
         }
@@ -175,9 +169,8 @@ namespace quatelor.Framework.Helpers
             RegisterEmbeddedResourceAccessorModule(
                 this Framework.Fluent.CoreFrameworkBootstrapperModuleSelector moduleSelector)
         {
-            // This registers the embedded resource accessor module. The explicit cast is what
-            // exposes the generic RegisterModule overload bound to CoreBootstrapper.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            // This registers the embedded resource accessor module.
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkEmbeddedResourceAccessorBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkEmbeddedResourceAccessorBootstrapperModule>();
         }
@@ -193,7 +186,7 @@ namespace quatelor.Framework.Helpers
         {
             // This registers the event factory module and returns the RegisterModule result for
             // chaining.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkEventFactoryBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkEventFactoryBootstrapperModule>();
         }
@@ -209,8 +202,8 @@ namespace quatelor.Framework.Helpers
                 this Framework.Fluent.CoreFrameworkBootstrapperModuleSelector moduleSelector)
         {
             // This registers the event handler interrupt registry module under its interface,
-            // using the same cast and the same failure mode as the other methods.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            // the same way as the other methods.
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkEventHandlerInterruptRegistryBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkEventHandlerInterruptRegistryBootstrapperModule>();
         }
@@ -226,7 +219,7 @@ namespace quatelor.Framework.Helpers
         {
             // This registers the expression helper module. The interface type argument is the key
             // later used to find the module.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkExpressionHelperBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkExpressionHelperBootstrapperModule>();
         }
@@ -243,7 +236,7 @@ namespace quatelor.Framework.Helpers
         {
             // This registers the hash processor provider module and returns the registry for
             // further fluent calls.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkHashProcessorProviderBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkHashProcessorProviderBootstrapperModule>();
         }
@@ -260,7 +253,7 @@ namespace quatelor.Framework.Helpers
         {
             // This registers the helper stream instance pool module, using the implementation type
             // first and the interface type second.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkHelperStreamInstancePoolBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkHelperStreamInstancePoolBootstrapperModule>();
         }
@@ -277,7 +270,7 @@ namespace quatelor.Framework.Helpers
         {
             // This registers the instance pool factory module, following the same pattern as the
             // other pool registrations in this class.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkInstancePoolFactoryBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkInstancePoolFactoryBootstrapperModule>();
         }
@@ -302,13 +295,13 @@ namespace quatelor.Framework.Helpers
             // auto-detecting module is chosen; with false the dummy module is chosen.
             if (autoDetect)
             {
-                ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+                moduleSelector.ModuleRegistry
                     .RegisterModule<BootstrapperModules.CoreFrameworkAutoDetectNativeLibraryLoaderBootstrapperModule,
                         BootstrapperModules.ICoreFrameworkNativeLibraryLoaderBootstrapperModule>();
             }
             else
             {
-                ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+                moduleSelector.ModuleRegistry
                     .RegisterModule<BootstrapperModules.CoreFrameworkDummyNativeLibraryLoaderBootstrapperModule,
                         BootstrapperModules.ICoreFrameworkNativeLibraryLoaderBootstrapperModule>();
             }
@@ -330,7 +323,7 @@ namespace quatelor.Framework.Helpers
         {
             // This registers the observer factory module, with the implementation type paired to
             // its interface key.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkObserverFactoryBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkObserverFactoryBootstrapperModule>();
         }
@@ -346,7 +339,7 @@ namespace quatelor.Framework.Helpers
         {
             // This registers the owner token factory module and returns the registry so more calls
             // can be chained.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkOwnerTokenFactoryBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkOwnerTokenFactoryBootstrapperModule>();
         }
@@ -361,9 +354,8 @@ namespace quatelor.Framework.Helpers
             RegisterProcessStartTimeProviderModule(
                 this Framework.Fluent.CoreFrameworkBootstrapperModuleSelector moduleSelector)
         {
-            // This registers the process start time provider module through the cast to
-            // IModuleRegistry<CoreBootstrapper>.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            // This registers the process start time provider module.
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkProcessStartTimeProviderBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkProcessStartTimeProviderBootstrapperModule>();
         }
@@ -377,9 +369,9 @@ namespace quatelor.Framework.Helpers
         public static Framework.Components.ICoreBootstrapperModuleRegistry RegisterPropertyObserverFactoryModule(
             this Framework.Fluent.CoreFrameworkBootstrapperModuleSelector moduleSelector)
         {
-            // This registers the property observer factory module. Any failure from the cast or
-            // from RegisterModule propagates to the caller.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            // This registers the property observer factory module. Any failure from
+            // RegisterModule propagates to the caller.
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkPropertyObserverFactoryBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkPropertyObserverFactoryBootstrapperModule>();
         }
@@ -394,7 +386,7 @@ namespace quatelor.Framework.Helpers
             this Framework.Fluent.CoreFrameworkBootstrapperModuleSelector moduleSelector)
         {
             // This registers the random data provider module under its own interface key.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkRandomDataProviderBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkRandomDataProviderBootstrapperModule>();
         }
@@ -410,7 +402,7 @@ namespace quatelor.Framework.Helpers
         {
             // This registers the reflection helper module, with the two type arguments kept in
             // implementation-then-interface order.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkReflectionHelperBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkReflectionHelperBootstrapperModule>();
         }
@@ -427,7 +419,7 @@ namespace quatelor.Framework.Helpers
         {
             // This registers the sequence dependency tracker factory module and returns the
             // RegisterModule result.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkSequenceDependencyTrackerFactoryBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkSequenceDependencyTrackerFactoryBootstrapperModule>();
         }
@@ -443,7 +435,7 @@ namespace quatelor.Framework.Helpers
         {
             // This registers the stream factory module under
             // ICoreFrameworkStreamFactoryBootstrapperModule.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkStreamFactoryBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkStreamFactoryBootstrapperModule>();
         }
@@ -460,7 +452,7 @@ namespace quatelor.Framework.Helpers
         {
             // This registers the stream segment instance pool module, following the same pattern
             // as the other instance pool methods.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkStreamSegmentInstancePoolBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkStreamSegmentInstancePoolBootstrapperModule>();
         }
@@ -477,7 +469,7 @@ namespace quatelor.Framework.Helpers
         {
             // This registers the string pattern predicate factory module and returns the registry
             // for chaining.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkStringPatternPredicateFactoryBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkStringPatternPredicateFactoryBootstrapperModule>();
         }
@@ -493,7 +485,7 @@ namespace quatelor.Framework.Helpers
                 this Framework.Fluent.CoreFrameworkBootstrapperModuleSelector moduleSelector)
         {
             // This registers the string writer instance pool module with its matching interface.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkStringWriterInstancePoolBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkStringWriterInstancePoolBootstrapperModule>();
         }
@@ -508,8 +500,8 @@ namespace quatelor.Framework.Helpers
             RegisterSuspendableRelayFactoryModule(
                 this Framework.Fluent.CoreFrameworkBootstrapperModuleSelector moduleSelector)
         {
-            // This registers the suspendable relay factory module through the shared cast.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            // This registers the suspendable relay factory module.
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkSuspendableRelayFactoryBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkSuspendableRelayFactoryBootstrapperModule>();
         }
@@ -525,7 +517,7 @@ namespace quatelor.Framework.Helpers
         {
             // This registers the time format provider module. It is a separate interface key from
             // the time provider module registered below.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkTimeFormatProviderBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkTimeFormatProviderBootstrapperModule>();
         }
@@ -541,7 +533,7 @@ namespace quatelor.Framework.Helpers
         {
             // This registers the time provider module, which is distinct from the time format
             // provider module registered above.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkTimeProviderBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkTimeProviderBootstrapperModule>();
         }
@@ -556,7 +548,7 @@ namespace quatelor.Framework.Helpers
             this Framework.Fluent.CoreFrameworkBootstrapperModuleSelector moduleSelector)
         {
             // This registers the tuple comparer factory module under its interface key.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkTupleComparerFactoryBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkTupleComparerFactoryBootstrapperModule>();
         }
@@ -572,7 +564,7 @@ namespace quatelor.Framework.Helpers
         {
             // This registers the value converter module. The value converter factory module has
             // its own, separate registration below.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkValueConverterBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkValueConverterBootstrapperModule>();
         }
@@ -588,7 +580,7 @@ namespace quatelor.Framework.Helpers
         {
             // This registers the value converter factory module. It is independent of
             // RegisterValueConverterModule, so each must be called if both are needed.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkValueConverterFactoryBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkValueConverterFactoryBootstrapperModule>();
         }
@@ -603,7 +595,7 @@ namespace quatelor.Framework.Helpers
             this Framework.Fluent.CoreFrameworkBootstrapperModuleSelector moduleSelector)
         {
             // This registers the VarInt helper module and returns the RegisterModule result.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkVarIntHelperBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkVarIntHelperBootstrapperModule>();
         }
@@ -617,9 +609,9 @@ namespace quatelor.Framework.Helpers
         public static Framework.Components.ICoreBootstrapperModuleRegistry RegisterIocModule(
             this Framework.Fluent.CoreFrameworkBootstrapperModuleSelector moduleSelector)
         {
-            // This registers the IoC module under ICoreFrameworkIocBootstrapperModule, using the
-            // same cast as every other method here.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            // This registers the IoC module under ICoreFrameworkIocBootstrapperModule, like every
+            // other method here.
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkIocBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkIocBootstrapperModule>();
         }
@@ -634,7 +626,7 @@ namespace quatelor.Framework.Helpers
             this Framework.Fluent.CoreFrameworkBootstrapperModuleSelector moduleSelector)
         {
             // This registers the logging module and returns the registry for the fluent chain.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkLoggingBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkLoggingBootstrapperModule>();
         }
@@ -650,7 +642,7 @@ namespace quatelor.Framework.Helpers
         {
             // This registers the serializer module. The HTTP content serializer module is
             // registered by a separate method.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkSerializerBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkSerializerBootstrapperModule>();
         }
@@ -667,7 +659,7 @@ namespace quatelor.Framework.Helpers
         {
             // This registers the HTTP content serializer module, independently of
             // RegisterSerializerModule.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkHttpContentSerializerBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkHttpContentSerializerBootstrapperModule>();
         }
@@ -682,7 +674,7 @@ namespace quatelor.Framework.Helpers
             this Framework.Fluent.CoreFrameworkBootstrapperModuleSelector moduleSelector)
         {
             // This registers the debouncer factory module under its interface key.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkDebouncerFactoryBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkDebouncerFactoryBootstrapperModule>();
         }
@@ -698,7 +690,7 @@ namespace quatelor.Framework.Helpers
         {
             // This registers the dispatcher factory module. The dispatcher signal factory module
             // is registered separately below.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkDispatcherFactoryBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkDispatcherFactoryBootstrapperModule>();
         }
@@ -715,7 +707,7 @@ namespace quatelor.Framework.Helpers
         {
             // This registers the dispatcher signal factory module, independently of the dispatcher
             // factory module.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkDispatcherSignalFactoryBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkDispatcherSignalFactoryBootstrapperModule>();
         }
@@ -730,8 +722,8 @@ namespace quatelor.Framework.Helpers
             RegisterIsThreadPoolThreadTrackerModule(
                 this Framework.Fluent.CoreFrameworkBootstrapperModuleSelector moduleSelector)
         {
-            // This registers the thread pool thread tracker module through the shared cast.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            // This registers the thread pool thread tracker module.
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkIsThreadPoolThreadTrackerBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkIsThreadPoolThreadTrackerBootstrapperModule>();
         }
@@ -746,7 +738,7 @@ namespace quatelor.Framework.Helpers
             this Framework.Fluent.CoreFrameworkBootstrapperModuleSelector moduleSelector)
         {
             // This registers the lock factory module and returns the registry for chaining.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkLockFactoryBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkLockFactoryBootstrapperModule>();
         }
@@ -762,7 +754,7 @@ namespace quatelor.Framework.Helpers
         {
             // This registers the task factory module. The task scheduler module has its own
             // registration method.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkTaskFactoryBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkTaskFactoryBootstrapperModule>();
         }
@@ -778,7 +770,7 @@ namespace quatelor.Framework.Helpers
         {
             // This registers the task scheduler module under
             // ICoreFrameworkTaskSchedulerBootstrapperModule.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkTaskSchedulerBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkTaskSchedulerBootstrapperModule>();
         }
@@ -794,7 +786,7 @@ namespace quatelor.Framework.Helpers
         {
             // This registers the thread factory module, with the implementation type paired to its
             // interface.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkThreadFactoryBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkThreadFactoryBootstrapperModule>();
         }
@@ -809,7 +801,7 @@ namespace quatelor.Framework.Helpers
             this Framework.Fluent.CoreFrameworkBootstrapperModuleSelector moduleSelector)
         {
             // This registers the thread pool module and returns the RegisterModule result.
-            return ((Framework.Components.IModuleRegistry<Framework.CoreBootstrapper>)moduleSelector.ModuleRegistry)
+            return moduleSelector.ModuleRegistry
                 .RegisterModule<BootstrapperModules.CoreFrameworkThreadPoolBootstrapperModule,
                     BootstrapperModules.ICoreFrameworkThreadPoolBootstrapperModule>();
         }

@@ -113,7 +113,7 @@ namespace quatelor.Framework.Models
 		{
 			switch (OwnedByScope)
 			{
-				case eCoreTriState.Undefined:
+				case eCoreTriState.UseDefault:
 					// Drops into the True branch so disposable instances are tracked the same way
 					// as explicitly owned ones.
 					if (instance is IDisposable or IAsyncDisposable)

@@ -61,11 +61,11 @@ namespace quatelor.Framework.Models
         /// </returns>
         internal eCoreTriState GetOwnedByScope(eCoreIOCMappingFilter filter, Type typeOfInstance)
         {
-            // Only the Own filter considers ownership. A Null option also opts out, and both cases
-            // return Null, so parent scopes are not used.
-            if (filter != eCoreIOCMappingFilter.Scoped || OwnedByScope == eCoreTriState.Null)
+            // Only the Scoped filter considers ownership. A UseDefault option also opts out, and both cases
+            // return UseDefault, so parent scopes are not used.
+            if (filter != eCoreIOCMappingFilter.Scoped || OwnedByScope == eCoreTriState.UseDefault)
             {
-                return eCoreTriState.Null;
+                return eCoreTriState.UseDefault;
             }
 
             // A disposable or async-disposable type is always owned by the scope, even when

@@ -83,16 +83,16 @@ internal abstract class CoreIOCGenericCallerFactoryScopeResolver : CoreIOCGeneri
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     protected void AddInstanceToLifetimeObjectCache(object instance, CoreIOCFactory factory)
     {
-        // Auto tracks only disposable or async-disposable instances; Yes tracks everything; any
+        // UseDefault tracks only disposable or async-disposable instances; True tracks everything; any
         // other value tracks nothing.
         switch (OwnedByScope)
         {
-            case eCoreTriState.Auto:
+            case eCoreTriState.UseDefault:
                 if (instance is IDisposable || instance is IAsyncDisposable)
                     break;
                 return;
 
-            case eCoreTriState.Yes:
+            case eCoreTriState.True:
                 break;
 
             default:

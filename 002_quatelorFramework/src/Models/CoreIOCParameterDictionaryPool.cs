@@ -14,7 +14,7 @@ namespace quatelor.Framework.Models
         internal CoreIOCParameterDictionaryPool(ICoreInstancePoolFactory instancePoolFactory)
         {
 #pragma warning disable CA2000 // Dispose objects before losing scope => reviewed
-            this._instancePool = instancePoolFactory.CreateInstancePool(null, 0, null, null, CoreIOCParameterDictionary.Cleanup);
+            this._instancePool = instancePoolFactory.CreateInstancePool<CoreIOCParameterDictionary>(null, 0, null, null, CoreIOCParameterDictionary.Cleanup);
 #pragma warning restore CA2000 // Dispose objects before losing scope
         }
 

@@ -163,7 +163,7 @@ namespace quatelor.Framework.Models
         internal IEnumerable<TRegistration> GetRegistrations<TRegistration>(CoreIOCContainer container, Type? typeOfInstance, string? instanceName, eCoreIOCNameResolving nameResolving)
             where TRegistration : class, ICoreIOCRegistrationBase
         {
-            var typeAssignabilityChecker = typeOfInstance == null ? null : (typeOfInstance.IsGenericTypeDefinition
+            var typeAssignabilityChecker = typeOfInstance == null ? (CoreIOCTypeAssignabilityCheckerBase?)null : (typeOfInstance.IsGenericTypeDefinition
                                                                             ? container.GenericTypeAssignabilityChecker
                                                                             : container.TypeAssignabilityChecker);
 

@@ -19,7 +19,7 @@ namespace quatelor.Framework.Models
         internal CoreIOCRegistrationDictionaryPool(ICoreInstancePoolFactory instancePoolFactory)
         {
 #pragma warning disable CA2000 // Dispose objects before losing scope => reviewed
-            this._instancePool = instancePoolFactory.CreateInstancePool(null, 0, null, null, CoreIOCRegistrationDictionary.Cleanup);
+            this._instancePool = instancePoolFactory.CreateInstancePool<CoreIOCRegistrationDictionary>(null, 0, null, null, CoreIOCRegistrationDictionary.Cleanup);
 #pragma warning restore CA2000 // Dispose objects before losing scope
         }
 

@@ -16,7 +16,7 @@ namespace quatelor.Framework.Models
         internal CoreIOCTypeSetPool(ICoreInstancePoolFactory instancePoolFactory)
         {
 #pragma warning disable CA2000 // Dispose objects before losing scope => reviewed
-            this._instancePool = instancePoolFactory.CreateInstancePool(null, 0, null, null, CoreIOCTypeSet.Cleanup);
+            this._instancePool = instancePoolFactory.CreateInstancePool<CoreIOCTypeSet>(null, 0, null, null, CoreIOCTypeSet.Cleanup);
 #pragma warning restore CA2000 // Dispose objects before losing scope
         }
 
