@@ -71,8 +71,8 @@ namespace quatelor.Framework.BootstrapperModules
                 throw new System.ArgumentNullException(nameof(registry));
 
             // The null-conditional means AsSingletonOf runs only when TryRegister returns a
-            // non-null builder; on null, nothing is registered and no error is raised. The
-            // ancestors are consulted too for an existing ICoreCollectionFactory registration.
+            // non-null builder; on null, nothing is registered and no error is raised. The search
+            // includes the ancestors, so an ICoreCollectionFactory registered above is kept.
             registry.TryRegister<ICoreCollectionFactory>(eCoreIOCSearchScope.IncludeAncestors)?
                 .AsSingletonOf<CoreCollectionFactory>();
         }

@@ -175,10 +175,10 @@ namespace quatelor.Framework.Components
 				text = "i=" + loggingTime.Counter.ToString("N0", entry.CultureInfo);
 				headerWidth = Math.Max(headerWidth, text.Length);
 				instance.HeaderRows.Enqueue(text);
-				text = "s≈" + _timeFormatProvider.ToString(loggingTime.TimeSinceLoggingStart, null, NumberOfDecimalPlacesTimeSinceStart, NumberOfDecimalPlacesTimeSinceStart, entry.CultureInfo, plus: false, complete: false, ignoreZeroComponents: false, forceSeconds: true);
+				text = "s≈" + _timeFormatProvider.ToString(loggingTime.TimeSinceLoggingStart, null, NumberOfDecimalPlacesTimeSinceStart, NumberOfDecimalPlacesTimeSinceStart, entry.CultureInfo);
 				headerWidth = Math.Max(headerWidth, text.Length);
 				instance.HeaderRows.Enqueue(text);
-				text = "l≈" + _timeFormatProvider.ToString(loggingTime.TimeSinceLastEntry, null, NumberOfDecimalPlacesTimeSinceLastEntry, NumberOfDecimalPlacesTimeSinceLastEntry, entry.CultureInfo, plus: false, complete: false, ignoreZeroComponents: false, forceSeconds: true);
+				text = "l≈" + _timeFormatProvider.ToString(loggingTime.TimeSinceLastEntry, null, NumberOfDecimalPlacesTimeSinceLastEntry, NumberOfDecimalPlacesTimeSinceLastEntry, entry.CultureInfo);
 				headerWidth = Math.Max(headerWidth, text.Length);
 				instance.HeaderRows.Enqueue(text);
 				// The level and score text joins the width measure, but it is not queued as a
@@ -205,7 +205,7 @@ namespace quatelor.Framework.Components
 				instance.StringBuilder.Append("0x");
 				// The product code and event code are combined into one 64-bit value and printed
 				// as 16 hex digits.
-				ulong code = _binaryOperationsHelper.Join(entry.LoggingEvent.Product.ProductCode, loggingEvent.EventCode);
+				long code = _binaryOperationsHelper.Join(entry.LoggingEvent.Product.ProductCode, loggingEvent.EventCode);
 				instance.StringBuilder.Append(code.ToString("X16", entry.CultureInfo));
 				string[] tags = entry.Tags;
 				if (tags != null)

@@ -165,9 +165,8 @@ namespace quatelor.Framework.Models
             // tracked item.
             Items = newValue ?
                 _collectionFactory.CreateObservableCollection<TItem>(
-                    capacity: Count,
-                    equalityComparer: _equalityComparer,
-                    notifySize: false)
+                    initialCapacity: Count,
+                    equalityComparer: _equalityComparer)
                 :
                 null;
         }
@@ -697,7 +696,7 @@ namespace quatelor.Framework.Models
 
         #region CreateObserver
 
-        public override ICoreOwnerToken<ICoreCollectionObserverOutput<TCustom>> CreateObserver<TCustom>(IEqualityComparer<TCustom>? equalityComparer = null, eCoreTriState useWeakEvents = eCoreTriState.Default)
+        public override ICoreOwnerToken<ICoreCollectionObserverOutput<TCustom>> CreateObserver<TCustom>(IEqualityComparer<TCustom>? equalityComparer = null, eCoreTriState useWeakEvents = eCoreTriState.UseDefault)
         {
             return CoreCollectionObserver.CreateObserver(
                 tokenFactory: _tokenFactory,
