@@ -132,6 +132,16 @@ namespace quatelor.Framework.Components
         }
 
 
+        /// <summary>
+        /// Wraps a method of the module into a step; steps of the same method are equal.
+        /// </summary>
+        protected ICoreIOCRegisterStep Step(procBootstrapperRegister register) => new CoreIOCRegisterStep(register);
+
+        protected ICoreIOCInitializeStep Step(procBootstrapperInitialize initialize) => new CoreIOCInitializeStep(initialize);
+
+        protected ICoreIOCInitializeStep Step(procBootstrapperInitialize2 initialize) => new CoreIOCInitializeStep(initialize);
+
+
         protected virtual void SetupDependencies(ICoreBootstrapperDependencyTracker dependencyTracker)
         {
         }

@@ -41,7 +41,7 @@ public class CoreFrameworkCollectionHelperBootstrapperModule : CoreBootstrapperM
         // TryRegister returns null when no registration should be made, and the null-conditional
         // then skips AsSingletonOf. Existing registrations are left as they are rather than
         // overwritten.
-        _ = registry.TryRegister<ICoreCollectionHelper>()
+        registry.TryRegister<ICoreCollectionHelper>()
                     ?.AsSingletonOf<CoreCollectionHelper>();
     }
 }
@@ -78,7 +78,7 @@ public class CoreFrameworkCollectionObserverFactoryBootstrapperModule : CoreBoot
         if(registry == null) throw new ArgumentNullException(nameof(registry));
         // Only one observer factory instance is created per container, and it is shared by every
         // consumer.
-        _ = registry.TryRegister<ICoreCollectionObserverFactory>()
+        registry.TryRegister<ICoreCollectionObserverFactory>()
                     ?.AsSingletonOf<CoreCollectionObserverFactory>();
     }
 }
@@ -109,7 +109,7 @@ public class CoreFrameworkCollectionSortSpecificationFactoryBootstrapperModule :
         if(registry == null) throw new ArgumentNullException(nameof(registry));
         // The misspelled "Specifictaion" names match the declared types and must stay as they are.
         // Renaming only these lines would no longer compile.
-        _ = registry.TryRegister<ICoreCollectionSortSpecifictaionFactory>()
+        registry.TryRegister<ICoreCollectionSortSpecifictaionFactory>()
                     ?.AsSingletonOf<CoreCollectionSortSpecifictaionFactory>();
     }
 }

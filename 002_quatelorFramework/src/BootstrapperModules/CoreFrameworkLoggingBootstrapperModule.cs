@@ -94,8 +94,8 @@ public class CoreFrameworkLoggingBootstrapperModule
 
         // The shared context is a singleton, while each request for the dedicated context builds a
         // new CoreLoggingContext.
-        registry.TryRegister<ICoreLoggingContext>(Global)?.AsSingletonOf<CoreLoggingContext>();
-        registry.TryRegister<ICoreDedicatedLoggingContext>(Global)?.AsTransientOf<CoreLoggingContext>();
+        registry.TryRegister<ICoreLoggingContext>(IncludeAncestors)?.AsSingletonOf<CoreLoggingContext>();
+        registry.TryRegister<ICoreDedicatedLoggingContext>(IncludeAncestors)?.AsTransientOf<CoreLoggingContext>();
     }
 
     public virtual void RegisterLoggingEntryTextFormatters(ICoreIOCRegistry registry)
@@ -105,10 +105,10 @@ public class CoreFrameworkLoggingBootstrapperModule
             throw new ArgumentNullException(nameof(registry));
         }
 
-        registry.TryRegister<ICoreLoggingEntryFixedTextFormatter>(Global)?
+        registry.TryRegister<ICoreLoggingEntryFixedTextFormatter>(IncludeAncestors)?
             .AsSingletonOf<CoreLoggingEntryFixedTextFormatter>();
 
-        registry.TryRegister<ICoreLoggingEntryFloatingTextFormatter>(Global)?
+        registry.TryRegister<ICoreLoggingEntryFloatingTextFormatter>(IncludeAncestors)?
             .AsSingletonOf<CoreLoggingEntryFloatingTextFormatter>();
     }
 
@@ -121,7 +121,7 @@ public class CoreFrameworkLoggingBootstrapperModule
 
         // Routing keeps one instance: resolving the general formatter yields the fixed formatter
         // singleton.
-        registry.TryRegister<ICoreLoggingEntryTextFormatter>(Global)?
+        registry.TryRegister<ICoreLoggingEntryTextFormatter>(IncludeAncestors)?
             .AsRouteTo<ICoreLoggingEntryFixedTextFormatter>();
     }
 
@@ -132,7 +132,7 @@ public class CoreFrameworkLoggingBootstrapperModule
             throw new ArgumentNullException(nameof(registry));
         }
 
-        registry.TryRegister<ICoreLoggingEventCodeProvider>(Global)?
+        registry.TryRegister<ICoreLoggingEventCodeProvider>(IncludeAncestors)?
             .AsSingletonOf<CoreLoggingEventCodeProvider>();
     }
 
@@ -144,7 +144,7 @@ public class CoreFrameworkLoggingBootstrapperModule
         }
 
         // A null successor means the filter is already registered, so nothing here is touched.
-        var loggingLevelFilterSuccessor = registry.TryRegister<ICoreLoggingLevelFilter>(Global);
+        var loggingLevelFilterSuccessor = registry.TryRegister<ICoreLoggingLevelFilter>(IncludeAncestors);
 
         if (loggingLevelFilterSuccessor is null)
         {
@@ -161,9 +161,9 @@ public class CoreFrameworkLoggingBootstrapperModule
         {
             // Otherwise one CoreLoggingLevelFilter singleton backs both the read-only and the
             // editable interface, so edits are seen by every reader.
-            registry.TryRegister<CoreLoggingLevelFilter>(Global)?.AsSingleton();
+            registry.TryRegister<CoreLoggingLevelFilter>(IncludeAncestors)?.AsSingleton();
             loggingLevelFilterSuccessor.AsRouteTo<CoreLoggingLevelFilter>();
-            _ = registry.Register<ICoreEditableLoggingLevelFilter>()
+            registry.Register<ICoreEditableLoggingLevelFilter>()
                 .AsRouteTo<CoreLoggingLevelFilter>();
         }
     }
@@ -175,7 +175,7 @@ public class CoreFrameworkLoggingBootstrapperModule
             throw new ArgumentNullException(nameof(registry));
         }
 
-        registry.TryRegister<ICoreLoggingScoreProvider>(Global)?
+        registry.TryRegister<ICoreLoggingScoreProvider>(IncludeAncestors)?
             .AsSingletonOf<CoreLoggingScoreProvider>();
     }
 
@@ -186,7 +186,7 @@ public class CoreFrameworkLoggingBootstrapperModule
             throw new ArgumentNullException(nameof(registry));
         }
 
-        registry.TryRegister<ICoreLoggingSessionIdProvider>(Global)?
+        registry.TryRegister<ICoreLoggingSessionIdProvider>(IncludeAncestors)?
             .AsSingletonOf<CoreLoggingSessionIdProvider>();
     }
 

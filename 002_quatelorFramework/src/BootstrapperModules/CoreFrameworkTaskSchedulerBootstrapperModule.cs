@@ -29,10 +29,10 @@ public class CoreFrameworkTaskSchedulerBootstrapperModule : CoreBootstrapperModu
         moduleRegistry
             .CoreFramework()
                 .RegisterLockFactoryModule()
-                .RegisterOwnerTokenFactoryModule()
-                .RegisterThreadFactoryModule()
-                .RegisterThreadPoolModule()
-                .RegisterTimeProviderModule();
+                .CoreFramework().RegisterOwnerTokenFactoryModule()
+                .CoreFramework().RegisterThreadFactoryModule()
+                .CoreFramework().RegisterThreadPoolModule()
+                .CoreFramework().RegisterTimeProviderModule();
     }
     /// <summary>
     /// Returns and the registration steps for this module.

@@ -28,10 +28,10 @@ public class CoreFrameworkThreadFactoryBootstrapperModule : CoreBootstrapperModu
         moduleRegistry
             .CoreFramework()
                 .RegisterCollectionFactoryModule()
-                .RegisterIsThreadPoolThreadTrackerModule()
-                .RegisterLockFactoryModule()
-                .RegisterTaskFactoryModule()
-                .RegisterTimeProviderModule();
+                .CoreFramework().RegisterIsThreadPoolThreadTrackerModule()
+                .CoreFramework().RegisterLockFactoryModule()
+                .CoreFramework().RegisterTaskFactoryModule()
+                .CoreFramework().RegisterTimeProviderModule();
     }
     /// <summary>
     /// Returns and the registration steps for this module.

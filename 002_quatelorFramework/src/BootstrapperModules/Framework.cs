@@ -116,6 +116,6 @@ public class CoreFrameworkAutoDetectNativeLibraryLoaderBootstrapperModule : Core
         if(registration == null) return;
         // Windows gets CoreWindowsNativeLibraryLoader. Linux, macOS and every other platform
         // get CoreNativeLibraryLoader, which loads through the runtime.
-        if(RuntimeInformation.IsOSPlatform(OSPlatform.Windows)) _ = registration.AsSingletonOf<CoreWindowsNativeLibraryLoader>();else _ = registration.AsSingletonOf<CoreNativeLibraryLoader>();
+        if(RuntimeInformation.IsOSPlatform(OSPlatform.Windows)) registration.AsSingletonOf<CoreWindowsNativeLibraryLoader>();else registration.AsSingletonOf<CoreNativeLibraryLoader>();
     }
 }
