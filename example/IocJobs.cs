@@ -13,7 +13,7 @@ internal static class IocJobs
 		overlay.Register<ICollection<string>>().AsTransientOf<List<string>>();
 		overlay.Register<IComparer<string>>().AsSingletonOf(StringComparer.Ordinal);
 		var overlayFactory = overlay.Factory;
-		Console.WriteLine($"ioc: transient new each time = {!ReferenceEquals(overlayFactory.GetInstanceOf<ICollection<string>>(), overlayFactory.GetInstanceOf<ICollection<string>>())}, singleton = {overlayFactory.GetInstanceOf<IComparer<string>>() == StringComparer.Ordinal}");
+		Console.WriteLine($"ioc: transient new each time = {!ReferenceEquals(overlayFactory.CreateInstanceOf<ICollection<string>>(), overlayFactory.CreateInstanceOf<ICollection<string>>())}, singleton = {overlayFactory.GetInstanceOf<IComparer<string>>() == StringComparer.Ordinal}");
 
 		// Owner tokens: a relay token with a key calls back once.
 		var calls = 0;
