@@ -9,7 +9,7 @@ namespace quatelor.Framework.Components;
 
 /// <summary>Base for all core instance provider.</summary>
 /// <typeparam name="TInstance">Type of managed instance.</typeparam>
-public abstract class CoreInstanceProvider<TInstance> : ICoreInstanceProvider<TInstance>
+public abstract class CoreInstanceProvider<TInstance> : ICoreInstanceProvider<TInstance>, ICoreInstanceProvider
     where TInstance : class
 {
     /// <summary>
