@@ -138,7 +138,7 @@ internal sealed class CoreLoggingEvent : ICoreLoggingEvent
         properties ??= Properties;
         if (exception is null)
         {
-            loggingContext.Append(this, message ?? string.Empty, callerInfo!, tags!, data!, properties!);
+            loggingContext.Append(this, message!, callerInfo!, tags!, data!, properties!);
         }
         else if (message is null)
         {
