@@ -1,8 +1,4 @@
-using quatelor.Framework.Classes.MemberTemplates;
-using quatelor.Framework.Classes.Models;
 using quatelor.Framework.Exceptions;
-using quatelor.Framework.Interfaces.MemberTemplates;
-using quatelor.Framework.Interfaces.Models;
 using quatelor.Framework.MemberTemplates;
 using System;
 using System.Collections;
@@ -18,7 +14,7 @@ namespace quatelor.Framework.Models
 	/// List of strongly typed objects that can be accessed by index.<br />
 	/// </summary>
 	/// <typeparam name="TItem">Specifies the type of elements.</typeparam>
-    public class CoreArrayList<TItem> : CoreListBase<TItem>, ICoreArrayList<TItem>
+    public class CoreArrayList<TItem> : CoreListBase<TItem>, ICoreArrayList<TItem>, ICloneable
 	{
 		#region Private fields
 
