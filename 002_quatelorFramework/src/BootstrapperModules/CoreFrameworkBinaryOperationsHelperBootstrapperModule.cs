@@ -51,7 +51,7 @@ namespace quatelor.Framework.BootstrapperModules
 
             // The null-conditional call makes this a no-op when TryRegister returns null, so an
             // existing registration for the interface is kept rather than replaced.
-            registry.TryRegister<ICoreBinaryOperationsHelper>(eCoreIOCSearchScope.RegistrationContext)?.AsSingletonOf<CoreBinaryOperationsHelper>();
+            registry.TryRegister<ICoreBinaryOperationsHelper>(eCoreIOCSearchScope.CurrentLevelOnly)?.AsSingletonOf<CoreBinaryOperationsHelper>();
         }
 
     #endregion

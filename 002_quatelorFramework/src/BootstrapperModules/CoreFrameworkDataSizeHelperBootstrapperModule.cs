@@ -36,7 +36,7 @@ namespace quatelor.Framework.BootstrapperModules
 
             // Registers only when TryRegister returns a non-null builder, so a data size helper
             // registered earlier is kept.
-            registry.TryRegister<ICoreDataSizeHelper>(eCoreIOCSearchScope.RegistrationContext)?.AsSingletonOf<CoreDataSizeHelper>();
+            registry.TryRegister<ICoreDataSizeHelper>(eCoreIOCSearchScope.CurrentLevelOnly)?.AsSingletonOf<CoreDataSizeHelper>();
         }
 
     #endregion

@@ -23,7 +23,7 @@ namespace quatelor.Framework.BootstrapperModules
 
             // The null check on TryRegister's result means a loader registered earlier keeps
             // priority over the dummy one.
-            registry.TryRegister<ICoreNativeLibraryLoader>(eCoreIOCSearchScope.RegistrationContext)?.AsSingletonOf<CoreDummyNativeLibraryLoader>();
+            registry.TryRegister<ICoreNativeLibraryLoader>(eCoreIOCSearchScope.CurrentLevelOnly)?.AsSingletonOf<CoreDummyNativeLibraryLoader>();
         }
 
     #endregion

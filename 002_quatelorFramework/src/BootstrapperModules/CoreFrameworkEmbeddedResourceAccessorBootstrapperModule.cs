@@ -36,7 +36,7 @@ namespace quatelor.Framework.BootstrapperModules
 
             // TryRegister returning null skips the singleton binding, so an accessor registered
             // earlier in the registration context is not overwritten.
-            registry.TryRegister<ICoreEmbeddedResourceAccessor>(eCoreIOCSearchScope.RegistrationContext)?.AsSingletonOf<CoreEmbeddedResourceAccessor>();
+            registry.TryRegister<ICoreEmbeddedResourceAccessor>(eCoreIOCSearchScope.CurrentLevelOnly)?.AsSingletonOf<CoreEmbeddedResourceAccessor>();
         }
 
     #endregion

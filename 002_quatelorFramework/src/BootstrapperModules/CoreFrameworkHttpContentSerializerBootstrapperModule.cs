@@ -50,7 +50,7 @@ public class CoreFrameworkHttpContentSerializerBootstrapperModule
 
         // TryRegister yields null when the provider is already registered, so an existing
         // registration is kept.
-        registry.TryRegister<ICoreHttpContentSerializerProvider>(Global)?
+        registry.TryRegister<ICoreHttpContentSerializerProvider>(IncludeAncestors)?
             .AsSingletonOf<CoreHttpContentSerializerProvider>();
     }
     #endregion

@@ -31,7 +31,7 @@ namespace quatelor.Framework.BootstrapperModules
             // The abstract loader registration is the only register step, so every concrete
             // subclass decides entirely what native library loader, if any, ends up in the
             // container.
-            yield return Step(RegisterNativeLibraryLoader);
+            yield return this.Step(RegisterNativeLibraryLoader);
         }
 
         #endregion

@@ -27,13 +27,13 @@ namespace quatelor.Framework.BootstrapperModules
         {
             // Registration happens in the register phase; the instance is only created and
             // initialized later by the initialize step below.
-            yield return Step(RegisterProcessStartTimeProvider);
+            yield return this.Step(RegisterProcessStartTimeProvider);
         }
 
         /// <inheritdoc cref="CoreBootstrapperModule.GetInitializeSteps()"/>
         protected override IEnumerable<ICoreIOCInitializeStep> GetInitializeSteps()
         {
-            yield return Step(InitProcessStartTimeProvider);
+            yield return this.Step(InitProcessStartTimeProvider);
         }
 
         #endregion
@@ -47,7 +47,7 @@ namespace quatelor.Framework.BootstrapperModules
 
             // A null from TryRegister skips binding, so an ICoreProcessStartTimeProvider
             // registered elsewhere is the one the initialize step resolves.
-            registry.TryRegister<ICoreProcessStartTimeProvider>(eCoreIOCSearchScope.Default)?.AsSingletonOf<CoreProcessStartTimeProvider>();
+            registry.TryRegister<ICoreProcessStartTimeProvider>(eCoreIOCSearchScope.IncludeAncestors)?.AsSingletonOf<CoreProcessStartTimeProvider>();
         }
 
         /// <summary>

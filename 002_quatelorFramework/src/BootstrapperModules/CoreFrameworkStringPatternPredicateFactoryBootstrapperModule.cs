@@ -31,7 +31,7 @@ namespace quatelor.Framework.BootstrapperModules
 
             // TryRegister returns null when the service is already registered in the scope, so the
             // null-conditional call keeps an earlier registration instead of replacing it.
-            registry.TryRegister<ICoreLikePatternToRegExPatternConverter>(eCoreIOCSearchScope.Scope)
+            registry.TryRegister<ICoreLikePatternToRegExPatternConverter>(eCoreIOCSearchScope.CurrentLevelOnly)
                 ?.AsSingletonOf<CoreLikePatternToRegExPatternConverter>();
         }
 
@@ -40,7 +40,7 @@ namespace quatelor.Framework.BootstrapperModules
             if (registry == null)
                 throw new ArgumentNullException(nameof(registry));
 
-            registry.TryRegister<ICoreGlobPatternToRegExPatternConverter>(eCoreIOCSearchScope.Scope)
+            registry.TryRegister<ICoreGlobPatternToRegExPatternConverter>(eCoreIOCSearchScope.CurrentLevelOnly)
                 ?.AsSingletonOf<CoreGlobPatternToRegExPatternConverter>();
         }
 
@@ -52,12 +52,12 @@ namespace quatelor.Framework.BootstrapperModules
             // The generic contract must be registered before the non-generic route below, which
             // resolves through it.
             registry
-                .TryRegister<ICoreStringPatternPredicateFactory<CoreStringPatternPredicate>>(eCoreIOCSearchScope.Scope)
+                .TryRegister<ICoreStringPatternPredicateFactory<CoreStringPatternPredicate>>(eCoreIOCSearchScope.CurrentLevelOnly)
                 ?.AsSingletonOf<CoreStringPatternPredicateFactory>();
 
             // Non-generic callers are routed to the same singleton as the generic contract rather
             // than getting a second instance.
-            registry.TryRegister<ICoreStringPatternPredicateFactory>(eCoreIOCSearchScope.Scope)
+            registry.TryRegister<ICoreStringPatternPredicateFactory>(eCoreIOCSearchScope.CurrentLevelOnly)
                 ?.AsRouteTo<ICoreStringPatternPredicateFactory<CoreStringPatternPredicate>>();
         }
     }

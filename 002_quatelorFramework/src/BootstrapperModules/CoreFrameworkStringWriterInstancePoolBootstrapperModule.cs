@@ -40,15 +40,15 @@ namespace quatelor.Framework.BootstrapperModules
 
             // The concrete pool is registered once as a singleton; the two routes below point back
             // to it so every contract shares one pool.
-            registry.TryRegister<ICoreStringWriterInstancePool>(eCoreIOCSearchScope.Scope)
+            registry.TryRegister<ICoreStringWriterInstancePool>(eCoreIOCSearchScope.CurrentLevelOnly)
                 ?.AsSingletonOf<CoreStringWriterInstancePool>();
 
             // If this contract was already registered elsewhere, TryRegister yields null and that
             // registration is kept.
-            registry.TryRegister<ICoreInstancePoolDisposable<ICoreStringWriter>>(eCoreIOCSearchScope.Scope)
+            registry.TryRegister<ICoreInstancePoolDisposable<ICoreStringWriter>>(eCoreIOCSearchScope.CurrentLevelOnly)
                 ?.AsRouteTo<ICoreStringWriterInstancePool>();
 
-            registry.TryRegister<ICoreInstancePoolBase<ICoreStringWriter>>(eCoreIOCSearchScope.Scope)
+            registry.TryRegister<ICoreInstancePoolBase<ICoreStringWriter>>(eCoreIOCSearchScope.CurrentLevelOnly)
                 ?.AsRouteTo<ICoreStringWriterInstancePool>();
         }
     }

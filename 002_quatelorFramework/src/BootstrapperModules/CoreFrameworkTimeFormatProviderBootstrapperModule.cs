@@ -26,7 +26,7 @@ namespace quatelor.Framework.BootstrapperModules
 
             // Null from TryRegister means a provider is already registered in the scope and is
             // left in place.
-            registry.TryRegister<ICoreTimeFormatProvider>(eCoreIOCSearchScope.Scope)
+            registry.TryRegister<ICoreTimeFormatProvider>(eCoreIOCSearchScope.CurrentLevelOnly)
                 ?.AsSingletonOf<CoreTimeFormatProvider>();
         }
     }

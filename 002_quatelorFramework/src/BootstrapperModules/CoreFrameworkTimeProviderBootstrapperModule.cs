@@ -39,12 +39,12 @@ namespace quatelor.Framework.BootstrapperModules
 
             // The system provider is the singleton; ICoreTimeProvider below is only a route, so
             // both resolve to the same instance.
-            registry.TryRegister<ICoreSystemTimeProvider>(eCoreIOCSearchScope.Scope)
+            registry.TryRegister<ICoreSystemTimeProvider>(eCoreIOCSearchScope.CurrentLevelOnly)
                 ?.AsSingletonOf<CoreSystemTimeProvider>();
 
             // If ICoreTimeProvider is already registered in the scope, this route is skipped and
             // the existing provider wins.
-            registry.TryRegister<ICoreTimeProvider>(eCoreIOCSearchScope.Scope)
+            registry.TryRegister<ICoreTimeProvider>(eCoreIOCSearchScope.CurrentLevelOnly)
                 ?.AsRouteTo<ICoreSystemTimeProvider>();
         }
     }

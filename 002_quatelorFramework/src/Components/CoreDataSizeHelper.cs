@@ -67,25 +67,25 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
             DataSizeSuffixBinaryLong[index] = binaryFullname;
 
             // Register size kind by suffix. The plain byte unit carries no numeration.
-            eCoreDataSizeFormat allFormats = eCoreDataSizeFormat.Format_Short | eCoreDataSizeFormat.Format_Long;
+            eCoreDataSizeFormat allFormats = eCoreDataSizeFormat.Short | eCoreDataSizeFormat.Long;
             // Plain "B" and "Byte" are the same in SI and binary, so their parsed format keeps no
             // numeration bits; Cleanup later falls back to SI for them.
-            if (unit != eCoreDataSizeUnit.Bytes)
-                allFormats |= eCoreDataSizeFormat.Numeration_Si | eCoreDataSizeFormat.Numeration_Binary;
+            if (unit != eCoreDataSizeUnit.None)
+                allFormats |= eCoreDataSizeFormat.SI | eCoreDataSizeFormat.Binary;
 
             // The first registration of a suffix wins. For Bytes the SI and binary names are
             // identical, so only the SI entry is stored and the binary duplicate is skipped.
             if (!DataSizeUnitBySuffix.ContainsKey(siShortName))
-                DataSizeUnitBySuffix.Add(siShortName, (unit, (eCoreDataSizeFormat.Numeration_Si | eCoreDataSizeFormat.Format_Short) & allFormats));
+                DataSizeUnitBySuffix.Add(siShortName, (unit, (eCoreDataSizeFormat.SI | eCoreDataSizeFormat.Short) & allFormats));
 
             if (!DataSizeUnitBySuffix.ContainsKey(siFullName))
-                DataSizeUnitBySuffix.Add(siFullName, (unit, (eCoreDataSizeFormat.Numeration_Si | eCoreDataSizeFormat.Format_Long) & allFormats));
+                DataSizeUnitBySuffix.Add(siFullName, (unit, (eCoreDataSizeFormat.SI | eCoreDataSizeFormat.Long) & allFormats));
 
             if (!DataSizeUnitBySuffix.ContainsKey(binaryShortName))
-                DataSizeUnitBySuffix.Add(binaryShortName, (unit, (eCoreDataSizeFormat.Numeration_Binary | eCoreDataSizeFormat.Format_Short) & allFormats));
+                DataSizeUnitBySuffix.Add(binaryShortName, (unit, (eCoreDataSizeFormat.Binary | eCoreDataSizeFormat.Short) & allFormats));
 
             if (!DataSizeUnitBySuffix.ContainsKey(binaryFullname))
-                DataSizeUnitBySuffix.Add(binaryFullname, (unit, (eCoreDataSizeFormat.Numeration_Binary | eCoreDataSizeFormat.Format_Long) & allFormats));
+                DataSizeUnitBySuffix.Add(binaryFullname, (unit, (eCoreDataSizeFormat.Binary | eCoreDataSizeFormat.Long) & allFormats));
         }
     }
 
@@ -96,15 +96,15 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
     {
         // Order and count must match the enum values, because each index also serves as the power
         // step: 1000^n for SI and 1024^n for binary.
-        yield return (eCoreDataSizeUnit.Bytes, "B", "Byte", "B", "Byte");
-        yield return (eCoreDataSizeUnit.Kilobytes, "KB", "Kilobyte", "KiB", "Kibibyte");
-        yield return (eCoreDataSizeUnit.Megabytes, "MB", "Megabyte", "MiB", "Mebibyte");
-        yield return (eCoreDataSizeUnit.Gigabytes, "GB", "Gigabyte", "GiB", "Gibibyte");
-        yield return (eCoreDataSizeUnit.Terabytes, "TB", "Terabyte", "TiB", "Tebibyte");
-        yield return (eCoreDataSizeUnit.Petabytes, "PB", "Petabyte", "PiB", "Pebibyte");
-        yield return (eCoreDataSizeUnit.Exabytes, "EB", "Exabyte", "EiB", "Exbibyte");
-        yield return (eCoreDataSizeUnit.Zettabytes, "ZB", "Zettabyte", "ZiB", "Zebibyte");
-        yield return (eCoreDataSizeUnit.Yottabytes, "YB", "Yottabyte", "YiB", "Yobibyte");
+        yield return (eCoreDataSizeUnit.None, "B", "Byte", "B", "Byte");
+        yield return (eCoreDataSizeUnit.Kilo, "KB", "Kilobyte", "KiB", "Kibibyte");
+        yield return (eCoreDataSizeUnit.Mega, "MB", "Megabyte", "MiB", "Mebibyte");
+        yield return (eCoreDataSizeUnit.Giga, "GB", "Gigabyte", "GiB", "Gibibyte");
+        yield return (eCoreDataSizeUnit.Tera, "TB", "Terabyte", "TiB", "Tebibyte");
+        yield return (eCoreDataSizeUnit.Peta, "PB", "Petabyte", "PiB", "Pebibyte");
+        yield return (eCoreDataSizeUnit.Exa, "EB", "Exabyte", "EiB", "Exbibyte");
+        yield return (eCoreDataSizeUnit.Zetta, "ZB", "Zettabyte", "ZiB", "Zebibyte");
+        yield return (eCoreDataSizeUnit.Yotta, "YB", "Yottabyte", "YiB", "Yobibyte");
     }
 
     /// <summary>
@@ -130,11 +130,11 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
         format = (eCoreDataSizeFormat)((byte)format & 0x3);
 
         // Check if it is a valid numeration and supply that.
-        if (format is eCoreDataSizeFormat.Numeration_Si or eCoreDataSizeFormat.Numeration_Binary)
+        if (format is eCoreDataSizeFormat.SI or eCoreDataSizeFormat.Binary)
             return format | scientific;
 
         // No numeration, supply default instead.
-        return eCoreDataSizeFormat.Numeration_Si | scientific;
+        return eCoreDataSizeFormat.SI | scientific;
     }
 
     /// <summary>
@@ -150,11 +150,11 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
         format = (eCoreDataSizeFormat)((byte)format & 0xC0);
 
         // Check if it is a valid decimal format and supply that.
-        if (format is eCoreDataSizeFormat.Format_Short or eCoreDataSizeFormat.Format_Long)
+        if (format is eCoreDataSizeFormat.Short or eCoreDataSizeFormat.Long)
             return format | scientific;
 
         // No decimal format, supply default instead.
-        return eCoreDataSizeFormat.Format_Short | scientific;
+        return eCoreDataSizeFormat.Short | scientific;
     }
 
     /// <summary>
@@ -185,7 +185,7 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
     private static string UnitToShortString(eCoreDataSizeUnit unit, eCoreDataSizeFormat format, CultureInfo cultureInfo)
     {
         // Continue with scientific notation if too big for a unit.
-        if (unit > eCoreDataSizeUnit.Yottabytes)
+        if (unit > eCoreDataSizeUnit.Yotta)
             return UnitToScientificString(unit, format, cultureInfo);
 
         // Supply size suffix with respect to format.
@@ -206,7 +206,7 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
     private static string UnitToLongString(eCoreDataSizeUnit unit, eCoreDataSizeFormat format, CultureInfo cultureInfo)
     {
         // Continue with scientific notation if too big for a unit.
-        if (unit > eCoreDataSizeUnit.Yottabytes)
+        if (unit > eCoreDataSizeUnit.Yotta)
             return UnitToScientificString(unit, format, cultureInfo);
 
         // Supply size suffix with respect to format.
@@ -241,7 +241,7 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
     private static bool UseBinary(eCoreDataSizeFormat format)
     {
         // Check for binary numeration.
-        return ((byte)format & 0x3) == (byte)eCoreDataSizeFormat.Numeration_Binary;
+        return ((byte)format & 0x3) == (byte)eCoreDataSizeFormat.Binary;
     }
 
     /// <summary>
@@ -252,7 +252,7 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
     private static bool UseShort(eCoreDataSizeFormat format)
     {
         // Check for short symbols.
-        return ((byte)format & (byte)eCoreDataSizeFormat.Format_Short) == (byte)eCoreDataSizeFormat.Format_Short;
+        return ((byte)format & (byte)eCoreDataSizeFormat.Short) == (byte)eCoreDataSizeFormat.Short;
     }
 
     /// <summary>
@@ -292,7 +292,7 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
                 // All out values are reset to neutral defaults on failure so that callers never
                 // see partial results.
                 value = 0;
-                unit = eCoreDataSizeUnit.Bytes;
+                unit = eCoreDataSizeUnit.None;
                 format = 0;
                 return false;
             }
@@ -300,7 +300,7 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
             // Integer division drops a remainder, so "x2e15" gives step 1, which is Kibibytes, and
             // the extra power of two is lost.
             unit = (eCoreDataSizeUnit)(unitPower / 10);
-            format = eCoreDataSizeFormat.Scientific | eCoreDataSizeFormat.Numeration_Binary;
+            format = eCoreDataSizeFormat.Scientific | eCoreDataSizeFormat.Binary;
         }
 
         // Continue with second variant (SI) of scientific notation.
@@ -318,7 +318,7 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
                 if (!int.TryParse(text.Substring(index + 4).TrimStart(), NumberStyles.Any, cultureInfo, out int unitPower))
                 {
                     value = 0;
-                    unit = eCoreDataSizeUnit.Bytes;
+                    unit = eCoreDataSizeUnit.None;
                     format = 0;
                     return false;
                 }
@@ -326,7 +326,7 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
                 // As with binary, the remainder is dropped; "x10e7" gives step 2, which is
                 // Megabytes.
                 unit = (eCoreDataSizeUnit)(unitPower / 3);
-                format = eCoreDataSizeFormat.Scientific | eCoreDataSizeFormat.Numeration_Si;
+                format = eCoreDataSizeFormat.Scientific | eCoreDataSizeFormat.SI;
             }
             else
             {
@@ -334,7 +334,7 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
                 span = text;
                 // Plain numbers carry no unit or numeration; format 0 is normalized later by
                 // Cleanup.
-                unit = eCoreDataSizeUnit.Bytes;
+                unit = eCoreDataSizeUnit.None;
                 format = 0;
             }
         }
@@ -344,7 +344,7 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
         {
             // value is already set by the failed double.TryParse, so only unit and format are
             // reset here.
-            unit = eCoreDataSizeUnit.Bytes;
+            unit = eCoreDataSizeUnit.None;
             format = 0;
             return false;
         }
@@ -364,7 +364,7 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
         if (!DataSizeUnitBySuffix.TryGetValue(text, out (eCoreDataSizeUnit unit, eCoreDataSizeFormat format) kind))
         {
             // The lookup ignores case, so "kb", "KB" and "kilobyte" all resolve.
-            unit = eCoreDataSizeUnit.Bytes;
+            unit = eCoreDataSizeUnit.None;
             format = 0;
             return false;
         }
@@ -383,7 +383,7 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
     public long GetDataSize(double value, eCoreDataSizeUnit unit)
     {
         // Invoke variant.
-        return GetDataSize(value, unit, eCoreDataSizeFormat.Numeration_Si);
+        return GetDataSize(value, unit, eCoreDataSizeFormat.SI);
     }
     
     /// <summary>
@@ -410,7 +410,7 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
     public (double value, eCoreDataSizeUnit unit, eCoreDataSizeFormat format) GetUnit(long dataSize)
     {
         // SI is the default numeration when none is given.
-        return GetUnit(dataSize, eCoreDataSizeFormat.Numeration_Si);
+        return GetUnit(dataSize, eCoreDataSizeFormat.SI);
     }
 
     /// <summary>
@@ -452,8 +452,8 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
             unitInt = (int)Math.Max(0, Math.Floor(Math.Log(Math.Abs(dataSize), numerationNumberBase) / numerationFormatPowerFactor));
 
             // Cap on maximum supported scale if scientific mode is off
-            if (((byte)format & (byte)eCoreDataSizeFormat.Scientific) == 0 && unitInt > (int)eCoreDataSizeUnit.Yottabytes)
-                unitInt = (int)eCoreDataSizeUnit.Yottabytes;
+            if (((byte)format & (byte)eCoreDataSizeFormat.Scientific) == 0 && unitInt > (int)eCoreDataSizeUnit.Yotta)
+                unitInt = (int)eCoreDataSizeUnit.Yotta;
             
             // Create amount of bytes per unit dependent on currently selected numeration format.
             // Skip former lower steps being less than 1.0 by dividing them away.
@@ -472,7 +472,7 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
     public string ToString(long dataSize, CultureInfo? cultureInfo = null)
     {
         // Invoke variant.
-        return ToString(dataSize, eCoreDataSizeFormat.Numeration_Si | eCoreDataSizeFormat.Format_Short, cultureInfo);
+        return ToString(dataSize, eCoreDataSizeFormat.SI | eCoreDataSizeFormat.Short, cultureInfo);
     }
 
     /// <summary>
@@ -490,7 +490,7 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
         var (value, unit, optimizedFormat) = GetUnit(dataSize, format);
         
         // Format number part. Ensure prefix not being displayed when value is zero.
-        var stepsFormat = unit == eCoreDataSizeUnit.Bytes ? "0" : "0.00";
+        var stepsFormat = unit == eCoreDataSizeUnit.None ? "0" : "0.00";
         // Whole bytes are shown without decimals; every larger unit is shown with two decimals,
         // for example "1.50 KB".
         var valueString = value.ToString(stepsFormat, cultureInfo);
@@ -506,7 +506,7 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
     public string ToBinaryString(long dataSize, CultureInfo? cultureInfo = null)
     {
         // Invoke variant.
-        return ToBinaryString(dataSize, eCoreDataSizeFormat.Numeration_Si | eCoreDataSizeFormat.Format_Short, cultureInfo);
+        return ToBinaryString(dataSize, eCoreDataSizeFormat.SI | eCoreDataSizeFormat.Short, cultureInfo);
     }
 
     /// <summary>
@@ -518,7 +518,7 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
     public string ToBinaryString(long dataSize, eCoreDataSizeFormat format, CultureInfo? cultureInfo = null)
     {
         // Adapt data size format to binary numeration.
-        format = (eCoreDataSizeFormat)((byte)CleanupFormat(format) | (byte)eCoreDataSizeFormat.Numeration_Binary);
+        format = (eCoreDataSizeFormat)((byte)CleanupFormat(format) | (byte)eCoreDataSizeFormat.Binary);
         
         // Invoke variant.
         return ToString(dataSize, format, cultureInfo);
@@ -528,7 +528,7 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
     public string ToSIString(long dataSize, CultureInfo? cultureInfo = null)
     {
         // Invoke variant.
-        return ToSIString(dataSize, eCoreDataSizeFormat.Numeration_Si | eCoreDataSizeFormat.Format_Short, cultureInfo);
+        return ToSIString(dataSize, eCoreDataSizeFormat.SI | eCoreDataSizeFormat.Short, cultureInfo);
     }
     
     /// <summary>
@@ -540,7 +540,7 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
     public string ToSIString(long dataSize, eCoreDataSizeFormat format, CultureInfo? cultureInfo = null)
     {
         // Adapt data size format to SI numeration.
-        format = (eCoreDataSizeFormat)((byte)CleanupFormat(format) | (byte)eCoreDataSizeFormat.Numeration_Si);
+        format = (eCoreDataSizeFormat)((byte)CleanupFormat(format) | (byte)eCoreDataSizeFormat.SI);
         
         // Invoke variant.
         return ToString(dataSize, format, cultureInfo);
@@ -588,7 +588,7 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
         if (text.Length == 0)
         {
             value = 0;
-            unit = eCoreDataSizeUnit.Bytes;
+            unit = eCoreDataSizeUnit.None;
             format = 0;
             return false;
         }
@@ -631,7 +631,7 @@ public sealed class CoreDataSizeHelper : ICoreDataSizeHelper
         }
 
         // Parsing failed.
-        unit = eCoreDataSizeUnit.Bytes;
+        unit = eCoreDataSizeUnit.None;
         // value may hold a parsed number even when the unit part failed; only unit and format are
         // reset here.
         format = 0;

@@ -17,12 +17,12 @@ namespace quatelor.Framework.Components
     {
         #region Static Methods
         /// <summary>
-        /// MD5 is left out when running on WebAssembly under the debug condition the runtime helper
-        /// checks; SHA variants are always listed.
+        /// MD5 is left out when running on WebAssembly or in a browser, where the runtime lacks it;
+        /// SHA variants are always listed.
         /// </summary>
         public static IEnumerable<Type> GetSupportedProcessorTypes()
         {
-            if (!CoreRuntimeInformation.IsWebAssembly(onlyDebug: true))
+            if (!CoreRuntimeInformation.IsWebAssembly(orBrowser: true))
             {
                 yield return typeof(MD5);
             }

@@ -84,18 +84,18 @@ namespace quatelor.Framework.Components
             // Without a supplied factory, streams are created with the default capacity.
             helperStreamInstanceFactory ??= new CoreRelayInstanceFactory<MemoryStream>(() => new MemoryStream(DefaultCapacity));
             _instancePool = instancePoolFactory.CreateInstancePoolDisposable<MemoryStream>(helperStreamInstanceFactory.CreateInstance,
-                initializer: x =>
+                prepare: x =>
                 {
                     // Forces capacity back to the default on handout.
                     x.Capacity = DefaultCapacity;
                 },
-                predicate: x =>
+                canRecycle: x =>
                 {
                     // Streams that grew beyond the default or lost read, write or seek ability are
                     // rejected by the pool instead of reused.
                     return x is not null && x.CanRead && x.CanWrite && x.CanSeek && x.Capacity == DefaultCapacity;
                 },
-                finalizer: x =>
+                cleanup: x =>
                 {
                     // Length is reset to zero on return so the next user starts empty; capacity
                     // and the underlying buffer are kept.

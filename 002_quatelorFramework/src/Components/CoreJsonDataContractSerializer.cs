@@ -14,7 +14,7 @@ internal sealed class CoreJsonDataContractSerializer<[DynamicallyAccessedMembers
 {
     #region Internal Constructors
 
-    internal CoreJsonDataContractSerializer(ICoreSerializerFormat format, ICoreSerializerLengthPrefixProcessor defaultLengthPrefixProcessor, DataContractJsonSerializer serializer, ICoreInstancePoolDisposable<ICoreStreamSegment> streamSegmentInstancePool, ICoreInstancePoolDisposable<MemoryStream> helperStreamInstancePool) : base(format, defaultLengthPrefixProcessor, streamSegmentInstancePool, helperStreamInstancePool)
+    internal CoreJsonDataContractSerializer(ICoreSerializerFormat format, ICoreSerializerLengthPrefixProcessor defaultLengthPrefixProcessor, DataContractJsonSerializer serializer, ICoreInstancePoolDisposable<ICoreStreamSegment> streamSegmentInstancePool, ICoreInstancePoolDisposable<MemoryStream> helperStreamInstancePool) : base(format, defaultLengthPrefixProcessor, streamSegmentInstancePool, helperStreamInstancePool, null, null)
         => _serializer = serializer;
 
     #endregion Internal Constructors

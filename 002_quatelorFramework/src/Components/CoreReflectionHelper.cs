@@ -675,7 +675,7 @@ public sealed class CoreReflectionHelper : ICoreReflectionHelper
             throw new ArgumentNullException(nameof(type));
         }
 
-        return _collectionHelper.GetSubItems(type, x => x.GetInterfaces(), includeFirstItemIfNeeded: includeTypeIfInterface && type.IsInterface);
+        return _collectionHelper.GetSubItems(type, x => x.GetInterfaces(), includeInitialItem: includeTypeIfInterface && type.IsInterface);
     }
 
     /// <inheritdoc cref="ICoreReflectionHelper.GetAllImplementedInterfaces(TypeInfo)"/>
@@ -1523,7 +1523,7 @@ public sealed class CoreReflectionHelper : ICoreReflectionHelper
     /// <returns>The generic type arguments.</returns>
     private IEnumerable<(Type genericType, IReadOnlyList<Type> genericArguments)> GetGenericTypeArgumentsInternal(Type inspectType, Func<Type, bool>? genericTypeDefinitionFilter)
     {
-        var baseTypes = _collectionHelper.GetSubItems(inspectType, GetBaseTypes, includeFirstItemIfNeeded: true);
+        var baseTypes = _collectionHelper.GetSubItems(inspectType, GetBaseTypes, includeInitialItem: true);
 
         var distinctTypes = new HashSet<Type>();
 

@@ -141,13 +141,13 @@ namespace quatelor.Framework.Components
 
 		protected ICoreSerializerLengthPrefixProcessor GetLengthPrefixProcessor(eCoreTriState useLengthPrefix, ICoreSerializerLengthPrefixProcessor customLengthPrefixProcessor)
 		{
-			// Yes always uses a prefix. Auto uses one only when the format requires it. Any other
+			// True always uses a prefix. UseDefault uses one only when the format requires it. Any other
 			// value returns null, meaning no prefix is written. A custom processor wins over the
 			// default one.
-			if (useLengthPrefix == eCoreTriState.Yes)
+			if (useLengthPrefix == eCoreTriState.True)
 			{
 			}
-			else if (useLengthPrefix != eCoreTriState.Auto || !Format.RequiresLengthPrefix)
+			else if (useLengthPrefix != eCoreTriState.UseDefault || !Format.RequiresLengthPrefix)
 				return null;
 
 			return customLengthPrefixProcessor ?? DefaultLengthPrefixProcessor;

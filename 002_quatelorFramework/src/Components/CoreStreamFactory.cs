@@ -68,7 +68,7 @@ namespace quatelor.Framework.Components
 			// Both Off resolves to (false, false), which is rejected because such a segment could
 			// do nothing.
 			if (effectiveCanRead == false && effectiveCanWrite == false)
-				throw new CoreInvalidOperationException(source: this, operation: nameof(CreateSegment));
+				throw new CoreInvalidOperationException(target: this, callerMemberName: nameof(CreateSegment));
 
 			if (baseStream == null) throw new ArgumentNullException(nameof(baseStream));
 
@@ -76,30 +76,30 @@ namespace quatelor.Framework.Components
 			// required because the segment works at absolute offsets.
 			if (effectiveCanRead)
 				if (baseStream.CanRead == false)
-					throw new CoreStreamCanNotReadException(argumentName: nameof(baseStream));
+					throw new CoreStreamCanNotReadException(paramName: nameof(baseStream));
 
 			if (effectiveCanWrite)
 				if (baseStream.CanWrite == false)
-					throw new CoreStreamCanNotWriteException(argumentName: nameof(baseStream));
+					throw new CoreStreamCanNotWriteException(paramName: nameof(baseStream));
 
 			if (baseStream.CanSeek == false)
-				throw new CoreStreamCanNotSeekException(argumentName: nameof(baseStream));
+				throw new CoreStreamCanNotSeekException(paramName: nameof(baseStream));
 
 			if (offset < 0)
-				throw new CoreArgumentValueTooLowException(argumentName: nameof(offset), argumentValue: offset, minimum: 0);
+				throw new CoreArgumentValueTooLowException(paramName: nameof(offset), actualValue: offset, lowerBoundary: 0);
 
 			// offset may equal Length, giving an empty segment at the end of the stream.
 			if (offset > baseStream.Length)
-				throw new CoreArgumentValueTooHighException(argumentName: nameof(offset), argumentValue: offset, maximum: baseStream.Length);
+				throw new CoreArgumentValueTooHighException(paramName: nameof(offset), actualValue: offset, upperBoundary: baseStream.Length);
 
 			if (length < 0)
-				throw new CoreArgumentValueTooLowException(argumentName: nameof(length), argumentValue: length, minimum: 0);
+				throw new CoreArgumentValueTooLowException(paramName: nameof(length), actualValue: length, lowerBoundary: 0);
 
 			// Example: Length 100 and offset 30 allow length 0 to 70.
 			var maxLength = (baseStream.Length - offset);
 
 			if (length > maxLength)
-				throw new CoreArgumentValueTooHighException(argumentName: nameof(length), argumentValue: length, maximum: maxLength);
+				throw new CoreArgumentValueTooHighException(paramName: nameof(length), actualValue: length, upperBoundary: maxLength);
 
 			return
 				new CoreStreamSegment(
@@ -118,7 +118,7 @@ namespace quatelor.Framework.Components
 			var (effectiveCanRead, effectiveCanWrite) = GetEffectiveStreamAccess(canRead, canWrite);
 
 			if (effectiveCanRead == false && effectiveCanWrite == false)
-				throw new CoreInvalidOperationException(source: this, operation: nameof(CreateSegment));
+				throw new CoreInvalidOperationException(target: this, callerMemberName: nameof(CreateSegment));
 
 			// Segment without a base stream, used as the creation delegate for pooled segments.
 			return
@@ -147,7 +147,7 @@ namespace quatelor.Framework.Components
 			var (effectiveCanRead, effectiveCanWrite) = GetEffectiveStreamAccess(canRead, canWrite);
 
 			if (effectiveCanRead == false && effectiveCanWrite == false)
-				throw new CoreInvalidOperationException(source: this, operation: nameof(CreateWrapper));
+				throw new CoreInvalidOperationException(target: this, callerMemberName: nameof(CreateWrapper));
 
 			if (baseStream == null) throw new ArgumentNullException(nameof(baseStream));
 
@@ -156,8 +156,8 @@ namespace quatelor.Framework.Components
 			return
 				new CoreStreamSegment(
 					baseStream: baseStream,
-					offset: 0,
-					length: -1,
+					segmentOffset: 0,
+					segmentLength: -1,
 					canRead: effectiveCanRead,
 					canWrite: effectiveCanWrite);
 		}

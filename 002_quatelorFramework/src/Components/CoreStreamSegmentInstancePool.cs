@@ -47,11 +47,11 @@ namespace quatelor.Framework.Components
 
 			_instancePool =
 				instancePoolFactory.CreateInstancePoolDisposable(
-					createFunc: () => streamFactory.CreateSegment(),
-					initialCapacity: 0,
-					afterCreate: null,
-					beforeSelect: null,
-					beforeDispose: Cleanup,
+					createInstanceCallback: () => streamFactory.CreateSegment(),
+					maxCapacity: 0,
+					prepare: null,
+					canRecycle: null,
+					cleanup: Cleanup,
 					isThreadSafe: true);
 		}
 
@@ -64,11 +64,11 @@ namespace quatelor.Framework.Components
 
 			_instancePool =
 				instancePoolFactory.CreateInstancePoolDisposable(
-					createFunc: streamSegmentInstanceFactory.CreateInstance,
-					initialCapacity: 0,
-					afterCreate: null,
-					beforeSelect: null,
-					beforeDispose: Cleanup,
+					createInstanceCallback: streamSegmentInstanceFactory.CreateInstance,
+					maxCapacity: 0,
+					prepare: null,
+					canRecycle: null,
+					cleanup: Cleanup,
 					isThreadSafe: true);
 		}
 

@@ -35,9 +35,9 @@ namespace quatelor.Framework.Components
 			string pattern,
 			eCoreStringMatchMode mode)
 		{
-			// None is checked before the null test, so it matches everything even when the pattern
+			// All is checked before the null test, so it matches everything even when the pattern
 			// is null.
-			if (mode == eCoreStringMatchMode.None)
+			if (mode == eCoreStringMatchMode.All)
 				return CoreStringPatternPredicate.All.Instance;
 
 			// For every other mode a null pattern yields a predicate that matches nothing.

@@ -52,21 +52,21 @@ namespace quatelor.Framework.Components
 					{
 						return
 							new CoreStringWriter(
-								capacity: DefaultCapacity);
+								initialCapacity: DefaultCapacity);
 					});
 
 			_instancePool =
 				instancePoolFactory.CreateInstancePoolDisposable(
-					createFunc: stringWriterInstanceFactory.CreateInstance,
-					initialCapacity: 0,
-					afterCreate: x =>
+					createInstanceCallback: stringWriterInstanceFactory.CreateInstance,
+					maxCapacity: 0,
+					prepare: x =>
 					{
 						// Sets the capacity even on writers from a custom factory, so every new
 						// writer begins at the default size.
 						x.Capacity = DefaultCapacity;
 					},
-					beforeSelect: x => x.Capacity == DefaultCapacity,
-					beforeDispose: x => x.Clear(),
+					canRecycle: x => x.Capacity == DefaultCapacity,
+					cleanup: x => x.Clear(),
 					isThreadSafe: true);
 		}
 

@@ -121,10 +121,10 @@ public sealed class CoreSystemTimeProvider : ICoreSystemTimeProvider
     {
         if (value.Kind != DateTimeKind.Unspecified)
             return value;
-        if (useUtc == eCoreTriState.FALSE)
+        if (useUtc == eCoreTriState.False)
             // Explicitly set: DateTimeKind.Local
             return DateTime.SpecifyKind(value, DateTimeKind.Local);
-        if (useUtc == eCoreTriState.TRUE)
+        if (useUtc == eCoreTriState.True)
             // Explicitly set: DateTimeKind.Utc
             return DateTime.SpecifyKind(value, DateTimeKind.Utc);
         // Auto: PrimaryKind
@@ -143,8 +143,8 @@ public sealed class CoreSystemTimeProvider : ICoreSystemTimeProvider
     {
         return source switch
         {
-            eCoreTimeSource.DateTime => GetCurrentDate(),
-            eCoreTimeSource.HighPrecision => ToDate(GetCurrentTimeStamp()),
+            eCoreTimeSource.SystemClock => GetCurrentDate(),
+            eCoreTimeSource.HighPrecisionTimer => ToDate(GetCurrentTimeStamp()),
             _ => throw new CoreArgumentOutOfRangeException(nameof(source), source)
         };
     }

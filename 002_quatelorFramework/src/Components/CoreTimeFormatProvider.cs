@@ -76,9 +76,9 @@ public sealed class CoreTimeFormatProvider : ICoreTimeFormatProvider
 
     private bool UseUtc(eCoreTriState useUtc)
     {
-        if (useUtc == eCoreTriState.TRUE)
+        if (useUtc == eCoreTriState.True)
             return true;
-        if (useUtc == eCoreTriState.FALSE)
+        if (useUtc == eCoreTriState.False)
             return false;
         return UseUtcAsDefault;
     }

@@ -77,6 +77,18 @@ public class CoreQueue<TItem> : CoreSequentialCollectionBase<TItem>, ICoreQueue<
 			Enqueue(item);
 	}
 
+	/// <summary>
+	/// Puts the item at the front, so that it is dequeued next.
+	/// </summary>
+	public void Push(TItem item)
+	{
+		EnsureRoom();
+		_head = _head == 0 ? _array.Length - 1 : _head - 1;
+		_array[_head] = item;
+		_count++;
+		_version++;
+	}
+
 	public bool Dequeue(out TItem item) => Take(out item);
 
 	public TItem Dequeue() => Take(out TItem item) ? item : throw new CoreCollectionIsEmptyException();
