@@ -12,16 +12,25 @@ namespace quatelor.Framework.Components {
         /// </summary>
         private CoreCodeGeneratorContext()
         {
-            var bootstrapper = new CoreBootstrapper();
-            bootstrapper.ModuleRegistry.RegisterModule<CoreCodeGeneratorBootstrapperModule>();
-            var registry = new CoreIOCRegistry();
-            var factory = registry.Factory;
-            _lifetimeToken = bootstrapper.Startup().Register(registry).Init(factory);
+            try
+            {
+                var bootstrapper = new CoreBootstrapper();
+                bootstrapper.ModuleRegistry.RegisterModule<CoreCodeGeneratorBootstrapperModule>();
+                var registry = new CoreIOCRegistry();
+                var factory = registry.Factory;
+                _lifetimeToken = bootstrapper.Startup().Register(registry).Init(factory);
 
-            _tokenFactory = factory.GetInstanceOf<ICoreOwnerTokenFactory>();
-            _codeGeneratorStatePool = new Lazy<ICoreInstancePool<CoreCodeGeneratorState>>(() => factory.GetInstanceOf<ICoreInstancePool<CoreCodeGeneratorState>>());
-            _declarationAnalyzerProvider = factory.GetInstanceProviderOf<ICoreDeclarationAnalyzer>();
-            _sourceOutputGenerator = new Lazy<ICoreSourceOutputGenerator>(() => factory.GetInstanceOf<ICoreSourceOutputGenerator>());
+                _tokenFactory = factory.GetInstanceOf<ICoreOwnerTokenFactory>();
+                _codeGeneratorStatePool = new Lazy<ICoreInstancePool<CoreCodeGeneratorState>>(() => factory.GetInstanceOf<ICoreInstancePool<CoreCodeGeneratorState>>());
+                _declarationAnalyzerProvider = factory.GetInstanceProviderOf<ICoreDeclarationAnalyzer>();
+                _sourceOutputGenerator = new Lazy<ICoreSourceOutputGenerator>(() => factory.GetInstanceOf<ICoreSourceOutputGenerator>());
+            }
+            catch
+            {
+                // A context that failed to start has no startup token for the finalizer to dispose.
+                GC.SuppressFinalize(this);
+                throw;
+            }
         }
         #endregion
     }
