@@ -1,0 +1,122 @@
+using System.Collections.Concurrent;
+using quatelor.Framework.Components;
+using quatelor.Framework.Enums;
+using quatelor.Framework.Exceptions;
+using quatelor.Framework.Models;
+using Xunit;
+
+namespace quatelor.Framework.Tests;
+
+/// <summary>
+/// Jobs 21 to 24: tasks, dispatchers, locks and sequence tracking, each resolved from the started
+/// framework.
+/// </summary>
+public sealed class ThreadingTests
+{
+	private readonly ICoreIOCFactory _factory = TestFramework.Factory;
+
+	// Job 21
+	[Fact]
+	public async Task TaskRunsOnThePoolAndReturnsItsResult()
+	{
+		var taskFactory = _factory.GetInstanceOf<ICoreTaskFactory>();
+		var pool = _factory.GetInstanceOf<ICoreThreadFactory>().DefaultThreadPool;
+		Assert.Equal(21, await taskFactory.EnqueueAsync(() => pool.IsThreadPoolThread() ? 21 : 0, pool));
+		await Assert.ThrowsAsync<InvalidOperationException>(() => taskFactory.EnqueueAsync((Func<int>)(() => throw new InvalidOperationException()), pool));
+
+		var scheduler = _factory.GetInstanceOf<ICoreTaskScheduler>();
+		var runs = new SemaphoreSlim(0);
+		using (scheduler.Register(eCorePriority5.Medium, () => { runs.Release(); }, interval: TimeSpan.FromMilliseconds(10)))
+		{
+			Assert.True(await runs.WaitAsync(5000));
+			Assert.True(await runs.WaitAsync(5000));
+		}
+	}
+
+	// Job 22
+	[Fact]
+	public async Task DispatcherRunsQueuedWorkInOrderOnItsThread()
+	{
+		using var dispatcherToken = _factory.GetInstanceOf<ICoreThreadDispatcherFactory>().CreateDispatcher();
+		var dispatcher = dispatcherToken.Instance;
+		var order = new ConcurrentQueue<int>();
+		var threads = new ConcurrentBag<int>();
+		for (var i = 1; i <= 5; i++)
+		{
+			var n = i;
+			dispatcher.Enqueue(() => { order.Enqueue(n); threads.Add(Environment.CurrentManagedThreadId); });
+		}
+		Assert.True(await dispatcher.RunAsync(() => dispatcher.CheckAccess()));
+		Assert.Equal(new[] { 1, 2, 3, 4, 5 }, order);
+		Assert.Single(threads.Distinct());
+		Assert.False(dispatcher.CheckAccess());
+
+		// A signal queued while the dispatcher is busy merges repeated arguments into one run each.
+		var signalled = new ConcurrentQueue<int>();
+		var signal = dispatcher.CreateSignal().TypeSafe<int>(signalled.Enqueue).CoalesceSignals(eCoreDispatcherCoalesceMode.Unique).Create();
+		var gate = new ManualResetEventSlim();
+		dispatcher.Enqueue(() => gate.Wait());
+		signal.Invoke(1);
+		signal.Invoke(2);
+		signal.Invoke(1);
+		gate.Set();
+		await dispatcher.RunAsync(() => { });
+		Assert.Equal(new[] { 1, 2 }, signalled);
+
+		var calls = 0;
+		using var debouncer = _factory.GetInstanceOf<ICoreDebouncerFactory>().CreateDebouncer(() => Interlocked.Increment(ref calls), TimeSpan.FromMilliseconds(50));
+		for (var i = 0; i < 5; i++)
+			debouncer.Invoke();
+		await Task.Delay(500);
+		Assert.Equal(1, calls);
+
+		var relayed = 0;
+		var relay = _factory.GetInstanceOf<ICoreSuspendableRelayFactory>().CreateActionRelay(() => relayed++);
+		relay.Suspend();
+		relay.Invoke();
+		relay.Invoke();
+		Assert.Equal(0, relayed);
+		relay.Resume();
+		Assert.Equal(1, relayed);
+		Assert.Throws<CoreCallResumeWithoutSuspendException>(() => relay.Resume());
+	}
+
+	// Job 23
+	[Fact]
+	public async Task LockExcludesASecondHolder()
+	{
+		var lockFactory = _factory.GetInstanceOf<ICoreLockFactory>();
+		var exclusive = lockFactory.CreateExclusiveLock();
+		Assert.True(exclusive.TryEnterLock());
+		Assert.False(await Task.Run(() => exclusive.TryEnterLock()));
+		exclusive.ExitLock();
+		Assert.True(exclusive.TryEnterLock());
+		exclusive.ExitLock();
+
+		using var semaphore = lockFactory.CreateSemaphore(1);
+		semaphore.Wait();
+		Assert.False(await semaphore.WaitAsync(TimeSpan.FromMilliseconds(50)));
+		semaphore.Release();
+
+		var readerWriter = lockFactory.CreateReaderWriterLock();
+		var write = readerWriter.EnterWrite();
+		var read = readerWriter.EnterReadAsync();
+		await Task.Delay(50);
+		Assert.False(read.IsCompleted);
+		write.Dispose();
+		(await read).Dispose();
+	}
+
+	// Job 24
+	[Fact]
+	public void SequenceTrackerOrdersStepsAfterTheirDependencies()
+	{
+		var tracker = _factory.GetInstanceOf<ICoreSequenceDependencyTrackerFactory>().CreateTracker<string>();
+		tracker.RegisterStep("start");
+		tracker.RegisterStep("run", "build");
+		Assert.Equal(new[] { "start", "run" }, tracker.Sequence);
+		tracker.RegisterStep("build", "start");
+		Assert.Equal(new[] { "start", "build", "run" }, tracker.Sequence);
+		Assert.Throws<CoreInfiniteRecursionDetectedException>(() => tracker.RegisterDependency("start", "run"));
+	}
+}
