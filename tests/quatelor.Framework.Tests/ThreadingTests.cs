@@ -22,6 +22,9 @@ public sealed class ThreadingTests
 		var taskFactory = _factory.GetInstanceOf<ICoreTaskFactory>();
 		var pool = _factory.GetInstanceOf<ICoreThreadFactory>().DefaultThreadPool;
 		Assert.Equal(21, await taskFactory.EnqueueAsync(() => pool.IsThreadPoolThread() ? 21 : 0, pool));
+		var threadFactory = _factory.GetInstanceOf<ICoreThreadFactory>();
+		Assert.True(await threadFactory.RunAsync(ThreadPriority.Normal, () => threadFactory.IsThreadPoolThread()));
+		Assert.False(threadFactory.IsThreadPoolThread());
 		await Assert.ThrowsAsync<InvalidOperationException>(() => taskFactory.EnqueueAsync((Func<int>)(() => throw new InvalidOperationException()), pool));
 
 		var scheduler = _factory.GetInstanceOf<ICoreTaskScheduler>();
@@ -62,6 +65,13 @@ public sealed class ThreadingTests
 		gate.Set();
 		await dispatcher.RunAsync(() => { });
 		Assert.Equal(new[] { 1, 2 }, signalled);
+
+		// A relay exposes the same dispatcher with the UI priorities; a synchronization-context
+		// dispatcher runs its work through the context it was given.
+		var uiRelay = _factory.GetInstanceOf<ICoreDispatcherRelayFactory>().CreateUIDispatcherRelay(dispatcher);
+		Assert.True(await uiRelay.RunAsync(() => dispatcher.CheckAccess()));
+		using var contextToken = _factory.GetInstanceOf<ICoreSynchronizationContextDispatcherFactory>().CreateDispatcher(new SynchronizationContext());
+		Assert.Equal(22, await contextToken.Instance.RunAsync(() => 22));
 
 		var calls = 0;
 		using var debouncer = _factory.GetInstanceOf<ICoreDebouncerFactory>().CreateDebouncer(() => Interlocked.Increment(ref calls), TimeSpan.FromMilliseconds(50));
