@@ -32,7 +32,11 @@ public sealed class ThreadingTests
 		using (scheduler.Register(eCorePriority5.Medium, () => { runs.Release(); }, interval: TimeSpan.FromMilliseconds(10)))
 		{
 			Assert.True(await runs.WaitAsync(5000));
+			// Switching the operator keeps the registration running.
+			scheduler.OperatorMode = eCoreTaskSchedulerOperatorMode.HighPrecision;
 			Assert.True(await runs.WaitAsync(5000));
+			Assert.True(await runs.WaitAsync(5000));
+			scheduler.OperatorMode = eCoreTaskSchedulerOperatorMode.LowSystemLoad;
 		}
 	}
 
