@@ -112,13 +112,32 @@ public sealed class ThreadingTests
 		Assert.False(await semaphore.WaitAsync(TimeSpan.FromMilliseconds(50)));
 		semaphore.Release();
 
+		// Readers share the lock; a writer waits for them and keeps later readers out.
 		var readerWriter = lockFactory.CreateReaderWriterLock();
-		var write = readerWriter.EnterWrite();
-		var read = readerWriter.EnterReadAsync();
+		var firstRead = readerWriter.EnterRead();
+		var secondRead = await readerWriter.EnterReadAsync();
+		var write = Task.Run(readerWriter.EnterWrite);
 		await Task.Delay(50);
-		Assert.False(read.IsCompleted);
-		write.Dispose();
-		(await read).Dispose();
+		var lateRead = readerWriter.EnterReadAsync();
+		Assert.False(write.IsCompleted);
+		firstRead.Dispose();
+		secondRead.Dispose();
+		var writeAccess = await write;
+		await Task.Delay(50);
+		Assert.False(lateRead.IsCompleted);
+		writeAccess.Dispose();
+		(await lateRead).Dispose();
+		(await readerWriter.EnterWriteAsync()).Dispose();
+
+		// Disposing a lifetime lock waits for its holder and lets no one new in.
+		var lifetime = lockFactory.CreateLifetimeLock();
+		Assert.True(lifetime.TryEnter());
+		var closing = Task.Run(lifetime.Dispose);
+		await Task.Delay(50);
+		Assert.False(closing.IsCompleted);
+		Assert.False(lifetime.TryEnter());
+		lifetime.Exit();
+		await closing;
 	}
 
 	// Job 24
