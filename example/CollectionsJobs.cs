@@ -2,6 +2,8 @@ using System.Collections.ObjectModel;
 using quatelor.Framework.Components;
 using quatelor.Framework.ValueConverters;
 
+namespace quatelor.Framework.Example;
+
 /// <summary>
 /// Jobs 5 to 7: collections, collection observers, value converters.
 /// </summary>
@@ -38,7 +40,7 @@ internal static class CollectionsJobs
             .Convert<int, ICoreInt32AddConverter>(c => c.Addend = 2)
             .Convert<double, ICoreInt32ToDoubleConverter>()
             .Create();
-        var sum = factory.GetInstanceOf<ICoreInt32SumConverter>();
+        var sum = factory.CreateInstanceOf<ICoreInt32SumConverter>();
         Console.WriteLine($"Job 7 converters: 3 + 2 as double = {chain.Convert(3)}, back = {chain.ConvertBack(5.0)}; sum of 1,2,3 = {sum.Convert(new[] { 1, 2, 3 })}");
     }
 }
