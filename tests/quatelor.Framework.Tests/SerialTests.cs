@@ -5,6 +5,7 @@ using System.Text;
 using System.Xml.Serialization;
 using quatelor.Framework.Components;
 using quatelor.Framework.Enums;
+using quatelor.Framework.Exceptions;
 using quatelor.Framework.Models;
 using Xunit;
 
@@ -45,6 +46,27 @@ public sealed class SerialTests
         var result = serializer.Deserialize(stream);
 
         Assert.Equal(("Ada", 36), (result.Name, result.Age));
+    }
+
+    [Fact]
+    public void Job11_FormatOptionsChooseTheModelAndConvertWrittenModels()
+    {
+        var format = Get<ICoreSerializerProvider>().GetFormat("JSON/TEXT");
+
+        var untyped = format.CreateSerializer(x => x.UseModel(typeof(SerialPerson)));
+        using var first = new MemoryStream();
+        untyped.SerializeObject(new SerialPerson { Name = "Ada" }, first);
+        first.Position = 0;
+        Assert.Equal("Ada", ((SerialPerson)untyped.DeserializeObject(first)).Name);
+
+        var converting = format.CreateSerializer<SerialPerson>(x => x.UseConverter((model, suffix) => new SerialPerson { Name = model.Name + suffix }, "!"));
+        using var second = new MemoryStream();
+        converting.Serialize(new SerialPerson { Name = "Bob" }, second);
+        second.Position = 0;
+        Assert.Equal("Bob!", converting.Deserialize(second).Name);
+
+        // Without UseModel the options name no model type.
+        Assert.Throws<CoreInvalidOperationException>(() => format.CreateSerializer(x => x));
     }
 
     [Fact]

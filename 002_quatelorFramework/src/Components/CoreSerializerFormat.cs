@@ -57,7 +57,7 @@ public abstract class CoreSerializerFormat : ICoreSerializerFormat
         options = configure?.Invoke(options) ?? options;
 
         // Reading the model types throws when configure did not call UseModel.
-        return (ICoreSerializer)CreateSerializerByOptionsMethod.MakeGenericMethod(options.TypeOfModelInterface, options.TypeOfModelClass).Invoke(this, [options])!;
+        return (ICoreSerializer)CreateSerializerByOptionsMethod.MakeGenericMethod(options.TypeOfModelInterface, options.TypeOfModelClass).Invoke(this, BindingFlags.DoNotWrapExceptions, null, [options], null)!;
     }
 
     /// <inheritdoc />
