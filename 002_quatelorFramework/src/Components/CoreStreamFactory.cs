@@ -22,9 +22,9 @@ namespace quatelor.Framework.Components
 				eCoreTriState canRead,
 				eCoreTriState canWrite)
 		{
-			// An explicit read setting wins and write falls back to its opposite: Off/NotSet gives
-			// (false, true), On/NotSet gives (true, false). Setting only write likewise makes read
-			// its opposite, and both NotSet gives full access.
+			// An explicit read setting wins and write falls back to its opposite: False/UseDefault
+			// gives (false, true), True/UseDefault gives (true, false). Setting only write likewise
+			// makes read its opposite, and both UseDefault gives full access.
 			switch (canRead)
 			{
 				case eCoreTriState.False: return (false, canWrite.ToNullableBoolean() ?? true);
