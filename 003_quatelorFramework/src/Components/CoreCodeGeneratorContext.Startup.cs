@@ -17,8 +17,8 @@ namespace quatelor.Framework.Components {
                 var bootstrapper = new CoreBootstrapper();
                 bootstrapper.ModuleRegistry.RegisterModule<CoreCodeGeneratorBootstrapperModule>();
                 var registry = new CoreIOCRegistry();
+                _lifetimeToken = bootstrapper.Startup(registry);
                 var factory = registry.Factory;
-                _lifetimeToken = bootstrapper.Startup().Register(registry).Init(factory);
 
                 _tokenFactory = factory.GetInstanceOf<ICoreOwnerTokenFactory>();
                 _codeGeneratorStatePool = new Lazy<ICoreInstancePool<CoreCodeGeneratorState>>(() => factory.GetInstanceOf<ICoreInstancePool<CoreCodeGeneratorState>>());
