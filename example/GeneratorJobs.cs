@@ -10,7 +10,7 @@ namespace quatelor.Framework.Example
 		ICoreLoggingEvent Started { get; }
 	}
 
-	[CoreGenerateLogger(DeclarationType = typeof(IGeneratorJobsLogger), ProductName = "Example", ProductCode = 26)]
+	[CoreGenerateLogger(DeclarationType = typeof(IGeneratorJobsLogger), ProductName = "Generator", ProductCode = 26)]
 	public partial class GeneratorJobsLogger
 	{
 	}

@@ -13,6 +13,12 @@ using (bootstrapper.Startup(registry))
     Console.WriteLine($"started: {factory.GetInstanceOf<ICoreBootstrapperHostProvider>().GetType().Name}");
 
     IocJobs.Run(factory);
+    CollectionsJobs.Run(factory);
+    EventsJobs.Run(factory);
+    SerialJobs.Run(factory);
+    ThreadingJobs.Run(factory);
+    GeneratorJobs.Run(factory);
+    DataJobs.Run(factory);
 }
 
 // Job 25: the same start, with the host built from a host builder and kept by the host provider.
