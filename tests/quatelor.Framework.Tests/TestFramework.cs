@@ -10,9 +10,12 @@ namespace quatelor.Framework.Tests;
 /// </summary>
 public static class TestFramework
 {
+	private static ICoreOwnerToken? _startupToken;
+
 	private static readonly Lazy<ICoreIOCFactory> _factory = new(() =>
 	{
-		Start(out var registry);
+		// The startup token is kept, or its finalizer would shut the shared framework down.
+		_startupToken = Start(out var registry);
 		return registry.Factory;
 	});
 
