@@ -2,6 +2,9 @@ using quatelor.Framework.BootstrapperModules;
 using quatelor.Framework.Components;
 using quatelor.Framework.Models;
 
+// The framework keeps one resolver per process (CoreIOCHelper): frameworks start one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace quatelor.Framework.Tests;
 
 /// <summary>
@@ -10,9 +13,12 @@ namespace quatelor.Framework.Tests;
 /// </summary>
 public static class TestFramework
 {
+	private static ICoreOwnerToken? _startupToken;
+
 	private static readonly Lazy<ICoreIOCFactory> _factory = new(() =>
 	{
-		Start(out var registry);
+		// Kept, so that no finalizer shuts the shared framework down.
+		_startupToken = StartNew(out var registry);
 		return registry.Factory;
 	});
 
@@ -26,6 +32,13 @@ public static class TestFramework
 	/// it down.
 	/// </summary>
 	public static ICoreOwnerToken Start(out ICoreIOCRegistry registry, Action<ICoreBootstrapperModuleRegistry>? registerModules = null)
+	{
+		// The shared framework starts first and keeps CoreIOCHelper's process-wide resolver.
+		_ = Factory;
+		return StartNew(out registry, registerModules);
+	}
+
+	private static ICoreOwnerToken StartNew(out ICoreIOCRegistry registry, Action<ICoreBootstrapperModuleRegistry>? registerModules = null)
 	{
 		var bootstrapper = new CoreBootstrapper();
 		bootstrapper.ModuleRegistry.RegisterModule<CoreFrameworkBootstrapperModule>();
