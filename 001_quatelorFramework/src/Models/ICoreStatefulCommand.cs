@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using System.Threading.Tasks;
 
 namespace quatelor.Framework.Models
 {
@@ -21,28 +20,10 @@ namespace quatelor.Framework.Models
 			get;
 		}
 
-		bool IsInvalid
-		{
-			get;
-		}
-
 		/// <summary>
 		/// The result of the last validation.
 		/// </summary>
 		new bool CanExecute
-		{
-			get;
-		}
-
-		/// <summary>
-		/// The parameter used by the last validation.
-		/// </summary>
-		object State
-		{
-			get;
-		}
-
-		CoreTimeStamp? LastExecuted
 		{
 			get;
 		}
@@ -53,14 +34,10 @@ namespace quatelor.Framework.Models
 
 		void Validate();
 
-		Task ValidateAsync();
-
 		/// <summary>
 		/// Blocks until a pending validation has published its result.
 		/// </summary>
 		void AwaitValidation();
-
-		Task AwaitValidationAsync();
 
 		#endregion
 	}
