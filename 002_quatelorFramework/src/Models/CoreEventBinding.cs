@@ -44,7 +44,7 @@ namespace quatelor.Framework.Models
         internal bool IsMatch(object? target, MethodInfo method, object? customSender)
         {
             return Method == method
-                && ReferenceEquals(CustomSender, customSender)
+                && Equals(CustomSender, customSender)
                 && TargetEquals(target) == eCoreTriState.True;
         }
 
