@@ -55,7 +55,7 @@ namespace quatelor.Framework.Helpers
 		/// <returns><c>true</c> if this instance is stopping or stopped; otherwise, <c>false</c>.</returns>
 		public static bool IsStoppingOrStopped(this eCoreAsyncComponentState state)
 		{
-			return state == eCoreAsyncComponentState.None ||
+			return state == eCoreAsyncComponentState.Stopped ||
 			       state == eCoreAsyncComponentState.Stopping;
 		}
 

@@ -19,14 +19,14 @@ namespace quatelor.Framework.Helpers
         /// <param name="default">The default value.</param>
         /// <returns><see cref="eCoreTypeResolverMode"/> instance.</returns>
         /// <exception cref="CoreArgumentOutOfRangeException">
-        /// If the specified <paramref name="default"/> value is equal to "eCoreTypeResolverMode.UseDefault",
+        /// If the specified <paramref name="default"/> value is equal to "eCoreTypeResolverMode.Default",
         /// or the specified value and the specified default value are not defined.
         /// </exception>
         public static eCoreTypeResolverMode Resolve(
             this eCoreTypeResolverMode value, eCoreTypeResolverMode @default)
         {
             // UseDefault cannot serve as the fallback, since it would then resolve to itself.
-            if (@default == eCoreTypeResolverMode.UseDefault)
+            if (@default == eCoreTypeResolverMode.Default)
             {
                 throw new CoreArgumentOutOfRangeException(nameof(@default), @default);
             }
@@ -34,8 +34,8 @@ namespace quatelor.Framework.Helpers
             // Only the three concrete modes pass through; any other numeric value is rejected.
             return value switch
             {
-                eCoreTypeResolverMode.UseDefault => @default,
-                eCoreTypeResolverMode.Assembly or eCoreTypeResolverMode.SimpleName or eCoreTypeResolverMode.AssemblyQualifiedName => value,
+                eCoreTypeResolverMode.Default => @default,
+                eCoreTypeResolverMode.AssemblySimpleName or eCoreTypeResolverMode.TypeFullName or eCoreTypeResolverMode.AssemblyQualifiedName => value,
                 _ => throw new CoreArgumentOutOfRangeException(nameof(value), value)
             };
         }
