@@ -21,8 +21,13 @@ namespace quatelor.Framework.Models
     // Classes (by alphabet)
     //
 
-    public abstract class CorePrioritizedStack<TPriority
-        , TItem> : ICorePrioritizedStack<TPriority, TItem>
+    /// <summary>
+    /// Shared logic of <see cref="CorePrioritizedStack{TPriority, TItem}"/> and
+    /// <see cref="CorePrioritizedQueue{TPriority, TItem}"/>: one TCollection per priority and
+    /// generation (the Stack members below hold that collection).
+    /// </summary>
+    public abstract class CorePrioritizedCollectionBase<TPriority
+        , TItem, TCollection> : IEnumerable<TItem>, ICoreDefaultPriority<TPriority>, ICoreCopyArrayTo<TItem> where TCollection : CoreSequentialCollectionBase<TItem>
     {
         //
         // Structs
@@ -78,7 +83,7 @@ namespace quatelor.Framework.Models
 
             internal TPriority Priority { get; set; }
             internal ulong Generation { get; set; }
-            internal CoreStack<TItem> Stack { get; set; }
+            internal TCollection Stack { get; set; }
             //
             // Methods : constructors
             //
@@ -97,7 +102,7 @@ namespace quatelor.Framework.Models
 
             internal void Initialize(TPriority priority
                 , ulong generation
-                , CoreStack<TItem> stack)
+                , TCollection stack)
             {
                 this.Priority = priority;
                 this.Generation = generation;
@@ -109,10 +114,10 @@ namespace quatelor.Framework.Models
             /// from the real contents; a null stack reports zero so a recycled node withdraws
             /// everything it added.
             /// </summary>
-            internal void SyncCounters(CorePrioritizedStack<TPriority
-                , TItem> owner)
+            internal void SyncCounters(CorePrioritizedCollectionBase<TPriority
+                , TItem, TCollection> owner)
             {
-                CoreStack<TItem> stack = this.Stack;
+                TCollection stack = this.Stack;
                 int capacityRaw, countRaw;
 
                 if (stack is not null)
@@ -170,7 +175,7 @@ namespace quatelor.Framework.Models
         // Methods
         //
 
-        protected CorePrioritizedStack(eCoreTriState autoClear
+        protected CorePrioritizedCollectionBase(eCoreTriState autoClear
             , int? initialCapacityPerPriority
             , IEqualityComparer<TItem> itemEqualityComparer
             , ICoreInstancePoolFactory instancePoolFactory
@@ -228,9 +233,9 @@ namespace quatelor.Framework.Models
             return result;
         }
 
-        private CoreStack<TItem> CreateStack()
+        private TCollection CreateStack()
         {
-            var stack = new CoreStack<TItem>(this._initialCapacityPerPriority, this.AutoClear.ToTriState(), this._itemEqualityComparer);
+            var stack = this.CreateCollection(this._initialCapacityPerPriority, this.AutoClear.ToTriState(), this._itemEqualityComparer);
 
             // A newly created stack is counted as pooled first; GetStack then subtracts it when it
             // is handed out, so the totals balance.
@@ -239,16 +244,16 @@ namespace quatelor.Framework.Models
             return stack;
         }
 
-        private CoreStack<TItem> GetStack()
+        private TCollection GetStack()
         {
-            CoreStack<TItem> result = this._stackInstancePool.GetInstance();
+            TCollection result = this._stackInstancePool.GetInstance();
 
             this._capacityInPool -= result.Capacity;
 
             return result;
         }
 
-        private void RecycleStack(CoreStack<TItem> stack)
+        private void RecycleStack(TCollection stack)
         {
             // Capacity is returned to the pool total only if the pool accepted the stack; a
             // refused stack leaves both totals.
@@ -268,7 +273,7 @@ namespace quatelor.Framework.Models
                 return node;
             }
 
-            CoreStack<TItem> stack = this.GetStack();
+            TCollection stack = this.GetStack();
 
             node = this._nodeInstancePool.GetInstance();
 
@@ -285,7 +290,7 @@ namespace quatelor.Framework.Models
 
         private void RecycleNode(Node node)
         {
-            CoreStack<TItem>? stack = node.Stack;
+            TCollection? stack = node.Stack;
 
             if (stack is not null)
             {
@@ -357,7 +362,7 @@ namespace quatelor.Framework.Models
 
             for (int nodeIndex = nodes.Count - 1; nodeIndex >= 0; nodeIndex--)
             {
-                CoreStack<TItem> stack = nodes[nodeIndex].Stack;
+                TCollection stack = nodes[nodeIndex].Stack;
                 // Each group gives at most the remaining count, and the start index drops by what
                 // the group covered, so copying continues across groups in pop order.
                 int stackCount = Math.Min(count, stack.Count);
@@ -999,17 +1004,13 @@ namespace quatelor.Framework.Models
                 // merge.
                 if (this._nodeByKey.TryGetValue(nextNodeKey, out Node? nextNode))
                 {
-                    CoreStack<TItem>
+                    TCollection
                         nextStack = nextNode.Stack,
                         fromStack = node.Stack;
 
                     result += fromStack.Count;
-                    // The older items are pushed under the existing target items after the stacks
-                    // are swapped, so the items already in the target group stay on top.
-                    fromStack.Push(nextStack);
-                    nextStack.Clear();
-                    nextNode.Stack = fromStack;
-                    node.Stack = nextStack;
+                    // The moved items are read after those already in the target group.
+                    (nextNode.Stack, node.Stack) = this.Merge(nextStack, fromStack);
                     nextNode.SyncCounters(this);
                     // Removing at index shifts only later entries; the walk goes downward, so
                     // unvisited lower indexes stay valid.
@@ -1037,13 +1038,13 @@ namespace quatelor.Framework.Models
 
         public int IncrementGeneration() => this.IncrementGeneration(0);
 
-        public void Push(TPriority key
+        protected void Put(TPriority key
             , TItem item)
         {
             var nodeKey = new NodeKey(key, this._generation);
             Node node = this.RequestNode(nodeKey, out bool created);
 
-            CoreStack<TItem> stack = node.Stack;
+            TCollection stack = node.Stack;
 
             // The version changes before the push, so an enumeration in progress fails even if the
             // push throws.
@@ -1051,7 +1052,7 @@ namespace quatelor.Framework.Models
 
             try
             {
-                stack.Push(item);
+                this.PutItem(stack, item);
             }
             catch
             {
@@ -1068,9 +1069,9 @@ namespace quatelor.Framework.Models
             node.SyncCounters(this);
         }
 
-        public void Push(TItem item) => this.Push(this.DefaultPriority, item);
+        protected void Put(TItem item) => this.Put(this.DefaultPriority, item);
 
-        public void Push(TPriority key
+        protected void Put(TPriority key
             , IEnumerable<TItem> items)
         {
             if (items is null)
@@ -1081,13 +1082,13 @@ namespace quatelor.Framework.Models
             var nodeKey = new NodeKey(key, this._generation);
             Node node = this.RequestNode(nodeKey, out bool created);
 
-            CoreStack<TItem> stack = node.Stack;
+            TCollection stack = node.Stack;
 
             this._incrementVersion.Invoke();
 
             try
             {
-                stack.Push(items);
+                this.PutItems(stack, items);
             }
             catch
             {
@@ -1102,7 +1103,7 @@ namespace quatelor.Framework.Models
             node.SyncCounters(this);
         }
 
-        public async ValueTask PushAsync(TPriority key
+        protected async ValueTask PutAsync(TPriority key
             , IAsyncEnumerable<TItem> items
             , CancellationToken cancellationToken)
         {
@@ -1116,17 +1117,17 @@ namespace quatelor.Framework.Models
             // remain.
             await foreach (TItem item in items.WithCancellation(cancellationToken).ConfigureAwait(false))
             {
-                this.Push(key, item);
+                this.Put(key, item);
             }
 #pragma warning restore CA2007
         }
 
-        public void Push(IEnumerable<TItem> items) => this.Push(this.DefaultPriority, items);
+        protected void Put(IEnumerable<TItem> items) => this.Put(this.DefaultPriority, items);
 
-        public async ValueTask PushAsync(IAsyncEnumerable<TItem> items
-            , CancellationToken cancellationToken) => await this.PushAsync(this.DefaultPriority, items, cancellationToken).ConfigureAwait(false);
+        protected async ValueTask PutAsync(IAsyncEnumerable<TItem> items
+            , CancellationToken cancellationToken) => await this.PutAsync(this.DefaultPriority, items, cancellationToken).ConfigureAwait(false);
 
-        public bool Pop([MaybeNullWhen(false)] out TItem item
+        protected bool Take([MaybeNullWhen(false)] out TItem item
             , [MaybeNullWhen(false)] out TPriority key)
         {
             if (this.Count == 0)
@@ -1139,7 +1140,7 @@ namespace quatelor.Framework.Models
 
             int index = this._nodeByKey.Count - 1;
             Node node = this._nodeByKey.Values[index];
-            var result = node.Stack.Pop(out item);
+            var result = node.Stack.Take(out item);
 
             key = node.Priority;
 
@@ -1156,9 +1157,9 @@ namespace quatelor.Framework.Models
             return result;
         }
 
-        public TItem Pop(out TPriority key) => this.Pop(out TItem? item, out key) ? item : throw new CoreCollectionIsEmptyException();
-        public bool Pop([MaybeNullWhen(false)] out TItem item) => this.Pop(out item, out TPriority? key);
-        public TItem Pop() => this.Pop(out TPriority? key);
+        protected TItem Take(out TPriority key) => this.Take(out TItem? item, out key) ? item : throw new CoreCollectionIsEmptyException();
+        protected bool Take([MaybeNullWhen(false)] out TItem item) => this.Take(out item, out TPriority? key);
+        protected TItem Take() => this.Take(out TPriority? key);
 
         public bool Peek([MaybeNullWhen(false)] out TItem item
             , [MaybeNullWhen(false)] out TPriority key)
@@ -1482,13 +1483,30 @@ namespace quatelor.Framework.Models
 
         protected abstract bool TryGetNextHigherPriority(TPriority value
             , [MaybeNullWhen(false)] out TPriority higherPriority);
+
+        protected abstract TCollection CreateCollection(int? capacity
+            , eCoreTriState autoClear
+            , IEqualityComparer<TItem> equalityComparer);
+
+        protected abstract void PutItem(TCollection collection
+            , TItem item);
+
+        protected abstract void PutItems(TCollection collection
+            , IEnumerable<TItem> items);
+
+        /// <summary>
+        /// Puts the items of moved behind those of target (read after them); returns the collection
+        /// that holds them all and the emptied one.
+        /// </summary>
+        protected abstract (TCollection Merged, TCollection Emptied) Merge(TCollection target
+            , TCollection moved);
         //
         // Fields
         //
 
         private readonly int? _initialCapacityPerPriority;
         private readonly IEqualityComparer<TItem> _itemEqualityComparer;
-        private readonly ICoreInstancePool<CoreStack<TItem>> _stackInstancePool;
+        private readonly ICoreInstancePool<TCollection> _stackInstancePool;
         private readonly ICoreInstancePool<Node> _nodeInstancePool;
         private readonly SortedList<NodeKey, Node> _nodeByKey;
         private readonly ICoreActionRelay _incrementVersion;
@@ -1496,5 +1514,56 @@ namespace quatelor.Framework.Models
         private int _capacityInPool;
         private ulong _generation;
         private int _version;
+    }
+
+    public abstract class CorePrioritizedStack<TPriority
+        , TItem> : CorePrioritizedCollectionBase<TPriority, TItem, CoreStack<TItem>>, ICorePrioritizedStack<TPriority, TItem>
+    {
+        protected CorePrioritizedStack(eCoreTriState autoClear
+            , int? initialCapacityPerPriority
+            , IEqualityComparer<TItem> itemEqualityComparer
+            , ICoreInstancePoolFactory instancePoolFactory
+            , ICoreSuspendableRelayFactory suspendableRelayFactory)
+            : base(autoClear, initialCapacityPerPriority, itemEqualityComparer, instancePoolFactory, suspendableRelayFactory)
+        {
+        }
+
+        protected override CoreStack<TItem> CreateCollection(int? capacity
+            , eCoreTriState autoClear
+            , IEqualityComparer<TItem> equalityComparer) => new CoreStack<TItem>(capacity, autoClear, equalityComparer);
+
+        protected override void PutItem(CoreStack<TItem> collection
+            , TItem item) => collection.Push(item);
+
+        protected override void PutItems(CoreStack<TItem> collection
+            , IEnumerable<TItem> items) => collection.Push(items);
+
+        protected override (CoreStack<TItem> Merged, CoreStack<TItem> Emptied) Merge(CoreStack<TItem> target
+            , CoreStack<TItem> moved)
+        {
+            // The moved items are pushed under the target items by pushing the target onto them,
+            // so the items already in the target group stay on top.
+            moved.Push(target);
+            target.Clear();
+
+            return (moved, target);
+        }
+
+        public void Push(TPriority key
+            , TItem item) => this.Put(key, item);
+        public void Push(TItem item) => this.Put(item);
+        public void Push(TPriority key
+            , IEnumerable<TItem> items) => this.Put(key, items);
+        public void Push(IEnumerable<TItem> items) => this.Put(items);
+        public ValueTask PushAsync(TPriority key
+            , IAsyncEnumerable<TItem> items
+            , CancellationToken cancellationToken) => this.PutAsync(key, items, cancellationToken);
+        public ValueTask PushAsync(IAsyncEnumerable<TItem> items
+            , CancellationToken cancellationToken) => this.PutAsync(items, cancellationToken);
+        public bool Pop([MaybeNullWhen(false)] out TItem item
+            , [MaybeNullWhen(false)] out TPriority key) => this.Take(out item, out key);
+        public TItem Pop(out TPriority key) => this.Take(out key);
+        public bool Pop([MaybeNullWhen(false)] out TItem item) => this.Take(out item);
+        public TItem Pop() => this.Take();
     }
 }

@@ -113,7 +113,7 @@ public abstract class CoreSequentialCollectionBase<TItem> : IEnumerable<TItem>, 
 
 	public bool Skip() => Skip(1) != 0;
 
-	private protected bool Take(out TItem item)
+	internal bool Take(out TItem item)
 	{
 		if (!Peek(out item))
 			return false;
