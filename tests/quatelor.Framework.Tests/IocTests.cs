@@ -92,7 +92,9 @@ public class IocTests
 		registry.Register<IProbe>().AsSingletonOf<Probe>();
 		registry.Register<IList<string>>().AsScopedOf<List<string>>();
 
-		Assert.Throws<CoreUnknownTypeException>(() => registry.Factory.GetInstanceOf<IProbeRoute>());
+		// The message comes from the embedded CoreErrorMessages resource.
+		var unknown = Assert.Throws<CoreUnknownTypeException>(() => registry.Factory.GetInstanceOf<IProbeRoute>());
+		Assert.Contains("is unknown at this time", unknown.Message);
 		Assert.Throws<CoreIOCTypeIsRegisteredAsSingletonException>(() => registry.Register<IProbe>().AsTransientOf<Probe>());
 		Assert.Null(registry.TryRegister<IProbe>());
 		Assert.Throws<CoreIOCTypeIsRegisteredAsScopedException>(() => registry.Factory.GetInstanceOf<IList<string>>());
