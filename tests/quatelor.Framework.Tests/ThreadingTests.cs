@@ -107,6 +107,7 @@ public sealed class ThreadingTests
 		Assert.True(exclusive.TryEnterLock());
 		exclusive.ExitLock();
 
+		Assert.Throws<CoreArgumentValueTooLowException>(() => lockFactory.CreateSemaphore(0));
 		using var semaphore = lockFactory.CreateSemaphore(1);
 		semaphore.Wait();
 		Assert.False(await semaphore.WaitAsync(TimeSpan.FromMilliseconds(50)));

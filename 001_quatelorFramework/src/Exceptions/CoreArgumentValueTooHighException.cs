@@ -22,8 +22,8 @@ namespace quatelor.Framework.Exceptions
         private static string FormatMessage(object upperBoundary)
         {
             // A null boundary is formatted as an empty slot, since the parameter is marked
-            // CanBeNull.
-            return string.Format(CultureInfo.CurrentCulture, CoreErrorMessages.ValueTooHigh_Format, upperBoundary);
+            // CanBeNull; so is the range's lower end, which is not known here.
+            return string.Format(CultureInfo.CurrentCulture, CoreErrorMessages.ValueTooHigh_Format, null, upperBoundary);
         }
 
         /// <summary>

@@ -21,8 +21,9 @@ namespace quatelor.Framework.Exceptions
         /// </summary>
         private static string FormatMessage(object lowerBoundary)
         {
-            // A null boundary gives an empty slot in the formatted text.
-            return string.Format(CultureInfo.CurrentCulture, CoreErrorMessages.ValueTooLow_Format, lowerBoundary);
+            // A null boundary gives an empty slot in the formatted text; so does the range's
+            // upper end, which is not known here.
+            return string.Format(CultureInfo.CurrentCulture, CoreErrorMessages.ValueTooLow_Format, lowerBoundary, null);
         }
 
         /// <summary>
