@@ -174,6 +174,8 @@ public sealed class SerialTests
         var date = new DateTime(2024, 2, 29, 13, 45, 30, DateTimeKind.Utc);
         var formats = Get<ICoreTimeFormatProvider>();
         Assert.Equal(date, formats.ParseDate(formats.ToStringIso(date)).ToUniversalTime());
+        Assert.False(formats.TryParse("no date", out DateTime _));
+        Assert.Throws<CoreDateFormatException>(() => formats.ParseDate("no date"));
 
         var time = Get<ICoreTimeProvider>();
         Assert.InRange(time.GetTimeSince(Get<ICoreProcessStartTimeProvider>().StartTime), TimeSpan.Zero, TimeSpan.FromHours(1));

@@ -12,11 +12,12 @@ namespace quatelor.Framework.Exceptions
     public class CoreDateFormatException : FormatException
     {
         /// <summary>
-        /// The text is formatted without a null check; a null text leaves an empty slot.
+        /// The text is formatted without a null check; a null text leaves an empty slot, and so
+        /// does the format, which is not known here.
         /// </summary>
         private static string FormatMessage(string text)
         {
-            return string.Format(CultureInfo.CurrentCulture, CoreErrorMessages.FailedToParseTextAsDate_Format, text);
+            return string.Format(CultureInfo.CurrentCulture, CoreErrorMessages.FailedToParseTextAsDate_Format, text, null);
         }
 
         /// <summary>

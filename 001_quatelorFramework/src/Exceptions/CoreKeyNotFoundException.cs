@@ -24,9 +24,9 @@ namespace quatelor.Framework.Exceptions
                 return CoreErrorMessages.KeyNotFound;
 
             // A Type goes through CorePrettierNameHelper so it reads differently from the general
-            // object pattern's formatting.
+            // object pattern's formatting; the text's key slot stays empty.
             if (reference is Type type)
-                return string.Format(CultureInfo.CurrentCulture, CoreErrorMessages.KeyNotFound_Type_Format, CorePrettierNameHelper.ToPrettierString(type));
+                return string.Format(CultureInfo.CurrentCulture, CoreErrorMessages.KeyNotFound_Type_Format, CorePrettierNameHelper.ToPrettierString(type), null);
 
             // Any other reference is formatted by string.Format, which uses its ToString or
             // IFormattable output.
