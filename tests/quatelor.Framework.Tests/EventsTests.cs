@@ -73,6 +73,13 @@ public class EventsTests
 		Assert.True(run.CanExecute);
 		run.Execute();
 		Assert.Equal(1, runs);
+
+#pragma warning disable CS0618 // the factory's own overload, kept though marked obsolete
+		var closed = commands.CreateRelayCommand(() => Task.CompletedTask, _ => Task.FromResult<(bool, object)>((false, "closed")), useWeakEvents: false);
+#pragma warning restore CS0618
+		closed.Validate();
+		closed.AwaitValidation();
+		Assert.False(closed.CanExecute);
 	}
 
 	[Fact]

@@ -176,6 +176,7 @@ public sealed class SerialTests
         Assert.Equal(date, formats.ParseDate(formats.ToStringIso(date)).ToUniversalTime());
         Assert.False(formats.TryParse("no date", out DateTime _));
         Assert.Throws<CoreDateFormatException>(() => formats.ParseDate("no date"));
+        Assert.Throws<CoreTimeFormatException>(() => formats.ParseTime("ab:cd"));
 
         var time = Get<ICoreTimeProvider>();
         Assert.InRange(time.GetTimeSince(Get<ICoreProcessStartTimeProvider>().StartTime), TimeSpan.Zero, TimeSpan.FromHours(1));
@@ -231,6 +232,8 @@ public sealed class SerialTests
         var resource = Get<ICoreEmbeddedResourceAccessor>().GetBinaryResource("Resources/SerialSample.json", typeof(SerialTests).Assembly);
 
         Assert.Equal(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "SerialSample.json")), resource.GetAsByteArray());
+        Assert.Equal("Assembly \"quatelor.Framework.Tests\" does not contain embedded resource \"Resources/Missing.json\".",
+            Assert.Throws<CoreMissingEmbeddedResourceException>(() => Get<ICoreEmbeddedResourceAccessor>().GetBinaryResource("Resources/Missing.json", typeof(SerialTests).Assembly)).Message);
     }
 
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
@@ -243,5 +246,7 @@ public sealed class SerialTests
         var crc32 = zlib.Instance.GetFunction<Crc32>("crc32");
 
         Assert.Equal((nuint)0xCBF43926, crc32(0, Encoding.ASCII.GetBytes("123456789"), 9));
+        Assert.Equal("Could not locate entry point \"crc33\" in native library \"libz.so.1\".",
+            Assert.Throws<CoreGetNativeLibraryFunctionFailedException>(() => zlib.Instance.GetFunction<Crc32>("crc33")).Message);
     }
 }

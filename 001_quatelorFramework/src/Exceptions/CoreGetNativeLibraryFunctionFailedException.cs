@@ -20,9 +20,9 @@ namespace quatelor.Framework.Exceptions
         /// </summary>
         private static string FormatMessage(int errorCode, string fileName, string functionName, eCoreTriState formatAsHex)
         {
-            // The placeholders are, in order, the formatted code, the file name and the function
-            // name.
-            return string.Format(CultureInfo.CurrentCulture, CoreErrorMessages.NativeLibraryFunctionNotFound_Format, FormatErrorCode(errorCode, formatAsHex), fileName, functionName);
+            // The placeholders are, in order, the function name, the file name and the formatted
+            // code.
+            return string.Format(CultureInfo.CurrentCulture, CoreErrorMessages.NativeLibraryFunctionNotFound_Format, functionName, fileName, FormatErrorCode(errorCode, formatAsHex));
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ public class CoreMissingEmbeddedResourceException : KeyNotFoundException
         if (string.IsNullOrWhiteSpace(resourcePath) == false || sourceAssembly is not null)
         {
             // Only the assembly's short name goes into the message, not its full display name.
-            return string.Format(CultureInfo.CurrentCulture, CoreErrorMessages.MissingEmbeddedResource_Format, resourcePath, sourceAssembly?.GetName().Name);
+            return string.Format(CultureInfo.CurrentCulture, CoreErrorMessages.MissingEmbeddedResource_Format, sourceAssembly?.GetName().Name, resourcePath);
         }
 
         // This generic message is used only when the path is null or whitespace and no assembly is

@@ -8,8 +8,9 @@ namespace quatelor.Framework.Exceptions
 	{
 		private static string FormatMessage(string text)
 		{
-			// The text that failed to parse goes into the message unchanged and is kept in Text.
-			return String.Format(CultureInfo.CurrentCulture, CoreErrorMessages.FailedToParseTextAsTime_Format, text);
+			// The text that failed to parse goes into the message unchanged and is kept in Text; the
+			// format, which is not known here, leaves an empty slot.
+			return String.Format(CultureInfo.CurrentCulture, CoreErrorMessages.FailedToParseTextAsTime_Format, text, null);
 		}
 
 		public string Text { get; }

@@ -141,7 +141,8 @@ public sealed class CoreCommandFactory : ICoreCommandFactory, ICoreCommandFactor
 	[Obsolete("Will be removed in a future release.")]
 	public ICoreStatefulCommand CreateRelayCommand(procCommandExecuteAsync execute, procCommandCanExecute2Async canExecute, NCObject owner = null, bool useWeakEvents = true, eCoreTriState useDispatcher = eCoreTriState.False, ICoreEnqueueOne<ICoreTask> customDispatcher = null, bool validate = false, string name = null)
 	{
-		return RelayCommand.ExecuteAsync(execute).WithOptions(CoreCommandOptions.Create(useWeakEvents, useDispatcher, customDispatcher, validate, name)).Create();
+		ICoreCommandFactoryRelayCanExecuteAsyncMethodSelector coreCommandFactoryRelayCanExecuteAsyncMethodSelector = RelayCommand.ExecuteAsync(execute);
+		return ((canExecute != null) ? coreCommandFactoryRelayCanExecuteAsyncMethodSelector.CanExecuteAsync(canExecute) : coreCommandFactoryRelayCanExecuteAsyncMethodSelector).WithOptions(CoreCommandOptions.Create(useWeakEvents, useDispatcher, customDispatcher, validate, name)).Create();
 	}
 
 	/// <inheritdoc cref="ICoreCommandFactory.CreateRelayCommand{TParameter}(procCommandExecuteAsync{TParameter}, NCObject, bool, eCoreTriState, ICoreEnqueueOne{ICoreTask}, string)"/>
