@@ -298,10 +298,10 @@ namespace quatelor.Framework.Exceptions
 			if (member == null) { return null; }
 			switch (member)
 			{	case PropertyInfo propertyInfo:
-					return propertyInfo.GetValue(null) as string;
+					return (propertyInfo.GetMethod?.IsStatic == true) ? propertyInfo.GetValue(null) as string : null;
 
 				case MethodInfo methodInfo:
-					return methodInfo.Invoke(null, null) as string;
+					return (methodInfo.IsStatic && methodInfo.GetParameters().Length == 0) ? methodInfo.Invoke(null, null) as string : null;
 
 				default:
 					return null;
