@@ -149,13 +149,12 @@ public static class CoreIOCHelper
     }
 
     /// <summary>
-    /// The disabled marker is installed here without a token factory, and TrySetResolver returns a
-    /// null token in that case. The null-forgiving contract on the token does not hold for this
-    /// path.
+    /// The disabled marker is installed here with the fallback token factory, so disposing the
+    /// returned token resets the slot.
     /// </summary>
     public static ICoreOwnerToken DisableResolverTemporary()
     {
-        return !TrySetResolver(null, new DisabledResolver(), out var token) ?
+        return !TrySetResolver(FallbackToken.CreateInstance, new DisabledResolver(), out var token) ?
             throw new CoreInvalidOperationException(typeof(CoreIOCHelper),
                                                     new CorePropertyIsReadOnlyException("Resolver"),
                                                     nameof(DisableResolverTemporary)) : token;
