@@ -169,6 +169,11 @@ namespace quatelor.Framework.Helpers
 
                 if (declaringType != null)
                 {
+                    if (type.IsGenericType && declaringType.IsGenericTypeDefinition)
+                    {
+                        declaringType = declaringType.MakeGenericType(type.GetGenericArguments().Take(declaringType.GetGenericArguments().Length).ToArray());
+                    }
+
                     AppendPrettierTypeName(sb, declaringType);
 
                     isNamespaceRequired = false;
@@ -199,16 +204,22 @@ namespace quatelor.Framework.Helpers
                 return;
             }
 
-            sb.Append('<');
-
             var genericArguments = type.GetGenericArguments();
             var numberOfGenericArguments = genericArguments.Length;
+            var firstOwnArgument = type.IsNested && type.DeclaringType != null ? type.DeclaringType.GetGenericArguments().Length : 0;
 
-            for (var i = 0; i < numberOfGenericArguments; i++)
+            if (firstOwnArgument >= numberOfGenericArguments)
+            {
+                return;
+            }
+
+            sb.Append('<');
+
+            for (var i = firstOwnArgument; i < numberOfGenericArguments; i++)
             {
                 var inputType = genericArguments[i];
 
-                if (i != 0)
+                if (i != firstOwnArgument)
                 {
                     sb.Append( ", " );
                 }
