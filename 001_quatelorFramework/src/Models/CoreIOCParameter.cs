@@ -43,7 +43,7 @@ public readonly struct CoreIOCParameter
             // non-nullable value types.
             if (value is null)
             {
-                if (typeOfValue.IsValueType)
+                if (typeOfValue.IsValueType && Nullable.GetUnderlyingType(typeOfValue) == null)
                     throw new InvalidCastException();
             }
             else if (!typeOfValue.IsInstanceOfType(value))
