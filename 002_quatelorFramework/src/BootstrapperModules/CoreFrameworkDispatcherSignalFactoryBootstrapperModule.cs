@@ -10,7 +10,7 @@ using quatelor.Framework.Models;
 
 namespace quatelor.Framework.BootstrapperModules
 {
-    [CoreImplicitBootstrapperModuleInterface(typeof(ICoreFrameworkDispatcherFactoryBootstrapperModule))]
+    [CoreImplicitBootstrapperModuleInterface(typeof(ICoreFrameworkDispatcherSignalFactoryBootstrapperModule))]
     public class CoreFrameworkDispatcherSignalFactoryBootstrapperModule : CoreBootstrapperModule, ICoreFrameworkDispatcherSignalFactoryBootstrapperModule
     {
         protected override void RegisterDependencyModules(ICoreBootstrapperModuleRegistry moduleRegistry)
