@@ -307,7 +307,7 @@ public sealed class CoreBinaryOperationsHelper : ICoreBinaryOperationsHelper
 
         // When the whole buffer already has the requested length, the caller's array is returned
         // as-is and not copied, so the result aliases the input.
-        if (offset == 0 && count == length)
+        if (offset == 0 && count == length && buffer.Length == length)
         {
             return buffer;
         }
