@@ -396,9 +396,9 @@ namespace quatelor.Framework.Components
 		{
 			var hashcode = CoreHashCode.New.AppendItem(numberOfItems);
 
-			// SortedList is already in key order, so its Keys and Values are read by index and no
-			// sort is needed.
-			if (dictionary is SortedList<TKey, TValue> sortedlist)
+			// A SortedList using _keyComparer is already in key order, so its Keys and Values are
+			// read by index and no sort is needed.
+			if (dictionary is SortedList<TKey, TValue> sortedlist && object.Equals(sortedlist.Comparer, _keyComparer))
 				for (var index = 0; index < numberOfItems; index++)
 				{
 					var itemKey = sortedlist.Keys[index];
@@ -410,10 +410,10 @@ namespace quatelor.Framework.Components
 				}
 			else
 			{
-				// SortedDictionary and IOrderedEnumerable inputs are enumerated as they are; any
-				// other dictionary is sorted by key with _keyComparer. For example, {b:2, a:1} and
-				// {a:1, b:2} both hash count 2, then a, 1, b, 2.
-				IEnumerable<KeyValuePair<TKey, TValue>> orderedItems = dictionary is SortedDictionary<TKey, TValue> sorteddictionary
+				// A SortedDictionary using _keyComparer and IOrderedEnumerable inputs are enumerated
+				// as they are; any other dictionary is sorted by key with _keyComparer. For example,
+				// {b:2, a:1} and {a:1, b:2} both hash count 2, then a, 1, b, 2.
+				IEnumerable<KeyValuePair<TKey, TValue>> orderedItems = dictionary is SortedDictionary<TKey, TValue> sorteddictionary && object.Equals(sorteddictionary.Comparer, _keyComparer)
 					? sorteddictionary
 					: dictionary as IOrderedEnumerable<KeyValuePair<TKey, TValue>>
 						// Create as much identical hashcode of both types of dictionaries
