@@ -41,6 +41,10 @@ namespace quatelor.Framework.Components
 		private readonly HashSet<CoreEventHandlerInterruptRegistrationBase> _interruptRegistrations;
 		private readonly HashSet<CoreEventHandlerInterruptInvocatorBase> _interruptInvocators;
 		/// <summary>
+		/// Number of live tokens handed out per invocator; read and changed only under _lock.
+		/// </summary>
+		private readonly Dictionary<CoreEventHandlerInterruptInvocatorBase, int> _interruptInvocatorHandOuts;
+		/// <summary>
 		/// The invocator for the unfiltered case is shared and created on first request.
 		/// </summary>
 		private readonly Lazy<CoreEventHandlerInterruptInvocator> _interruptInvocator;
@@ -76,6 +80,7 @@ namespace quatelor.Framework.Components
 			_lock = lockFactory.CreateExclusiveLock();
 			_interruptRegistrations = new HashSet<CoreEventHandlerInterruptRegistrationBase>();
 			_interruptInvocators = new HashSet<CoreEventHandlerInterruptInvocatorBase>();
+			_interruptInvocatorHandOuts = new Dictionary<CoreEventHandlerInterruptInvocatorBase, int>();
 			_interruptInvocator = new Lazy<CoreEventHandlerInterruptInvocator>(CreateInterruptInvocator);
 			_interruptInvocatorByKey = new ConcurrentDictionary<(Type TypeOfTarget, Type TypeOfEventArgs), CoreEventHandlerInterruptInvocatorBase>();
 			_targetSpecificInterruptInvocatorByKey = new ConcurrentDictionary<(Type TypeOfTarget, Type TypeOfEventArgs), CoreEventHandlerInterruptInvocatorBase>();
@@ -284,7 +289,7 @@ namespace quatelor.Framework.Components
 				interruptInvocator = _interruptInvocator.Value;
 			}
 
-			// Each call adds the cached invocator to the live set again and returns a new token;
+			// Each call hands out the cached invocator again and returns a new token;
 			// the shared instance is not copied.
 			return AddInterruptInvocator<ICoreEventHandlerInterruptInvocator, CoreEventHandlerInterruptInvocatorBase>(interruptInvocator);
 		}
@@ -401,13 +406,15 @@ namespace quatelor.Framework.Components
 			_lock.EnterLock();
 			try
 			{
-				_interruptInvocators.Add(interruptInvocator);
+				_interruptInvocatorHandOuts.TryGetValue(interruptInvocator, out int handOuts);
+				_interruptInvocatorHandOuts[interruptInvocator] = handOuts + 1;
+				bool isNew = _interruptInvocators.Add(interruptInvocator);
 
 				// Lazy query: the Select adds the back-reference only while AddRange enumerates
 				// it, so this enumeration must stay inside the lock and happen exactly once, or
 				// back-links would be missed or doubled.
 				IEnumerable<CoreEventHandlerInterruptRegistrationBase> wasAddedTo = _interruptRegistrations
-					.Where(registration => registration.IsMatch(interruptInvocator))
+					.Where(registration => isNew && registration.IsMatch(interruptInvocator))
 					.Select(registration =>
 					{
 						registration.InterruptInvocators.Add(interruptInvocator);
@@ -434,6 +441,14 @@ namespace quatelor.Framework.Components
 			_lock.EnterLock();
 			try
 			{
+				int handOuts = _interruptInvocatorHandOuts[interruptInvocator] - 1;
+				if (handOuts > 0)
+				{
+					_interruptInvocatorHandOuts[interruptInvocator] = handOuts;
+					return;
+				}
+
+				_interruptInvocatorHandOuts.Remove(interruptInvocator);
 				_interruptInvocators.Remove(interruptInvocator);
 				// Each dropped registration forgets this invocator, so a later removal of that
 				// registration does not reach back into it.
