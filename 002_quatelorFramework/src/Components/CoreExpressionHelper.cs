@@ -654,7 +654,7 @@ namespace quatelor.Framework.Components
                 // Copying just line by line, so that indentation can be adjusted, adapted to calling context
                 stream.Position = 0;
 
-                using var streamReader = new StreamReader(stream, Encoding.UTF8);
+                using var streamReader = new StreamReader(stream, Encoding.UTF8, leaveOpen: true);
                 var firstLine = true;
                 var line = streamReader.ReadLine();
 
