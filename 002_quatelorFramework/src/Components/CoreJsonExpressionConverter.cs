@@ -649,7 +649,8 @@ public class CoreJsonExpressionConverter : JsonConverterFactory
 		// For a nested type this recursion follows the declaring types outward one level at a
 		// time.
 		Type? declaringType = value.DeclaringType;
-		if(declaringType is not null)
+		if(declaringType is not null &&
+			!(value is Type { IsGenericParameter: true, DeclaringMethod: null }))
 		{
 			// declaringTypeCondition lets callers drop a declaring type that the surrounding node
 			// already shows.
@@ -808,7 +809,9 @@ public class CoreJsonExpressionConverter : JsonConverterFactory
 		public override void Write(Utf8JsonWriter writer, Expression? value, JsonSerializerOptions? options)
 		{
 			// Forwards to the owning factory so that virtual overrides there control the output.
+			writer.WriteStartObject();
 			_owner.WriteExpression(writer, value);
+			writer.WriteEndObject();
 		}
 	}
 }
