@@ -64,8 +64,8 @@ namespace quatelor.Framework.Components
 		{
 			if (stream == null)
 				throw new ArgumentNullException(nameof(stream));
-			// A MemoryStream with an exposed buffer is parsed in place with no copy. The whole
-			// buffer is read, not only the part from the current position onward.
+			// A MemoryStream with an exposed buffer is parsed in place with no copy. Only the
+			// part from the current position onward is read, as with other streams.
 			if (!(stream is MemoryStream ms) || !ms.TryGetBuffer(out ArraySegment<byte> buffer))
 			{
 				ms = _helperStreamInstancePool.GetInstance();
@@ -84,6 +84,7 @@ namespace quatelor.Framework.Components
 					_helperStreamInstancePool.Recycle(ms);
 				}
 			}
+			buffer = buffer.Slice((int)Math.Min(ms.Position, buffer.Count));
 			return Deserialize(buffer);
 		}
 
@@ -105,6 +106,7 @@ namespace quatelor.Framework.Components
 					_helperStreamInstancePool.Recycle(ms);
 				}
 			}
+			buffer = buffer.Slice((int)Math.Min(ms.Position, buffer.Count));
 			return Deserialize(buffer);
 		}
 
