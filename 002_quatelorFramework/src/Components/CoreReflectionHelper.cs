@@ -312,7 +312,13 @@ public sealed class CoreReflectionHelper : ICoreReflectionHelper
             partIndex = index + 1;
         }
 
-        return partIndex is 0 ? null : new Version(text.Substring(0, partIndex));
+        var versionText = text.Substring(0, partIndex).TrimEnd('.');
+        if (versionText.IndexOf('.') < 0)
+        {
+            versionText += ".0";
+        }
+
+        return Version.TryParse(versionText, out var version) ? version : null;
     }
 
     /// <summary>
@@ -637,9 +643,7 @@ public sealed class CoreReflectionHelper : ICoreReflectionHelper
             throw new ArgumentNullException(nameof(provider));
         }
 
-        var version = GetCustomAttributes<AssemblyVersionAttribute>(provider)
-            .Select(x => ParseSemanticVersion(x.Version))
-            .FirstOrDefault(x => x is not null);
+        var version = provider.GetName().Version;
 
         version ??= GetCustomAttributes<AssemblyFileVersionAttribute>(provider)
                 .Select(x => ParseSemanticVersion(x.Version))
