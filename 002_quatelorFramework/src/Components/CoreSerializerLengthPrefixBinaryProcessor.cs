@@ -117,9 +117,21 @@ public sealed class CoreSerializerLengthPrefixBinaryProcessor : ICoreSerializerL
             
             try
             {
-                // A single Read may return fewer bytes than requested. A short read is treated as
-                // end of stream and is not retried.
-                if (stream.Read(buffer, 0, SizeOfLengthPrefix) != SizeOfLengthPrefix)
+                // A single Read may return fewer bytes than requested, so reading repeats until all
+                // four bytes have arrived. A zero-byte read before that is treated as end of stream.
+                var read = 0;
+                while (read < SizeOfLengthPrefix)
+                {
+                    var count = stream.Read(buffer, read, SizeOfLengthPrefix - read);
+                    if (count == 0)
+                    {
+                        break;
+                    }
+
+                    read += count;
+                }
+
+                if (read != SizeOfLengthPrefix)
                 {
                     throw new EndOfStreamException();
                 }
@@ -231,9 +243,21 @@ public sealed class CoreSerializerLengthPrefixBinaryProcessor : ICoreSerializerL
 
             try
             {
-                // One ReadAsync call must deliver all four bytes. A short read raises
-                // EndOfStreamException and the catch below rewinds the stream.
-                if (await stream.ReadAsync(buffer, 0, SizeOfLengthPrefix, cancellationToken).ConfigureAwait(false) != SizeOfLengthPrefix)
+                // ReadAsync is repeated until all four bytes have arrived. Reaching end of stream
+                // first raises EndOfStreamException and the catch below rewinds the stream.
+                var read = 0;
+                while (read < SizeOfLengthPrefix)
+                {
+                    var count = await stream.ReadAsync(buffer, read, SizeOfLengthPrefix - read, cancellationToken).ConfigureAwait(false);
+                    if (count == 0)
+                    {
+                        break;
+                    }
+
+                    read += count;
+                }
+
+                if (read != SizeOfLengthPrefix)
                 {
                     throw new EndOfStreamException();
                 }
