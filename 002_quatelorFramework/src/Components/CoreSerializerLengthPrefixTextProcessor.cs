@@ -154,9 +154,17 @@ public sealed class CoreSerializerLengthPrefixTextProcessor : ICoreSerializerLen
             var buffer = _bufferPool.GetInstance();
             try
             {
-                // A short read counts as end of stream. The catch then restores the position on
+                // Reads are repeated until eight bytes arrive. Hitting the end of the stream first
+                // counts as end of stream. The catch then restores the position on
                 // seekable streams.
-                if (stream.Read(buffer, 0, SizeOfLengthPrefix) != SizeOfLengthPrefix)
+                var read = 0;
+                int count;
+                while (read < SizeOfLengthPrefix && (count = stream.Read(buffer, read, SizeOfLengthPrefix - read)) > 0)
+                {
+                    read += count;
+                }
+
+                if (read != SizeOfLengthPrefix)
                 {
                     throw new EndOfStreamException();
                 }
@@ -262,7 +270,14 @@ public sealed class CoreSerializerLengthPrefixTextProcessor : ICoreSerializerLen
             var buffer = _bufferPool.GetInstance();
             try
             {
-                if (await stream.ReadAsync(buffer, 0, SizeOfLengthPrefix, cancellationToken).ConfigureAwait(false) != SizeOfLengthPrefix)
+                var read = 0;
+                int count;
+                while (read < SizeOfLengthPrefix && (count = await stream.ReadAsync(buffer, read, SizeOfLengthPrefix - read, cancellationToken).ConfigureAwait(false)) > 0)
+                {
+                    read += count;
+                }
+
+                if (read != SizeOfLengthPrefix)
                 {
                     throw new EndOfStreamException();
                 }
