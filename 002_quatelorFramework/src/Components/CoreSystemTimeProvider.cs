@@ -370,7 +370,7 @@ public sealed class CoreSystemTimeProvider : ICoreSystemTimeProvider
             if (dow is DayOfWeek.Monday or DayOfWeek.Tuesday or DayOfWeek.Wednesday)
                 date = date.AddDays(4 - (int)dow);
             else
-                date = date.AddDays((1 - ((int)dow + 7)) % 7);
+                date = date.AddDays(3 - ((int)dow + 6) % 7);
         }
 
         var week = cultureInfo.Calendar.GetWeekOfYear(date, weekRule, firstDayOfWeek);
