@@ -48,10 +48,10 @@ public sealed class CoreThreadFactory : CoreThreadFactoryBase, ICoreThreadFactor
     _systemTimeProvider = systemTimeProvider;
     _threadPoolProvider = threadPoolProvider;
     // Resolved on first access, so a missing registration throws only when the property is read.
-    // Thread-safety mode false means concurrent first reads are not synchronized, and a resolver
+    // Thread-safety mode true means concurrent first reads are synchronized, and a resolver
     // exception is cached and thrown again on later reads.
-    _defaultThreadPool = new Lazy<ICoreThreadPool>(GetDefaultThreadPool, false);
-    _systemThreadPool = new Lazy<ICoreSystemThreadPool>(GetGenericThreadPool<ICoreSystemThreadPool>, false);
+    _defaultThreadPool = new Lazy<ICoreThreadPool>(GetDefaultThreadPool, true);
+    _systemThreadPool = new Lazy<ICoreSystemThreadPool>(GetGenericThreadPool<ICoreSystemThreadPool>, true);
   }
 
 
