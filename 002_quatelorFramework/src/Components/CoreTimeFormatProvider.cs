@@ -166,6 +166,7 @@ public sealed class CoreTimeFormatProvider : ICoreTimeFormatProvider
 
         // The fractional second is removed before the kind conversion, so the format string only
         // ever sees whole seconds. The fraction is appended afterwards.
+        date = CleanupDate(date, asUtc);
         var tDate = date.Date;
         var totalSeconds = date.TimeOfDay.TotalSeconds;
         var totalSecondsInt = Math.Floor(totalSeconds);
@@ -487,7 +488,7 @@ public sealed class CoreTimeFormatProvider : ICoreTimeFormatProvider
 
             // If any part is negative, the whole value is negated from the absolute parts. So
             // "-1:30" means minus 90 seconds, not -60 + 30.
-            if (d >= 0 && h >= 0 && m >= 0 && s >= 0)
+            if (!double.IsNegative(d) && !double.IsNegative(h) && !double.IsNegative(m) && !double.IsNegative(s))
             {
                 value = new TimeSpan(
                     (long)(d * TimeSpan.TicksPerDay) + (long)(h * TimeSpan.TicksPerHour)
