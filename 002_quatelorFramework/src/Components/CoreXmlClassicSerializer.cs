@@ -60,7 +60,8 @@ internal sealed class CoreXmlClassicSerializer<[DynamicallyAccessedMembers(Dynam
 
 			// Writing into a StringBuilder means the writer settings' Encoding does not decide the
 			// bytes; CopyTo with this.Encoding does.
-			using (XmlWriter writer = XmlWriter.Create(stringBuilder, this._syncWriterSettings))
+			using (var textWriter = new EncodingStringWriter(stringBuilder, this.Encoding))
+			using (XmlWriter writer = XmlWriter.Create(textWriter, this._syncWriterSettings))
 			{
 				this._serializer.Serialize(writer, model, this._serializerNamespaces);
 				// Flush before CopyTo so all buffered output has reached the StringBuilder.
@@ -97,7 +98,8 @@ internal sealed class CoreXmlClassicSerializer<[DynamicallyAccessedMembers(Dynam
 			StringBuilder stringBuilder = buffer.StringBuilder;
 
 
-			using (XmlWriter writer = XmlWriter.Create(stringBuilder, this._asyncWriterSettings))
+			using (var textWriter = new EncodingStringWriter(stringBuilder, this.Encoding))
+			using (XmlWriter writer = XmlWriter.Create(textWriter, this._asyncWriterSettings))
 			{
 				// XmlSerializer has no async API; only the flush and the copy to the target stream
 				// run asynchronously.
@@ -162,4 +164,18 @@ internal sealed class CoreXmlClassicSerializer<[DynamicallyAccessedMembers(Dynam
 		}
 	}
 	#endregion
+
+
+	private sealed class EncodingStringWriter : StringWriter
+	{
+		private readonly Encoding _encoding;
+
+		internal EncodingStringWriter(StringBuilder stringBuilder, Encoding encoding)
+			: base(stringBuilder)
+		{
+			_encoding = encoding;
+		}
+
+		public override Encoding Encoding => _encoding;
+	}
 }
