@@ -340,18 +340,18 @@ namespace quatelor.Framework.Models
 			return baseArray;
 		}
 		/// <summary>
-		/// Searches for the specified object and returns the zero-based index of its last occurrence in the <see cref="CoreArrayList{TItem}"/>.
+		/// Searches for the specified object and returns the zero-based index of its first occurrence in the <see cref="CoreArrayList{TItem}"/>.
 		/// </summary>
 		/// <param name="item">The object to locate in the <see cref="CoreArrayList{TItem}"/>. The value can be <see langword="null"/> for reference types.</param>
 		/// <returns>
-		/// The zero-based index of the last occurrence of <paramref name="item" /> in the <see cref="CoreArrayList{TItem}"/>, if found; otherwise, –1.
+		/// The zero-based index of the first occurrence of <paramref name="item" /> in the <see cref="CoreArrayList{TItem}"/>, if found; otherwise, –1.
 		/// </returns>
 		public override int IndexOf(TItem item)
 		{
 			TItem[] baseArray = _baseArray;
 			if (baseArray == null)
 				return -1;
-			for (int j = _count - 1; j >= 0; j--)
+			for (int j = 0; j < _count; j++)
 			{
 				if (EqualityComparer.Equals(item, baseArray[j]))
 					return j;
@@ -560,7 +560,7 @@ namespace quatelor.Framework.Models
 		}
 
 		/// <summary>
-		/// Removes the last occurrence of the specified object from the <see cref="CoreArrayList{TItem}"/>.
+		/// Removes the first occurrence of the specified object from the <see cref="CoreArrayList{TItem}"/>.
 		/// </summary>
 		/// <param name="item">The object to remove.</param>
 		/// <returns>
@@ -618,7 +618,7 @@ namespace quatelor.Framework.Models
 			if (items == null)
 				throw new ArgumentNullException("items");
 
-			// Each entry removes at most one matching item, its last occurrence. Duplicates in
+			// Each entry removes at most one matching item, its first occurrence. Duplicates in
 			// items therefore remove that many matches, and the return value counts only removals
 			// that happened.
 			if (items is IList<TItem> list)

@@ -228,9 +228,9 @@ namespace quatelor.Framework.Models
 			if (_baseArray == null)
 				return -1;
 
-			// The search runs from the end, so with duplicates the highest matching index is
-			// returned, and Remove therefore takes out the last equal item rather than the first.
-			for (int i = _count - 1; i >= 0; i--)
+			// The search runs from the start, so with duplicates the lowest matching index is
+			// returned, and Remove therefore takes out the first equal item.
+			for (int i = 0; i < _count; i++)
 				if (EqualityComparer.Equals(item, _baseArray[i]))
 					return i;
 
