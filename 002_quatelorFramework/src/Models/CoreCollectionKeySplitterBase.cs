@@ -255,8 +255,8 @@ namespace quatelor.Framework.Models
             {
                 var branch = _defaultBranch ??= new CoreCollectionKeySplitterBranch<TClass, TInterface, TKey>(this, _collectionFactory, _itemEqualityComparer, default!);
                 // The default branch object is reused after removal, so it is re-added to the
-                // branch list only when it is not currently used.
-                if (!branch.IsUsed)
+                // branch list only when it is not currently listed.
+                if (!branch.IsUsed && !_branchesInternal.Contains(branch))
                 {
                     _branchesInternal.Add(branch);
                 }
