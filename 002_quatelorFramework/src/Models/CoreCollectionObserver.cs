@@ -38,7 +38,7 @@ internal abstract class CoreCollectionObserver : ICoreCollectionObserver, ICoreC
 	internal static procCreateTracker<TItem> CreateTrackerFactoryCallback<TItem>()
 	{
 		var itemType = typeof(TItem);
-		var procName = itemType.IsValueType ? nameof(CreateValueTypeTracker) : nameof(CreateReferenceTypeTracker);
+		var procName = itemType.IsValueType && Nullable.GetUnderlyingType(itemType) is null ? nameof(CreateValueTypeTracker) : nameof(CreateReferenceTypeTracker);
 		var info = typeof(CoreCollectionObserver).GetMethod(procName, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
 		// This throws if either factory method is renamed or stops being static and non-public.
 		if (info is null) throw new CoreInvalidOperationException(typeof(CoreCollectionObserver), nameof(CreateTrackerFactoryCallback));
@@ -46,7 +46,7 @@ internal abstract class CoreCollectionObserver : ICoreCollectionObserver, ICoreC
 		return (procCreateTracker<TItem>)info.MakeGenericMethod(itemType).CreateDelegate(typeof(procCreateTracker<TItem>));
 	}
 
-	private static BaseTracker<TItem> CreateReferenceTypeTracker<TItem>(ICoreInstancePool<CoreCollectionObserverNode<TItem>> nodePool, IEqualityComparer<TItem> equalityComparer) where TItem : class => new ReferenceTypeTracker<TItem>(nodePool, equalityComparer);
+	private static BaseTracker<TItem> CreateReferenceTypeTracker<TItem>(ICoreInstancePool<CoreCollectionObserverNode<TItem>> nodePool, IEqualityComparer<TItem> equalityComparer) => new ReferenceTypeTracker<TItem>(nodePool, equalityComparer);
 
 	private static BaseTracker<TItem> CreateValueTypeTracker<TItem>(ICoreInstancePool<CoreCollectionObserverNode<TItem>> nodePool, IEqualityComparer<TItem> equalityComparer) where TItem : struct => new ValueTypeTracker<TItem>(nodePool, equalityComparer);
 
@@ -519,7 +519,7 @@ internal abstract class CoreCollectionObserver : ICoreCollectionObserver, ICoreC
 		}
 	}
 
-	internal sealed class ReferenceTypeTracker<TItem> : BaseTracker<TItem> where TItem : class
+	internal sealed class ReferenceTypeTracker<TItem> : BaseTracker<TItem>
 	{
 		internal ReferenceTypeTracker(ICoreInstancePool<CoreCollectionObserverNode<TItem>> nodePool, IEqualityComparer<TItem> equalityComparer) : base(nodePool)
 		{
