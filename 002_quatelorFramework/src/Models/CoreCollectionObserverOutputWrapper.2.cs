@@ -459,6 +459,9 @@ namespace quatelor.Framework.Models
                     newValue.CollectionChanged += this.Observer_CollectionChanged;
                 }
 
+                // Count follows the new observer's TCustom items before subscribers are notified.
+                this.Count = newItems == null ? 0 : newItems.Count;
+
                 // No notification is raised when both the old and the new observer show no TCustom
                 // items.
                 if ((oldItems != null && oldItems.Count != 0) ||
@@ -468,7 +471,7 @@ namespace quatelor.Framework.Models
                         new CoreNotifyCollectionChangedEventArgs<TCustom>(newItems, oldItems));
                 }
 
-                // Count is not changed on this path; only Items_CollectionChanged updates it.
+                // Count was set above from the new observer's items.
                 return;
             }
 

@@ -6,8 +6,8 @@ namespace quatelor.Framework.Models
     {
         /// <summary>
         /// Passes a change of the observer on, filtered to TCustom: into the items collection
-        /// where there is one (its events then move Count), otherwise as a notification only, as
-        /// when the observer is swapped.
+        /// where there is one (its events then move Count), otherwise by moving Count and
+        /// notifying, as when the observer is swapped.
         /// </summary>
         private void Observer_CollectionChanged(object? sender, CoreNotifyCollectionChangedEventArgs<TItem> e)
         {
@@ -23,6 +23,7 @@ namespace quatelor.Framework.Models
 
             if (items == null)
             {
+                Count += addedItems.Length - removedItems.Length;
                 OnCollectionChanged(new CoreNotifyCollectionChangedEventArgs<TCustom>(addedItems, removedItems));
                 return;
             }
