@@ -124,7 +124,7 @@ internal abstract class CoreCollectionSorterBase<
         _nodeComparer = CreateNodeComparer();
         _lastUsedNodeId = 0;
         _defaultValueNode = null;
-        _nodeByItem = [];
+        _nodeByItem = new Dictionary<TClass, CoreCollectionSorterNode<TClass>>(_equalityComparer);
         _nodes = new CoreArrayList<CoreCollectionSorterNode<TClass>>(0, null);
         _nodesWithExcludedRange = new CoreReadOnlyListWithExclusion<CoreCollectionSorterNode<TClass>>(_nodes, null);
     }
