@@ -27,7 +27,14 @@ public sealed class CoreDebouncer : CoreDisposable, ICoreDebouncer
         var generationIndex = stateValue.generationIndex;
         if (invokeHandler.IsNotDisposedOrDisposing())
         {
-            invokeHandler.OnTimerTick(generationIndex);
+            try
+            {
+                invokeHandler.OnTimerTick(generationIndex);
+            }
+            catch (ObjectDisposedException)
+            {
+                // the debouncer was disposed while this tick was running
+            }
         }
     }
 
@@ -103,7 +110,14 @@ public sealed class CoreDebouncer : CoreDisposable, ICoreDebouncer
     protected override void SecureDispose()
     {
         TimerToken = null;
-        _stateLock.Dispose();
+        try
+        {
+            _stateLock.Dispose();
+        }
+        catch (SynchronizationLockException)
+        {
+            // a pending timer tick is still using the lock
+        }
     }
 
     public void Invoke()
