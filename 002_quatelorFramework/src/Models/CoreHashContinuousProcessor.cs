@@ -71,12 +71,18 @@ internal sealed class CoreHashContinuousProcessor<THashAlgorithm> : Stream, ICor
 	}
 	~CoreHashContinuousProcessor()
 	{
-		try { Dispose(true); } catch {/*ignore errors*/}
+		try { Dispose(false); } catch {/*ignore errors*/}
 	}
 	/// <inheritdoc />
 	/// <exception cref="ObjectDisposedException">This instance has been disposed.</exception>
 	protected sealed override void Dispose(bool disposing)
 	{
+		if (!disposing)
+		{
+			base.Dispose(disposing);
+			return;
+		}
+
 		_lock.EnterLock();
 		try
 		{
