@@ -52,11 +52,12 @@ namespace quatelor.Framework.Models
         /// False, if the parameter instance is not available.</returns>
         public bool TryGetValue(string name, Type type, out object value)
         {
-            // Null arguments are rejected even though the lookup can never succeed. Callers
+            // A null type is rejected even though the lookup can never succeed. Callers
             // therefore get the same argument checks as with a filled dictionary.
             if (name == null)
             {
-                throw new ArgumentNullException(nameof(name));
+                value = null;
+                return false;
             }
 
             if (type is null)

@@ -81,7 +81,7 @@ namespace quatelor.Framework.Models
         {
             // A name match counts only when the value is an instance of the requested type.
             // Otherwise the lookup falls through to the type lookup.
-            if (_hasNamedValues && _valueByName.TryGetValue(name, out value) && type.IsInstanceOfType(value))
+            if (_hasNamedValues && name != null && _valueByName.TryGetValue(name, out value) && type.IsInstanceOfType(value))
             {
                 return true;
             }
