@@ -91,7 +91,7 @@ namespace quatelor.Framework.Models
 			return registration switch
 			{
 				CoreIOCInstancePerCallRegistration reg => reg.Resolver.GetInstanceFactory(typeOfInstance, factory),
-				CoreIOCGenericInstancePerCallRegistration reg => reg.Resolver.GetInstanceFactory(typeOfInstance, factory),
+				CoreIOCGenericInstancePerCallRegistration reg => reg.Resolver.GetInstanceFactory(typeof(TReference), factory),
 				CoreIOCSingletonRegistration or CoreIOCGenericSingletonRegistration => throw CoreIOCTypeIsRegisteredAsSingletonException.Create<TReference>(_instanceName),
 				CoreIOCInstancePerScopeRegistration or CoreIOCGenericInstancePerScopeRegistration => throw CoreIOCTypeIsRegisteredAsScopedException.Create<TReference>(_instanceName),
 				_ => throw new CoreTypeNotSupportedException(registration.GetType())

@@ -84,9 +84,9 @@ internal sealed class CoreIOCGenericFactoryRouteResolver : CoreIOCGenericCallerF
         ICoreIOCInstanceFactory instanceFactory = registration switch
         {
             CoreIOCInstancePerCallRegistration registrationPerCall => registrationPerCall.Resolver.GetInstanceFactory(requestedType, factory),
-            CoreIOCGenericInstancePerCallRegistration registrationPerCall => registrationPerCall.Resolver.GetInstanceFactory(requestedType, factory),
+            CoreIOCGenericInstancePerCallRegistration registrationPerCall => registrationPerCall.Resolver.GetInstanceFactory(typeOfReference, factory),
             CoreIOCInstancePerScopeRegistration registrationPerScope => registrationPerScope.Resolver.GetInstanceFactory(requestedType, factory),
-            CoreIOCGenericInstancePerScopeRegistration registrationPerScope => registrationPerScope.Resolver.GetInstanceFactory(requestedType, factory),
+            CoreIOCGenericInstancePerScopeRegistration registrationPerScope => registrationPerScope.Resolver.GetInstanceFactory(typeOfReference, factory),
             CoreIOCSingletonRegistration _ => throw new CoreIOCTypeIsRegisteredAsSingletonException(typeOfReference, _referenceInstanceName),
             CoreIOCGenericSingletonRegistration _ => throw new CoreIOCTypeIsRegisteredAsSingletonException(typeOfReference, _referenceInstanceName),
             _ => throw new CoreTypeNotSupportedException(registration.GetType())
