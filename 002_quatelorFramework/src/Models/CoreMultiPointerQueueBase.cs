@@ -1633,11 +1633,12 @@ namespace quatelor.Framework.Models {
 				return;
 			// Copy the output as two segments to
 			// support copying wrapped output items.
-			int range1 = Math.Min(count, _capacity - indexRead);
+			int indexStart = (indexRead + index) % _capacity;
+			int range1 = Math.Min(count, _capacity - indexStart);
 			// Recalculate the count of the second range.
 			int range2 = count - range1;
 			if (range1 != 0)
-				Array.Copy(_items, indexRead,
+				Array.Copy(_items, indexStart,
 					// Put them into the buffer.
 					array, arrayIndex, range1);
 			if (range2 != 0)
