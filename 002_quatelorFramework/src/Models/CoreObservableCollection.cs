@@ -34,10 +34,9 @@ namespace quatelor.Framework.Models
         internal static BaseCollectionFactory<TItem> GetFactoryMethod<TItem>()
         {
             var type = typeof(TItem);
-            // Nullable value types are value types, so an int? collection goes to
-            // CreateValueCollection; a null element then becomes a default struct key in the
-            // counter dictionary.
-            var methodName = type.IsValueType ? nameof(CreateValueCollection) : nameof(CreateReferenceCollection);
+            // Nullable value types can hold null, so an int? collection goes to
+            // CreateReferenceCollection, which counts null elements separately.
+            var methodName = type.IsValueType && Nullable.GetUnderlyingType(type) == null ? nameof(CreateValueCollection) : nameof(CreateReferenceCollection);
             var method = typeof(CoreObservableCollection).GetMethod(methodName,
                                                                     BindingFlags.NonPublic | BindingFlags.Static);
             // Only reached if a factory method is renamed or its binding flags change.
@@ -53,8 +52,8 @@ namespace quatelor.Framework.Models
         }
 
         /// <summary>
-        /// The class constraint lets ReferenceCollection count null items separately, since a
-        /// Dictionary key cannot be null.
+        /// ReferenceCollection counts null items separately, since a Dictionary key cannot be
+        /// null. It serves reference types and nullable value types.
         /// </summary>
         private static BaseCollection<TItem> CreateReferenceCollection<TItem>(
             CoreObservableCollection<TItem> owner,
@@ -63,7 +62,6 @@ namespace quatelor.Framework.Models
             int? capacity,
             IEqualityComparer<TItem>? equalityComparer,
             bool useWeakEvents)
-            where TItem : class
         {
             return new ReferenceCollection<TItem>(owner, suspendableRelayFactory, eventFactory, capacity,
                                                   equalityComparer, useWeakEvents);
@@ -532,12 +530,12 @@ namespace quatelor.Framework.Models
                 {
                     _actionOldItems!.AddRange(items);
                 }
-                else if (_actionStartingIndex == index + 1)
+                else if (_actionStartingIndex == index + count)
                 {
                     _actionOldItems!.InsertRange(0, items);
                     // Prepending a block of count items moves the start back by count. The
-                    // contiguity test above still compares against index + 1, which matches only
-                    // when the new block ends directly in front of the pending one.
+                    // contiguity test above matches only when the new block ends directly in
+                    // front of the pending one.
                     _actionStartingIndex -= count;
                 }
                 else
@@ -1620,11 +1618,10 @@ namespace quatelor.Framework.Models
         }
 
         /// <summary>
-        /// Net-change counting for reference items. A Dictionary cannot key on null, so null items
+        /// Net-change counting for reference and nullable value items. A Dictionary cannot key on null, so null items
         /// are counted in a separate field.
         /// </summary>
         internal sealed class ReferenceCollection<TItem> : BaseCollection<TItem>
-            where TItem : class
         {
             /// <summary>
             /// Maps each item to its net count since the last flush: positive means added, negative
