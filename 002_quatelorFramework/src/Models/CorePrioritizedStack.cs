@@ -363,15 +363,22 @@ namespace quatelor.Framework.Models
             for (int nodeIndex = nodes.Count - 1; nodeIndex >= 0; nodeIndex--)
             {
                 TCollection stack = nodes[nodeIndex].Stack;
-                // Each group gives at most the remaining count, and the start index drops by what
-                // the group covered, so copying continues across groups in pop order.
-                int stackCount = Math.Min(count, stack.Count);
+                // Groups wholly before the start index are skipped and reduce it by their size;
+                // the next group copies at most the remaining count from that index, so copying
+                // continues across groups in pop order.
+                if (index >= stack.Count)
+                {
+                    index -= stack.Count;
+                    continue;
+                }
+
+                int stackCount = Math.Min(count, stack.Count - index);
 
                 stack.CopyTo(index, array, arrayIndex, stackCount);
 
                 if (index != 0)
                 {
-                    index -= Math.Min(index, stackCount);
+                    index = 0;
                 }
 
                 arrayIndex += stackCount;
