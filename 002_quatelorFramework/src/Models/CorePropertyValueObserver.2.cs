@@ -385,12 +385,12 @@ namespace quatelor.Framework.Models
 			var observedSource = Source;
 			var observedPropertyName = PropertyName;
 
-			// Only a notification from the current source for exactly the observed name triggers a
-			// refresh; a null or different property name is ignored.
+			// Only a notification from the current source for exactly the observed name, or a null
+			// or empty name meaning all properties changed, triggers a refresh; other names are ignored.
 			if (observedSource != null &&
 				observedPropertyName != null &&
 				sender == observedSource &&
-				observedPropertyName == e.PropertyName)
+				(string.IsNullOrEmpty(e.PropertyName) || observedPropertyName == e.PropertyName))
 			{
 				_updateValue.Invoke();
 			}
