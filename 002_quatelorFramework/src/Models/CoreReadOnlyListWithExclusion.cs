@@ -77,21 +77,25 @@ public sealed class CoreReadOnlyListWithExclusion<TItem> : CoreReadOnlyListBase<
         {
             int baseIndex;
 
-            // Indexes before the range map directly; the rest skip the full unclamped range width.
-            if (index < _startIndex)
+            // Indexes before the range map directly; the rest skip the range width clamped as in Count.
+            var listCount = _baseList.Count;
+            var startIndex = Math.Min(Math.Max(0, _startIndex), listCount);
+            var endIndex = Math.Min(Math.Max(0, _endIndex), listCount);
+
+            if (index < startIndex)
             {
                 baseIndex = index;
             }
             else
             {
-                baseIndex = index + (_endIndex - _startIndex);
+                baseIndex = index + (endIndex - startIndex);
             }
 
             if (baseIndex < 0)
             {
-                // A negative offset lets the range cover the front, so the lowest valid index is
-                // -_startIndex rather than 0.
-                throw new CoreArgumentValueTooLowException(nameof(index), index, Math.Max(0, -_startIndex));
+                // The range is clamped to the base list, so the lowest valid index is 0 even when
+                // the offset is negative.
+                throw new CoreArgumentValueTooLowException(nameof(index), index, 0);
             }
             
             if (baseIndex >= _baseList.Count)
