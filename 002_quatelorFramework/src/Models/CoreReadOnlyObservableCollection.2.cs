@@ -276,37 +276,36 @@ internal sealed class CoreReadOnlyObservableCollection<TBaseItem, TDerivedItem> 
 
     public int IndexOf(TBaseItem item)
     {
-        // Casting the argument to TDerivedItem throws InvalidCastException for a TBaseItem that is
-        // not a TDerivedItem, so such an item is never reported as not found. The same holds for
-        // LastIndexOf and Contains.
-        return _baseCollection.IndexOf((TDerivedItem)item!);
+        // A TBaseItem that is not a TDerivedItem is reported as not found, as it is by Contains
+        // and LastIndexOf.
+        return item is null || item is TDerivedItem ? _baseCollection.IndexOf((TDerivedItem)item!) : -1;
     }
     public int IndexOf(TBaseItem item, int startIndex, int count)
     {
-        return _baseCollection.IndexOf((TDerivedItem)item!, startIndex, count);
+        return item is null || item is TDerivedItem ? _baseCollection.IndexOf((TDerivedItem)item!, startIndex, count) : -1;
     }
     int IList.IndexOf(object? value)
     {
-        // The object overloads cast straight to TDerivedItem, with the same cast rule.
-        return IndexOf((TDerivedItem)value!);
+        // The object overloads report a value that is not a TDerivedItem as not found.
+        return value is null || value is TDerivedItem ? IndexOf((TDerivedItem)value!) : -1;
     }
 
     public int LastIndexOf(TBaseItem item)
     {
-        return _baseCollection.LastIndexOf((TDerivedItem)item!);
+        return item is null || item is TDerivedItem ? _baseCollection.LastIndexOf((TDerivedItem)item!) : -1;
     }
     public int LastIndexOf(TBaseItem item, int startIndex, int count)
     {
-        return _baseCollection.LastIndexOf((TDerivedItem)item!, startIndex, count);
+        return item is null || item is TDerivedItem ? _baseCollection.LastIndexOf((TDerivedItem)item!, startIndex, count) : -1;
     }
 
     public bool Contains(TBaseItem item)
     {
-        return _baseCollection.Contains((TDerivedItem)item!);
+        return (item is null || item is TDerivedItem) && _baseCollection.Contains((TDerivedItem)item!);
     }
     bool IList.Contains(object? value)
     {
-        return Contains((TDerivedItem)value!);
+        return (value is null || value is TDerivedItem) && Contains((TDerivedItem)value!);
     }
 
     public bool CanCast<TNewBaseItem>()
