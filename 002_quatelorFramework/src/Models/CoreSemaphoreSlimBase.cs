@@ -168,16 +168,16 @@ namespace quatelor.Framework.Models
             try
             {
                 CoreSemaphoreSlimEntry? entry = null;
+                var isDisposedOrDisposing = false;
                 while (true)
                 {
-                    var isDisposedOrDisposing = false;
                     instance._lock.EnterLock();
                     try
                     {
                         // The previous entry lost the race to a timeout or cancellation, so it
                         // never used the slot that was reserved for it. That slot is returned
                         // here.
-                        if (entry is not null)
+                        if (entry is not null && !isDisposedOrDisposing)
                         {
                             instance._currentCount--;
                         }
