@@ -114,7 +114,7 @@ namespace quatelor.Framework.Models
 
             if (State == eState.Disposed)
             {
-                _registeredWaitHandle?.Unregister(_owner.TimeoutWaitHandle);
+                _registeredWaitHandle?.Unregister(null);
             }
         }
 
@@ -180,7 +180,7 @@ namespace quatelor.Framework.Models
         public virtual void Dispose()
         {
             State = eState.Disposed;
-            _registeredWaitHandle?.Unregister(_owner.TimeoutWaitHandle);
+            _registeredWaitHandle?.Unregister(null);
             _cancellationTokenRegistration?.Dispose();
 
             GC.SuppressFinalize(this);
