@@ -256,6 +256,8 @@ internal sealed class CoreSequenceDependencyTracker
         int index,
 		CoreSequenceDependencyTrackerAddDependencyProcessBuffer buffer
 	) {
+		if (buffer.IsPendingDependedIndex(index))
+			return false;
 		int currentIndex = index;
 		do
 		{
@@ -680,12 +682,12 @@ internal sealed class CoreSequenceDependencyTracker<TStep>
 			}
 			else
 			{
-				// Deferred query: EnsureDependency runs only when the inner tracker enumerates it,
-				// which still happens inside this write lock.
+				// The query is materialized here, so every EnsureDependency call completes inside
+				// this write lock before the inner tracker checks the indices.
 				var dependedIndices =
-					from x in dependedSteps
+					(from x in dependedSteps
 					where x is not null
-					select EnsureDependency(x);
+					select EnsureDependency(x)).ToList();
 				_sequenceTracker.AddDependency(sequenceIndex, dependedIndices);
 			}
 		}
