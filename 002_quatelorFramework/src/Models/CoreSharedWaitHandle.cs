@@ -48,6 +48,10 @@ namespace quatelor.Framework.Models
                             _waitHandleUsingCounter++,
                             _waitHandle ??= _sharedWaitHandlePool.GetInstance()
                         ).Item2;
+                    if (_isSet)
+                    {
+                        _fixedWaitHandle.Set();
+                    }
                 }
                 finally
                 {
