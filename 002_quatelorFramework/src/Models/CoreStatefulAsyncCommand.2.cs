@@ -220,10 +220,9 @@ internal sealed class CoreStatefulAsyncCommand<TParameter> : CoreStatefulCommand
     }
 
     /// <summary>
-    /// Fire-and-forget. Exceptions from the execute callback end up on the discarded task and are
-    /// not seen here.
+    /// Blocks until the execute callback has finished, so its exceptions reach the caller.
     /// </summary>
-    public sealed override void Execute() => ExecuteAsync().ConfigureAwait(false);
+    public sealed override void Execute() => ExecuteAsync().GetAwaiter().GetResult();
     public sealed override async Task ExecuteAsync()
     {
         TParameter parameter;

@@ -198,7 +198,7 @@ internal sealed class CoreStatefulAsyncCommand
 	}
 
     public override void Execute()
-	    => ExecuteAsync().ConfigureAwait(false);
+	    => ExecuteAsync().GetAwaiter().GetResult();
 
     public override async Task ExecuteAsync()
     {

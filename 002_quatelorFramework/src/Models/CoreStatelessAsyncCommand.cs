@@ -23,7 +23,7 @@ sealed class CoreStatelessAsyncCommand<TParameter>(ICoreEventFactory eventFactor
 
     protected override void ExecuteInternal(TParameter parameter)
     {
-        ExecuteCallback(parameter);
+        ExecuteCallback(parameter).GetAwaiter().GetResult();
 
         // Availability is announced after each run only when a can-execute callback exists, since
         // otherwise the answer is always true.
