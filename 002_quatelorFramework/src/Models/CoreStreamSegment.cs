@@ -529,13 +529,13 @@ public sealed class CoreStreamSegment : Stream, ICoreStreamSegment
       throw new CoreArgumentValueTooHighException(nameof(count), count, maxCount);
     }
 
-    // Length is cast to int; segments longer than int.MaxValue bytes are not handled by this
-    // bound.
+    // Length is clamped to int.MaxValue before the cast, so segments longer than that still give
+    // a valid bound.
     long length = Length;
-    var lengthFromCurrentPosition = (int) length;
+    var lengthFromCurrentPosition = (int) Math.Min(length, int.MaxValue);
     // The count is limited to the bytes left between the base position and the segment end; with
     // SegmentOffset 100, Length 50 and base position 130, at most 20 bytes are read.
-    int maxCountAllowed = Math.Min(Math.Max(0, (int) (SegmentOffset + length - baseStream.Position)), lengthFromCurrentPosition);
+    int maxCountAllowed = (int) Math.Min(Math.Max(0, SegmentOffset + length - baseStream.Position), lengthFromCurrentPosition);
 
     if (count > maxCountAllowed) {
       count = maxCountAllowed;
@@ -632,8 +632,8 @@ public sealed class CoreStreamSegment : Stream, ICoreStreamSegment
     // Only a bounded segment limits writes; an open-ended segment lets the base stream grow.
     if (SegmentLength >= 0) {
       long length = Length;
-      var lengthFromCurrentPosition = (int) length;
-      int maxCountAllowed = Math.Min(Math.Max(0, (int) (SegmentOffset + length - baseStream.Position)), lengthFromCurrentPosition);
+      var lengthFromCurrentPosition = (int) Math.Min(length, int.MaxValue);
+      int maxCountAllowed = (int) Math.Min(Math.Max(0, SegmentOffset + length - baseStream.Position), lengthFromCurrentPosition);
 
       // Unlike Read, an oversized write is rejected instead of being truncated, so no partial
       // write happens.
