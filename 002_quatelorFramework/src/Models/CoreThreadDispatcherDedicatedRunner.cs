@@ -61,7 +61,7 @@ namespace quatelor.Framework.Models
 
             // A Stop from the run thread returns without waiting, since the run ends only after
             // this call returns. The disposed flags then stay unfinished on this path.
-            if (instance.Adapter.IsDispatcherThread)
+            if (instance.HasAdapter && instance.Adapter.IsDispatcherThread)
             {
                 return;
             }
@@ -202,6 +202,23 @@ namespace quatelor.Framework.Models
             while (this._isDisposing is false && this._isDisposed is false && this.HasAdapter is false)
             {
                 spinWait.SpinOnce();
+            }
+
+            if (this.HasAdapter is false)
+            {
+                this._lock.EnterLock();
+
+                try
+                {
+                    this._runTaskSignalled = false;
+                    this._exitWaitHandle.Set();
+                }
+                finally
+                {
+                    this._lock.ExitLock();
+                }
+
+                return;
             }
 
             var adapter = this.Adapter;
