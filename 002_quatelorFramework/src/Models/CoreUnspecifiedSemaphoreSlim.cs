@@ -189,10 +189,15 @@ namespace quatelor.Framework.Models {
                 var waitHandles = cancellationToken.CanBeCanceled
                     ? new WaitHandle[] { _waitHandle, cancellationToken.WaitHandle }
                     : new WaitHandle[] { _waitHandle };
+                var stopwatch = Stopwatch.StartNew();
                 do {
+                    var remaining = timeout - stopwatch.Elapsed;
+                    if (remaining < TimeSpan.Zero) {
+                        remaining = TimeSpan.Zero;
+                    }
                     // A negative timeout, such as InfiniteTimeSpan, waits with no limit.
                     var i = timeout >= TimeSpan.Zero
-                        ? WaitHandle.WaitAny(waitHandles, timeout)
+                        ? WaitHandle.WaitAny(waitHandles, remaining)
                         : WaitHandle.WaitAny(waitHandles);
                     if (i == 1) {
                         return (false, true);
@@ -223,10 +228,15 @@ namespace quatelor.Framework.Models {
             }
             var decrementPendingCount = true;
             try {
+                var stopwatch = Stopwatch.StartNew();
                 while (!TryEnter()) {
+                    var remaining = timeout - stopwatch.Elapsed;
+                    if (remaining < TimeSpan.Zero) {
+                        remaining = TimeSpan.Zero;
+                    }
                     // A false result from the awaited wait means it gave up without a slot, and
                     // the caller gets false.
-                    if (!await _waitHandle.WaitOneAsync(cancellationToken, timeout).ConfigureAwait(false)) {
+                    if (!await _waitHandle.WaitOneAsync(cancellationToken, timeout >= TimeSpan.Zero ? remaining : timeout).ConfigureAwait(false)) {
                         return false;
                     }
                 }
