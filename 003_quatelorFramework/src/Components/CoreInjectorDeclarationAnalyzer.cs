@@ -158,7 +158,7 @@ namespace quatelor.Framework.Components
                     constructorParameterDeclaration.ParameterName = CoreCodeGeneratorHelper.MakeParameterName(p.MemberName);
                     // The fully qualified format keeps the parameter type resolvable regardless of
                     // the usings in the generated file.
-                    constructorParameterDeclaration.ParameterType = SyntaxFactory.ParseTypeName(p.MemberType.ToDisplayString(SymbolDisplayFormat.FullyQualifiedFormat));
+                    constructorParameterDeclaration.ParameterType = SyntaxFactory.ParseTypeName(p.MemberType.ToDisplayString(SymbolDisplayFormat.FullyQualifiedFormat.AddMiscellaneousOptions(SymbolDisplayMiscellaneousOptions.IncludeNullableReferenceTypeModifier)));
                     // A null check is emitted only for reference types not written as nullable.
                     // Value types and types rendered as NullableTypeSyntax, such as T?, skip it.
                     constructorParameterDeclaration.CheckForNull = !(p.MemberType.IsValueType || constructorParameterDeclaration.ParameterType is NullableTypeSyntax);
@@ -264,7 +264,8 @@ namespace quatelor.Framework.Components
                 // than once; the caller deduplicates.
                 var memberSymbols = declarationType.GetMembers()
                                                    .Concat(declarationType.AllInterfaces.SelectMany(x => x.GetMembers()));
-                var propertySymbols = memberSymbols.OfType<IPropertySymbol>();
+                var propertySymbols = memberSymbols.OfType<IPropertySymbol>()
+                                                   .Where(x => !x.IsStatic && !x.IsIndexer);
                 foreach (var ps in propertySymbols)
                 {
                     cancellationToken.ThrowIfCancellationRequested();

@@ -252,7 +252,8 @@ namespace quatelor.Framework.Components
                     // members. This can produce repeated names, which the caller removes.
                     var propertySymbols = declarationType.GetMembers()
                                                          .Concat(declarationType.AllInterfaces.SelectMany(x => x.GetMembers()))
-                                                         .OfType<IPropertySymbol>();
+                                                         .OfType<IPropertySymbol>()
+                                                         .Where(x => !x.IsStatic && !x.IsIndexer);
                     if ((implementedPropertyNames.Value) is HashSet<string> ipn)
                     {
                         // Properties the class or its base already implements are excluded by name
