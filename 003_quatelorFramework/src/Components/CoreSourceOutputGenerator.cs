@@ -86,10 +86,10 @@ internal sealed partial class CoreSourceOutputGenerator : ICoreSourceOutputGener
                         List(constructorMembers));
             }
 
-            // The header file is only emitted when a base list exists, so constructors collected
-            // without any base type or interface produce no output.
-            if (baseClassDeclaration.BaseList is not null &&
-                baseClassDeclaration.BaseList.Types.Count is not 0)
+            // The header file is emitted when a base list or at least one constructor exists.
+            if ((baseClassDeclaration.BaseList is not null &&
+                 baseClassDeclaration.BaseList.Types.Count is not 0) ||
+                baseClassDeclaration.Members.Count is not 0)
             {
                 var baseClassSource =
                     CoreSourceOutputGeneratorHelpers
