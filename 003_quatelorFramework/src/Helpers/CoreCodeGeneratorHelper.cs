@@ -188,11 +188,12 @@ internal static class CoreCodeGeneratorHelper
         foreach (var method in methods)
         {
             // Abstract methods and overridable virtual methods are left out, so a generator may
-            // still emit an implementation or override for those names. Sealed overrides count as
-            // implemented.
+            // still emit an implementation or override for those names. Sealed overrides, and the
+            // class's own overrides, count as implemented.
             if (method.IsAbstract)
                 continue;
-            if (method is { IsVirtual: true, IsSealed: false })
+            if (method is { IsVirtual: true, IsSealed: false } ||
+                method is { IsOverride: true, IsSealed: false } && !SymbolEqualityComparer.Default.Equals(method.ContainingType, type))
                 continue;
             // Explicit interface implementations are skipped because their names cannot clash with
             // members the generator emits.
