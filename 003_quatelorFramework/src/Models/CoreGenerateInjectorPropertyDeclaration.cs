@@ -29,7 +29,7 @@ namespace quatelor.Framework.Models
             // setter writes it, so both must use the same name.
             var memberSetterParameterName = $"{this.PropertyName}Provider".ToCamelCase();
             // When the declared property already exists, it is yielded unchanged. Only when it is
-            // missing is a public property synthesized with a private getter that calls Get<T>()
+            // missing is a public property synthesized with a public getter that calls Get<T>()
             // on the provider and a private setter.
             yield return (
                 memberBase as PropertyDeclarationSyntax ?? PropertyDeclaration(
@@ -74,9 +74,7 @@ namespace quatelor.Framework.Models
                                         closeBraceToken: Token(SyntaxKind.CloseBraceToken)
                                     ),
                                     attributeLists: List<AttributeListSyntax>(),
-                                    modifiers: TokenList(
-                                        Token(SyntaxKind.PrivateKeyword)
-                                    ),
+                                    modifiers: TokenList(),
                                     keyword: Token(SyntaxKind.GetKeyword),
                                     semicolonToken: default
                                 ),
