@@ -1,5 +1,6 @@
 using Microsoft.Extensions.Hosting;
 using quatelor.Framework.Components;
+using quatelor.Framework.Enums;
 using quatelor.Framework.Exceptions;
 using quatelor.Framework.MemberTemplates;
 using quatelor.Framework.Models;
@@ -19,6 +20,12 @@ public class IocTests
 
 		public void Dispose() => IsDisposed = true;
 	}
+
+	public interface IBox<T> { }
+
+	public interface IBoxRoute<T> { }
+
+	public sealed class Box<T> : IBox<T>, IBoxRoute<T> { }
 
 	/// <summary>
 	/// Its route step comes first but must run after the registration it routes to.
@@ -76,6 +83,11 @@ public class IocTests
 		Assert.Same(factory.GetInstanceOf<IProbe>(), factory.GetInstanceProviderOf<IProbe>().GetInstanceOf<IProbe>());
 		Assert.NotSame(factory.CreateInstanceOf<ICollection<string>>(), factory.GetInstanceFactoryOf<ICollection<string>>().CreateInstance());
 		Assert.IsType<HashSet<int>>(factory.CreateInstanceOf<ISet<int>>());
+		registry.RegisterGeneric(typeof(Box<>)).AsTransient(typeof(Box<>));
+		registry.RegisterGeneric(typeof(IBoxRoute<>)).AsRouteTo(typeof(Box<>), eCoreIOCRouteMode.Transient);
+		registry.Register<IBox<string>>().AsRouteTo<Box<string>>();
+		Assert.IsType<Box<int>>(factory.GetInstanceFactoryOf<IBoxRoute<int>>().CreateInstance());
+		Assert.IsType<Box<string>>(factory.GetInstanceFactoryOf<IBox<string>>().CreateInstance());
 		Assert.False(TestFramework.Factory.CanGetInstanceOf<IProbe>());
 
 		using var scope1 = factory.CreateScope();
