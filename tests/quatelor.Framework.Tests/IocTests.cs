@@ -107,6 +107,7 @@ public class IocTests
 		// The message comes from the embedded CoreErrorMessages resource.
 		var unknown = Assert.Throws<CoreUnknownTypeException>(() => registry.Factory.GetInstanceOf<IProbeRoute>());
 		Assert.Contains("is unknown at this time", unknown.Message);
+		Assert.Contains("\"System.Collections.Generic.Dictionary<int, string>.KeyCollection\"", Assert.Throws<CoreUnknownTypeException>(() => registry.Factory.GetInstanceOf<Dictionary<int, string>.KeyCollection>()).Message);
 		Assert.Throws<CoreIOCTypeIsRegisteredAsSingletonException>(() => registry.Register<IProbe>().AsTransientOf<Probe>());
 		Assert.Null(registry.TryRegister<IProbe>());
 		Assert.Throws<CoreIOCTypeIsRegisteredAsScopedException>(() => registry.Factory.GetInstanceOf<IList<string>>());
