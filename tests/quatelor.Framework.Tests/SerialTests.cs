@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.Linq.Expressions;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Runtime.Serialization;
@@ -46,6 +48,12 @@ public sealed class SerialTests
         var result = serializer.Deserialize(stream);
 
         Assert.Equal(("Ada", 36), (result.Name, result.Age));
+
+        // A model that follows other bytes is read from the stream's position onward.
+        long second = stream.Position = stream.Length;
+        serializer.Serialize(new SerialPerson { Name = "Bob", Age = 7 }, stream);
+        stream.Position = second;
+        Assert.Equal("Bob", serializer.Deserialize(stream).Name);
     }
 
     [Fact]
@@ -178,8 +186,16 @@ public sealed class SerialTests
         Assert.Throws<CoreDateFormatException>(() => formats.ParseDate("no date"));
         Assert.Throws<CoreTimeFormatException>(() => formats.ParseTime("ab:cd"));
 
+        // A negative duration under one minute keeps its sign when read back.
+        Assert.Equal(TimeSpan.FromSeconds(-30), formats.ParseTime(formats.ToString(TimeSpan.FromSeconds(-30))));
+
         var time = Get<ICoreTimeProvider>();
         Assert.InRange(time.GetTimeSince(Get<ICoreProcessStartTimeProvider>().StartTime), TimeSpan.Zero, TimeSpan.FromHours(1));
+        // ISO weeks: Friday 2025-01-03 lies in week 1 of 2025.
+        var iso = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        iso.DateTimeFormat.CalendarWeekRule = CalendarWeekRule.FirstFourDayWeek;
+        iso.DateTimeFormat.FirstDayOfWeek = DayOfWeek.Monday;
+        Assert.Equal(new CoreCalendarWeek(2025, 1), time.GetWeekOfYear(new DateTime(2025, 1, 3), iso));
     }
 
     [Fact]
@@ -211,6 +227,8 @@ public sealed class SerialTests
         var person = new SerialPerson();
         expressions.ConvertToSetter<SerialPerson, int>(x => x.Age)(person, 7);
         Assert.Equal(7, person.Age);
+        // An expression whose type is nested in a generic class is written out.
+        Assert.Contains("\"Enumerator\"", expressions.ToString((Expression<Func<List<int>, List<int>.Enumerator>>)(x => x.GetEnumerator())));
     }
 
     [Fact]
