@@ -24,6 +24,21 @@ public class CollectionsTests
         list.AddRange(new[] { 3, 1, 2 });
         factory.GetInstanceOf<ICoreCollectionHelper>().Sort(list);
         Assert.Equal(new[] { 1, 2, 3 }, list);
+        list.Add(1);
+        Assert.Equal(0, list.IndexOf(1));
+        Assert.True(list.Remove(1));
+        Assert.Equal(new[] { 2, 3, 1 }, list);
+        var objects = new CoreArrayList();
+        objects.AddRange(new object[] { "a", "b", "a" });
+        Assert.Equal(0, objects.IndexOf("a"));
+
+        var nullables = collections.CreateObservableCollection<int?>();
+        nullables.AddRange(new int?[] { null, 1 });
+        Assert.Equal(new int?[] { null, 1 }, nullables);
+        var strings = collections.CreateObservableCollection<string>();
+        strings.Add("a");
+        Assert.False(strings.AsReadOnly().Cast<object>().Contains(1));
+        Assert.Equal(-1, strings.AsReadOnly().Cast<object>().IndexOf(1));
 
         var queue = collections.CreatePrioritizedQueue<int, string>(new[] { 0, 1, 2 });
         queue.Enqueue(0, "low");
@@ -57,6 +72,9 @@ public class CollectionsTests
         source.Remove(1);
         Assert.Equal(new[] { "+1 -", "+2 -", "+ -1" }, changes);
         Assert.Equal(new[] { 2 }, observer);
+        var nullableObserver = observers.CreateCollectionObserver<int?>();
+        nullableObserver.ItemsSource = new int?[] { null, 1 };
+        Assert.Equal(new int?[] { null, 1 }, nullableObserver.OrderBy(x => x));
 
         var splitter = observers.CreateCollectionSplitter<int, bool>(x => x % 2 == 0);
         splitter.ItemsSource = new[] { 1, 2, 3, 4 };
@@ -126,5 +144,15 @@ public class CollectionsTests
         stacks.Push(0, "b");
         stacks.Push(1, "c");
         Assert.Equal(new[] { "c", "b", "a" }, stacks);
+        var copied = new string[2];
+        stacks.CopyTo(1, copied, 0, 2);
+        Assert.Equal(new[] { "b", "a" }, copied);
+
+        var multiQueue = collections.CreateMultiPointerQueue<int>();
+        var output = multiQueue.CreateOutput();
+        multiQueue.Enqueue(new[] { 1, 2, 3 });
+        var outputCopy = new int[2];
+        output.CopyTo(1, outputCopy, 0, 2);
+        Assert.Equal(new[] { 2, 3 }, outputCopy);
     }
 }
