@@ -60,6 +60,14 @@ public class EventsTests
 		add.Execute(3);
 		Assert.Equal(5, total);
 
+		// A synchronous Execute of an async command returns only after the callback has finished.
+		var slow = commands.RelayCommand.WithParameter<int>()
+			.ExecuteAsync(async value => { await Task.Delay(50); total += value; })
+			.WithOptions(CoreCommandOptions.Default.NoDispatcher())
+			.Create();
+		slow.Execute(4);
+		Assert.Equal(9, total);
+
 		var enabled = false;
 		var runs = 0;
 		var run = commands.RelayCommand.Execute(() => runs++).CanExecute(() => enabled)
@@ -73,6 +81,13 @@ public class EventsTests
 		Assert.True(run.CanExecute);
 		run.Execute();
 		Assert.Equal(1, runs);
+
+		var later = commands.RelayCommand.ExecuteAsync(async () => { await Task.Delay(50); runs++; })
+			.WithOptions(CoreCommandOptions.Default.NoDispatcher())
+			.Create();
+		later.Validate();
+		later.Execute();
+		Assert.Equal(2, runs);
 
 #pragma warning disable CS0618 // the factory's own overload, kept though marked obsolete
 		var closed = commands.CreateRelayCommand(() => Task.CompletedTask, _ => Task.FromResult<(bool, object)>((false, "closed")), useWeakEvents: false);
