@@ -117,6 +117,19 @@ public class EventsTests
 
 		Assert.Equal([1, -2], meter.Received.Select(x => x.Value));
 		Assert.False(changed.HasHandlers);
+
+		// One cached invocator handed out twice runs each interrupt once, and keeps it while any
+		// holder is left.
+		var registry = new CoreEventHandlerInterruptRegistry(TestFramework.Factory.GetInstanceOf<ICoreOwnerTokenFactory>(), TestFramework.Factory.GetInstanceOf<ICoreLockFactory>());
+		var calls = 0;
+		using var interrupt = registry.RegisterInterrupt((invocator, target, sender, e, count) => ++calls < 0);
+		var first = registry.GetInvocator();
+		using var second = registry.GetInvocator();
+		second.Instance.InvokeInterrupt(null!, meter, this, new Reading(1), 0);
+		Assert.Equal(1, calls);
+		first.Dispose();
+		second.Instance.InvokeInterrupt(null!, meter, this, new Reading(1), 0);
+		Assert.Equal(2, calls);
 	}
 
 	[Fact]
