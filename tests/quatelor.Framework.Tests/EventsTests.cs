@@ -37,6 +37,12 @@ public class EventsTests
 				PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Name)));
 			}
 		}
+
+		public void ChangeAll(string? name)
+		{
+			_name = name;
+			PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(null));
+		}
 	}
 
 	private static int _staticCalls;
@@ -223,6 +229,10 @@ public class EventsTests
 
 		Assert.Equal("Grace", name.Value);
 		Assert.Equal(["Ada", "Grace"], changes);
+
+		// A null property name means all properties changed.
+		person.ChangeAll("Alan");
+		Assert.Equal("Alan", name.Value);
 	}
 
 	[Fact]
