@@ -221,6 +221,11 @@ public sealed class SerialTests
         Assert.Equal(new[] { typeof(int) }, reflection.GetGenericTypeArguments(typeof(List<int>), typeof(IEnumerable<>)));
         // Inside out: the base class's properties come first.
         Assert.Equal(new[] { "Name", "Age", "Company" }, reflection.GetProperties(typeof(SerialEmployee), insideOut: true).Select(x => x.Name));
+        // The assembly version, not the file version, and a one-part file version reads as major.0.
+        Assert.Equal(typeof(object).Assembly.GetName().Version, reflection.GetVersion(typeof(object).Assembly));
+        var fileVersion = new System.Reflection.Emit.CustomAttributeBuilder(typeof(AssemblyFileVersionAttribute).GetConstructor([typeof(string)])!, ["3"]);
+        var assembly = System.Reflection.Emit.AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("Job16Versioned"), System.Reflection.Emit.AssemblyBuilderAccess.Run, [fileVersion]);
+        Assert.Equal(new Version(3, 0), reflection.GetFileVersion(assembly));
 
         var expressions = Get<ICoreExpressionHelper>();
         Assert.Equal("Name", expressions.GetMemberName<SerialPerson, string?>(x => x.Name));
