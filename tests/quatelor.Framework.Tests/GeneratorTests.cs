@@ -1,3 +1,4 @@
+using System.Reflection;
 using Microsoft.CodeAnalysis;
 using Microsoft.CodeAnalysis.CSharp;
 using quatelor.Framework.Attributes;
@@ -13,6 +14,7 @@ public class GeneratorTests
 		using quatelor.Framework.Attributes;
 		using quatelor.Framework.Components;
 
+		#nullable enable
 		namespace Sample
 		{
 			public interface IJobLogger { ICoreLoggingEvent Started { get; } }
@@ -28,6 +30,18 @@ public class GeneratorTests
 			public partial class JobServices
 			{
 				private readonly string _name;
+			}
+
+			public sealed class Clock : IClock { }
+
+			public interface IJobLookup : IJobServices { IClock this[int index] { get; } }
+
+			[CoreGenerateInjector(DeclarationType = typeof(IJobLookup))]
+			public partial class ListedServices : IJobLookup
+			{
+				private readonly string? _note;
+
+				public IClock this[int index] => Clock;
 			}
 		}
 		""";
@@ -63,5 +77,16 @@ public class GeneratorTests
 		Assert.Contains(services.Interfaces, x => x.Name == "IJobServices");
 		Assert.Equal(["clock", "name"], services.InstanceConstructors.Single().Parameters.Select(x => x.Name));
 		Assert.Single(services.GetMembers("Clock"));
+
+		// A class that lists its interface itself still gets the constructor; a nullable field
+		// takes null, and the interface's indexer is no constructor parameter.
+		var listed = output.GetTypeByMetadataName("Sample.ListedServices")!;
+		Assert.Equal(["clock", "note"], listed.InstanceConstructors.Single().Parameters.Select(x => x.Name));
+		using var stream = new MemoryStream();
+		Assert.True(output.Emit(stream).Success);
+		var assembly = Assembly.Load(stream.ToArray());
+		var clock = Activator.CreateInstance(assembly.GetType("Sample.Clock")!);
+		var created = Activator.CreateInstance(assembly.GetType("Sample.ListedServices")!, clock, null);
+		Assert.Same(clock, created!.GetType().GetProperty("Clock")!.GetValue(created));
 	}
 }
