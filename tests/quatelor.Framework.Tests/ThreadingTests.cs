@@ -93,6 +93,11 @@ public sealed class ThreadingTests
 		relay.Resume();
 		Assert.Equal(1, relayed);
 		Assert.Throws<CoreCallResumeWithoutSuspendException>(() => relay.Resume());
+
+		// A dedicated runner stopped before any dispatcher bound itself ends its run and stops.
+		var runner = new CoreThreadDispatcherDedicatedRunner(_factory.GetInstanceOf<ICoreLockFactory>(), run => new Thread(() => { try { run(); } catch { } }) { IsBackground = true }.Start());
+		runner.Start();
+		await Task.Run(() => CoreThreadDispatcherDedicatedRunner.Stop(runner)).WaitAsync(TimeSpan.FromSeconds(5));
 	}
 
 	// Job 23
@@ -112,6 +117,13 @@ public sealed class ThreadingTests
 		semaphore.Wait();
 		Assert.False(await semaphore.WaitAsync(TimeSpan.FromMilliseconds(50)));
 		semaphore.Release();
+		// A timed wait that got its slot leaves a later timed wait able to time out.
+		var timedSemaphore = lockFactory.CreateSemaphore(1);
+		Assert.True(timedSemaphore.Wait(TimeSpan.FromSeconds(5)));
+		Assert.False(await timedSemaphore.WaitAsync(TimeSpan.FromMilliseconds(50)).WaitAsync(TimeSpan.FromSeconds(5)));
+		// A shared wait handle set before its handle is first read hands out a signalled handle.
+		var shared = lockFactory.CreateWaitHandle(null, true, eCoreTriState.UseDefault, eCoreTriState.True);
+		Assert.True(shared.WaitHandle.WaitOne(0));
 
 		// Readers share the lock; a writer waits for them and keeps later readers out.
 		var readerWriter = lockFactory.CreateReaderWriterLock();
@@ -152,5 +164,9 @@ public sealed class ThreadingTests
 		tracker.RegisterStep("build", "start");
 		Assert.Equal(new[] { "start", "build", "run" }, tracker.Sequence);
 		Assert.Throws<CoreInfiniteRecursionDetectedException>(() => tracker.RegisterDependency("start", "run"));
+		// Dependencies given as a set may name steps not seen before.
+		tracker.RegisterStep("ship", new HashSet<string> { "pack", "run" });
+		Assert.Equal(new[] { "start", "build", "run", "ship" }, tracker.Sequence);
+		Assert.Throws<CoreInfiniteRecursionDetectedException>(() => tracker.RegisterDependency("ship", "ship"));
 	}
 }
