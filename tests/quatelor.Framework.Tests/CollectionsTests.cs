@@ -15,7 +15,7 @@ public class CollectionsTests
     public sealed record Person(string Last, int Age);
 
     [Fact]
-    public void Job5_CollectionFactoryHelperSortSpecificationAndTupleComparer()
+    public void CollectionFactoryHelperSortSpecificationAndTupleComparer()
     {
         var factory = TestFramework.Factory;
 
@@ -59,7 +59,7 @@ public class CollectionsTests
     }
 
     [Fact]
-    public void Job6_ObserverIsToldOfAddAndRemove_SplitterAndMergerFollow()
+    public void ObserverIsToldOfAddAndRemove_SplitterAndMergerFollow()
     {
         var observers = TestFramework.Factory.GetInstanceOf<ICoreCollectionObserverFactory>();
         var source = new ObservableCollection<int> { 1 };
@@ -89,7 +89,7 @@ public class CollectionsTests
     }
 
     [Fact]
-    public void Job7_ConverterChainsAndMultiValueConverters()
+    public void ConverterChainsAndMultiValueConverters()
     {
         var factory = TestFramework.Factory;
         var converters = factory.GetInstanceOf<ICoreValueConverterFactory>();

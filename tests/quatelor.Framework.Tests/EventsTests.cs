@@ -50,7 +50,7 @@ public class EventsTests
 	private static void OnStaticReading(object? sender, Reading e) => _staticCalls += e.Value;
 
 	[Fact]
-	public void Job8_CommandsExecuteWhatCanExecuteAllows()
+	public void CommandsExecuteWhatCanExecuteAllows()
 	{
 		var commands = TestFramework.Factory.GetInstanceOf<ICoreCommandFactory>();
 		var total = 0;
@@ -104,7 +104,7 @@ public class EventsTests
 	}
 
 	[Fact]
-	public void Job9_EventsInvokeSubscribersUntilInterruptedOrRemoved()
+	public void EventsInvokeSubscribersUntilInterruptedOrRemoved()
 	{
 		var events = TestFramework.Factory.GetInstanceOf<ICoreEventFactory>();
 		var interrupts = TestFramework.Factory.GetInstanceOf<ICoreEventHandlerInterruptRegistry>();
@@ -139,7 +139,7 @@ public class EventsTests
 	}
 
 	[Fact]
-	public void Job9_BindingsCountDuplicatesKeepCustomSendersAndCallStaticHandlers()
+	public void BindingsCountDuplicatesKeepCustomSendersAndCallStaticHandlers()
 	{
 		var events = TestFramework.Factory.GetInstanceOf<ICoreEventFactory>();
 		var changed = events.CreateEvent<Reading>(CoreEventOptions.Default.Strong());
@@ -170,7 +170,7 @@ public class EventsTests
 	}
 
 	[Fact]
-	public void Job9_WeakBindingsLetTheSubscriberGo()
+	public void WeakBindingsLetTheSubscriberGo()
 	{
 		var changed = TestFramework.Factory.GetInstanceOf<ICoreEventFactory>().CreateEvent<Reading>();
 		var reference = Subscribe(changed);
@@ -193,7 +193,7 @@ public class EventsTests
 	}
 
 	[Fact]
-	public async Task Job9_AsyncEventsAwaitEachHandler()
+	public async Task AsyncEventsAwaitEachHandler()
 	{
 		var changed = TestFramework.Factory.GetInstanceOf<ICoreEventFactory>().CreateAsyncEvent<Reading>(CoreEventOptions.Default.Strong());
 		var order = new List<int>();
@@ -211,7 +211,7 @@ public class EventsTests
 	}
 
 	[Fact]
-	public void Job10_ObserversRelayValuesAndPropertyChanges()
+	public void ObserversRelayValuesAndPropertyChanges()
 	{
 		var observed = new List<int>();
 		var observer = TestFramework.Factory.GetInstanceOf<ICoreObserverFactory>()
@@ -236,7 +236,7 @@ public class EventsTests
 	}
 
 	[Fact]
-	public void Job20_LoggingWritesFilteredEntriesToATextFile()
+	public void LoggingWritesFilteredEntriesToATextFile()
 	{
 		var factory = TestFramework.Factory;
 		var logging = factory.CreateInstanceOf<ICoreDedicatedLoggingContext>();
@@ -264,7 +264,7 @@ public class EventsTests
 	}
 
 	[Fact]
-	public void Job20_TraceTargetWritesFixedFormattedEntries()
+	public void TraceTargetWritesFixedFormattedEntries()
 	{
 		var factory = TestFramework.Factory;
 		var logging = factory.CreateInstanceOf<ICoreDedicatedLoggingContext>();

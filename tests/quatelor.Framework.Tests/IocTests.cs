@@ -55,7 +55,7 @@ public class IocTests
 	}
 
 	[Fact]
-	public void Job1_StartupRunsModulesInOrderAndShutdownDisposesLifetimeObjects()
+	public void StartupRunsModulesInOrderAndShutdownDisposesLifetimeObjects()
 	{
 		var token = TestFramework.Start(out var registry, modules => modules.RegisterModule<ProbeModule>());
 		var probe = registry.Factory.GetInstanceOf<Probe>();
@@ -69,7 +69,7 @@ public class IocTests
 	}
 
 	[Fact]
-	public void Job2_RegistrationsResolveByLifetime()
+	public void RegistrationsResolveByLifetime()
 	{
 		var registry = TestFramework.Factory.CreateOverlayRegistry();
 		var factory = registry.Factory;
@@ -98,7 +98,7 @@ public class IocTests
 	}
 
 	[Fact]
-	public void Job2_ErrorPaths()
+	public void IocErrorPaths()
 	{
 		var registry = TestFramework.Factory.CreateOverlayRegistry();
 		registry.Register<IProbe>().AsSingletonOf<Probe>();
@@ -118,7 +118,7 @@ public class IocTests
 	}
 
 	[Fact]
-	public void Job3_OwnerTokensCallBackOnce()
+	public void OwnerTokensCallBackOnce()
 	{
 		var tokenFactory = TestFramework.Factory.GetInstanceOf<ICoreOwnerTokenFactory>();
 		var calls = new List<string>();
@@ -136,7 +136,7 @@ public class IocTests
 	}
 
 	[Fact]
-	public void Job4_InstancePoolsReuseUpToCapacity()
+	public void InstancePoolsReuseUpToCapacity()
 	{
 		var pool = TestFramework.Factory.GetInstanceOf<ICoreInstancePoolFactory>()
 			.CreateInstancePool<List<int>>(maxCapacity: 1, cleanup: list => list.Clear());
@@ -158,7 +158,7 @@ public class IocTests
 	}
 
 	[Fact]
-	public void Job25_StartupWithHostBuilderSetsTheHost()
+	public void StartupWithHostBuilderSetsTheHost()
 	{
 		var bootstrapper = new CoreBootstrapper();
 		bootstrapper.ModuleRegistry.RegisterModule<BootstrapperModules.CoreFrameworkBootstrapperModule>();

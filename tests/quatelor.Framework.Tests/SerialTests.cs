@@ -38,7 +38,7 @@ public sealed class SerialTests
     [InlineData("JSON/DC")]
     [InlineData("XML")]
     [InlineData("XML/DC")]
-    public void Job11_EachFormatRoundTripsAModel(string formatName)
+    public void EachFormatRoundTripsAModel(string formatName)
     {
         var serializer = Get<ICoreSerializerProvider>().GetFormat(formatName).CreateSerializer<SerialPerson>();
         using var stream = new MemoryStream();
@@ -57,7 +57,7 @@ public sealed class SerialTests
     }
 
     [Fact]
-    public void Job11_FormatOptionsChooseTheModelAndConvertWrittenModels()
+    public void FormatOptionsChooseTheModelAndConvertWrittenModels()
     {
         var format = Get<ICoreSerializerProvider>().GetFormat("JSON/TEXT");
 
@@ -78,7 +78,7 @@ public sealed class SerialTests
     }
 
     [Fact]
-    public void Job11_LengthPrefixesFrameMessagesAndResumeAPartialOne()
+    public void LengthPrefixesFrameMessagesAndResumeAPartialOne()
     {
         var serializer = Get<ICoreSerializerProvider>().GetFormat("JSON/TEXT").CreateSerializer<SerialPerson>();
         var processors = Get<ICoreSerializerLengthPrefixProcessorProvider>();
@@ -111,7 +111,7 @@ public sealed class SerialTests
     }
 
     [Fact]
-    public async Task Job11_HttpContentCarriesTheSerializedModelAndItsContentType()
+    public async Task HttpContentCarriesTheSerializedModelAndItsContentType()
     {
         var provider = Get<ICoreSerializerProvider>();
         if (!provider.HasSerializer<SerialPerson>("JSON/TEXT"))
@@ -126,7 +126,7 @@ public sealed class SerialTests
     }
 
     [Fact]
-    public void Job12_StreamSegmentsVarIntsAndBinaryOperations()
+    public void StreamSegmentsVarIntsAndBinaryOperations()
     {
         using var baseStream = new MemoryStream([1, 2, 3, 4, 5, 6]);
         using var segment = Get<ICoreStreamFactory>().CreateSegment(baseStream, 2, 3);
@@ -149,7 +149,7 @@ public sealed class SerialTests
     }
 
     [Fact]
-    public void Job12_VarIntRejectsIncompleteAndOverlongInput()
+    public void VarIntRejectsIncompleteAndOverlongInput()
     {
         var varInt = Get<ICoreVarIntHelper>();
 
@@ -165,7 +165,7 @@ public sealed class SerialTests
     }
 
     [Fact]
-    public void Job13_HashesKnownInput()
+    public void HashesKnownInput()
     {
         var hash = Get<ICoreHashProcessorProvider>().GetHashProcessor("SHA256").ComputeHash("abc", Encoding.ASCII);
 
@@ -173,7 +173,7 @@ public sealed class SerialTests
     }
 
     [Fact]
-    public void Job14_DataSizesAndTime()
+    public void DataSizesAndTime()
     {
         var sizes = Get<ICoreDataSizeHelper>();
         Assert.True(sizes.TryParse("2 KiB", out long size));
@@ -199,7 +199,7 @@ public sealed class SerialTests
     }
 
     [Fact]
-    public void Job15_RandomDataInRangeAndRepeatableBySeed()
+    public void RandomDataInRangeAndRepeatableBySeed()
     {
         var random = Get<ICoreRandomDataProvider>();
         Assert.All(Enumerable.Range(0, 100), _ => Assert.InRange(random.GenerateInt32(10, 20), 10, 20));
@@ -215,7 +215,7 @@ public sealed class SerialTests
     }
 
     [Fact]
-    public void Job16_ReflectionAndExpressions()
+    public void ReflectionAndExpressions()
     {
         var reflection = Get<ICoreReflectionHelper>();
         Assert.Equal(new[] { typeof(int) }, reflection.GetGenericTypeArguments(typeof(List<int>), typeof(IEnumerable<>)));
@@ -237,7 +237,7 @@ public sealed class SerialTests
     }
 
     [Fact]
-    public void Job17_GlobAndLikePatterns()
+    public void GlobAndLikePatterns()
     {
         var patterns = Get<ICoreStringPatternPredicateFactory>();
 
@@ -250,7 +250,7 @@ public sealed class SerialTests
     }
 
     [Fact]
-    public void Job18_EmbeddedResourceReadBack()
+    public void EmbeddedResourceReadBack()
     {
         var resource = Get<ICoreEmbeddedResourceAccessor>().GetBinaryResource("Resources/SerialSample.json", typeof(SerialTests).Assembly);
 
@@ -263,7 +263,7 @@ public sealed class SerialTests
     private delegate nuint Crc32(nuint crc, byte[] buffer, uint length);
 
     [Fact]
-    public void Job19_NativeLibraryOfThisMachine()
+    public void NativeLibraryOfThisMachine()
     {
         using var zlib = Get<ICoreNativeLibraryLoader>().LoadNativeLibrary("libz.so.1");
         var crc32 = zlib.Instance.GetFunction<Crc32>("crc32");
