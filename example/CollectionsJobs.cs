@@ -5,7 +5,7 @@ using quatelor.Framework.ValueConverters;
 namespace quatelor.Framework.Example;
 
 /// <summary>
-/// Jobs 5 to 7: collections, collection observers, value converters.
+/// Collections, collection observers, value converters.
 /// </summary>
 internal static class CollectionsJobs
 {
@@ -13,7 +13,7 @@ internal static class CollectionsJobs
 
     public static void Run(ICoreIOCFactory factory)
     {
-        // 5: a list sorted by two keys through a sort specification and a sorter.
+        // A list sorted by two keys through a sort specification and a sorter.
         var specification = factory.GetInstanceOf<ICoreCollectionSortSpecifictaionFactory>()
             .CreateSortSpecificationOf<Person>(x => x.OrderBy(p => p.Last).ThenByDescending(p => p.Age));
         var observers = factory.GetInstanceOf<ICoreCollectionObserverFactory>();
@@ -24,7 +24,7 @@ internal static class CollectionsJobs
         queue.Enqueue(1, "first");
         Console.WriteLine($"Job 5 collections: {string.Join(", ", sorter.Select(p => $"{p.Last} {p.Age}"))}; queue gives {queue.Dequeue()}");
 
-        // 6: an observer told of an add and a remove.
+        // An observer told of an add and a remove.
         var source = new ObservableCollection<string> { "a" };
         var observer = observers.CreateCollectionObserver<string>();
         var changes = new List<string>();
@@ -34,7 +34,7 @@ internal static class CollectionsJobs
         source.Remove("a");
         Console.WriteLine($"Job 6 observers: {string.Join(" ", changes)}; now holds {string.Join(",", observer)}");
 
-        // 7: a converter chain and a multi-value converter.
+        // A converter chain and a multi-value converter.
         var converters = factory.GetInstanceOf<ICoreValueConverterFactory>();
         var chain = converters.CreateChain<int>()
             .Convert<int, ICoreInt32AddConverter>(c => c.Addend = 2)

@@ -9,7 +9,7 @@ using quatelor.Framework.ValueConverters;
 namespace quatelor.Framework.Example;
 
 /// <summary>
-/// Job 27: the Data framework's module selector, mapping directions and model mappers.
+/// The Data framework's module selector, mapping directions and model mappers.
 /// </summary>
 internal static class DataJobs
 {

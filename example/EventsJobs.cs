@@ -6,13 +6,13 @@ using quatelor.Framework.Enums;
 using quatelor.Framework.Models;
 
 /// <summary>
-/// Jobs 8, 9, 10 and 20: commands, events with interrupts, observers and logging.
+/// Commands, events with interrupts, observers and logging.
 /// </summary>
 internal static class EventsJobs
 {
     public static void Run(ICoreIOCFactory factory)
     {
-        // Job 8: a stateless command with a typed parameter.
+        // A stateless command with a typed parameter.
         int total = 0;
         ICoreStatelessCommand add = factory.GetInstanceOf<ICoreCommandFactory>().RelayCommand
             .WithParameter<int>()
@@ -24,7 +24,7 @@ internal static class EventsJobs
         add.Execute(7);
         Console.WriteLine($"Job 8 commands: CanExecute(3)={add.CanExecute(3)}, CanExecute(-3)={add.CanExecute(-3)}, total={total}");
 
-        // Job 9: a weak event, a handler interrupted for negative values, then unsubscribed.
+        // A weak event, a handler interrupted for negative values, then unsubscribed.
         ICoreEvent<Reading> changed = factory.GetInstanceOf<ICoreEventFactory>().CreateEvent<Reading>();
         Meter meter = new();
         changed.AddHandler(meter.OnReading);
@@ -38,7 +38,7 @@ internal static class EventsJobs
         changed.Invoke(meter, new Reading(9));
         Console.WriteLine($"Job 9 events: received {meter.Sum} from 4, -1 (interrupted), 9 (after unsubscribe); has handlers={changed.HasHandlers}");
 
-        // Job 10: an observer and a property value observer.
+        // An observer and a property value observer.
         int observed = 0;
         IObserver<int> observer = factory.GetInstanceOf<ICoreObserverFactory>().CreateObserver<int>(value => observed += value);
         observer.OnNext(2);
@@ -49,7 +49,7 @@ internal static class EventsJobs
         person.Name = "Ada";
         Console.WriteLine($"Job 10 observers: observed={observed}, name={name.Value}");
 
-        // Job 20: one product, a level filter, console, trace and text file targets.
+        // One product, a level filter, console, trace and text file targets.
         ICoreLoggingContext logging = factory.GetInstanceOf<ICoreLoggingContext>();
         ICoreLockFactory lockFactory = factory.GetInstanceOf<ICoreLockFactory>();
         string path = Path.Combine(Path.GetTempPath(), "quatelor-example.log");

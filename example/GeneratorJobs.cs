@@ -4,7 +4,7 @@ using quatelor.Framework.Components;
 // A block namespace: the generator takes partial classes that sit directly in one.
 namespace quatelor.Framework.Example
 {
-	/// <summary>Job 26: the logger events that the generator implements on <see cref="GeneratorJobsLogger"/>.</summary>
+	/// <summary>The logger events that the generator implements on <see cref="GeneratorJobsLogger"/>.</summary>
 	public interface IGeneratorJobsLogger
 	{
 		ICoreLoggingEvent Started { get; }
@@ -15,7 +15,7 @@ namespace quatelor.Framework.Example
 	{
 	}
 
-	/// <summary>Job 26: the services that the generated constructor of <see cref="GeneratorJobsServices"/> takes.</summary>
+	/// <summary>The services that the generated constructor of <see cref="GeneratorJobsServices"/> takes.</summary>
 	public interface IGeneratorJobsServices
 	{
 		ICoreLoggingContext LoggingContext { get; }

@@ -17,7 +17,7 @@ internal static class IocJobs
 
 		// Owner tokens: a relay token with a key calls back once.
 		var calls = 0;
-		var token = factory.GetInstanceOf<ICoreOwnerTokenFactory>().RelayToken.WithKey("job 3").Call(key => calls++).Create();
+		var token = factory.GetInstanceOf<ICoreOwnerTokenFactory>().RelayToken.WithKey("owner token").Call(key => calls++).Create();
 		token.Dispose();
 		token.Dispose();
 		Console.WriteLine($"owner token: callbacks after two disposes = {calls}");

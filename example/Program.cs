@@ -21,5 +21,5 @@ using (bootstrapper.Startup(registry))
     DataJobs.Run(factory);
 }
 
-// Job 25: the same start, with the host built from a host builder and kept by the host provider.
+// The same start, with the host built from a host builder and kept by the host provider.
 IocJobs.RunHost();

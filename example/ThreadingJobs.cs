@@ -4,13 +4,13 @@ using quatelor.Framework.Enums;
 using quatelor.Framework.Models;
 
 /// <summary>
-/// Jobs 21 to 24: tasks and thread pool, dispatchers, locks and sequence tracking.
+/// Tasks and thread pool, dispatchers, locks and sequence tracking.
 /// </summary>
 internal static class ThreadingJobs
 {
 	public static void Run(ICoreIOCFactory factory)
 	{
-		// 21: a task runs on the framework's thread pool and returns its result.
+		// A task runs on the framework's thread pool and returns its result.
 		var taskFactory = factory.GetInstanceOf<ICoreTaskFactory>();
 		var pool = factory.GetInstanceOf<ICoreThreadFactory>().DefaultThreadPool;
 		var sum = taskFactory.EnqueueAsync(() => Enumerable.Range(1, 100).Sum(), pool).GetAwaiter().GetResult();
@@ -19,7 +19,7 @@ internal static class ThreadingJobs
 			ticks.Wait(TimeSpan.FromSeconds(5));
 		Console.WriteLine($"21 tasks: sum 1..100 on the pool = {sum}; scheduler ticks = {3 - ticks.CurrentCount}");
 
-		// 22: a dispatcher runs queued work in order on its own thread; a debouncer merges a burst.
+		// A dispatcher runs queued work in order on its own thread; a debouncer merges a burst.
 		using var dispatcherToken = factory.GetInstanceOf<ICoreThreadDispatcherFactory>().CreateDispatcher();
 		var dispatcher = dispatcherToken.Instance;
 		var order = new ConcurrentQueue<string>();
@@ -35,14 +35,14 @@ internal static class ThreadingJobs
 		}
 		Console.WriteLine($"22 dispatcher: {string.Join(" ", order)}; debouncer ran {calls} time(s) for 10 calls");
 
-		// 23: an exclusive lock keeps a second holder out until it is released.
+		// An exclusive lock keeps a second holder out until it is released.
 		var exclusive = factory.GetInstanceOf<ICoreLockFactory>().CreateExclusiveLock();
 		exclusive.EnterLock();
 		var secondWhileHeld = Task.Run(() => exclusive.TryEnterLock()).GetAwaiter().GetResult();
 		exclusive.ExitLock();
 		Console.WriteLine($"23 locks: second holder while held = {secondWhileHeld}, after release = {exclusive.TryEnterLock()}");
 
-		// 24: steps come out after the steps they depend on.
+		// Steps come out after the steps they depend on.
 		var tracker = factory.GetInstanceOf<ICoreSequenceDependencyTrackerFactory>().CreateTracker<string>();
 		tracker.RegisterStep("deploy", "test");
 		tracker.RegisterStep("test", "build");
