@@ -109,13 +109,13 @@ public sealed class CoreLockFactory : ICoreLockFactory
 	/// <summary>
 	/// Creates a selector-based caller-state exclusive lock for <see cref="CreateExclusiveLock"/>.
 	/// </summary>
-	/// <param name="a">The optional associated object supplied to the resulting lock for BASE call-shape compatibility.</param>
+	/// <param name="userState">The optional associated object supplied to the resulting lock for BASE call-shape compatibility.</param>
 	/// <param name="isLocked">A value indicating whether the lock is created in its locked state.</param>
 	/// <param name="debugMode">The requested debug-lock behavior.</param>
 	/// <param name="threadAffinity">A value indicating whether the resulting lock must remain bound to one runtime-managed thread ID.</param>
 	/// <returns>A new exclusive lock instance configured according to BASE selector inheritance rules.</returns>
 	public CoreExclusiveLockSlim CreateExclusiveLock(
-		object? a = null,
+		object? userState = null,
 		bool isLocked = false,
 		eCoreTriState debugMode = eCoreTriState.UseDefault,
 		bool threadAffinity = false)
@@ -186,13 +186,13 @@ public sealed class CoreLockFactory : ICoreLockFactory
 	/// <summary>
 	/// Creates a selector-based wait handle for <see cref="eCoreTriState"/>.
 	/// </summary>
-	/// <param name="a">The optional associated object supplied for BASE call-shape compatibility.</param>
+	/// <param name="userState">The optional associated object supplied for BASE call-shape compatibility.</param>
 	/// <param name="isSet">A value indicating whether the resulting wait handle is created in the signaled state.</param>
 	/// <param name="useSlim">The requested selector for slim or thin-wait implementations.</param>
 	/// <param name="useShared">The requested selector for reusable dispatcher-compatible wait handles.</param>
 	/// <returns>The new wait handle instance.</returns>
 	public CoreWaitHandle CreateWaitHandle(
-		object? a = null,
+		object? userState = null,
 		bool isSet = false,
 		eCoreTriState useSlim = eCoreTriState.UseDefault,
 		eCoreTriState useShared = eCoreTriState.UseDefault)
@@ -233,7 +233,7 @@ public sealed class CoreLockFactory : ICoreLockFactory
 	/// </summary>
 	/// <returns>The semaphore created via <c>TryCreateSemaphoreInternal(...)</c>.</returns>
 	public CoreSemaphoreSlim CreateSemaphore(
-		object? a = null,
+		object? userState = null,
 		int? maxCount = null,
 		eCoreSemaphoreMode mode = eCoreSemaphoreMode.FIFO,
 		eCoreTriState useSlim = eCoreTriState.UseDefault,
@@ -252,7 +252,7 @@ public sealed class CoreLockFactory : ICoreLockFactory
 	public CoreSemaphoreSlim CreateSemaphore(
 		int maxCount,
 		eCoreSemaphoreMode mode = eCoreSemaphoreMode.FIFO,
-		object? a = null,
+		object? userState = null,
 		eCoreTriState useSlim = eCoreTriState.UseDefault,
 		eCoreTriState useShared = eCoreTriState.UseDefault)
 	{
@@ -269,7 +269,7 @@ public sealed class CoreLockFactory : ICoreLockFactory
 	public CoreSemaphoreSlim CreateSemaphore(
 		eCoreSemaphoreMode mode,
 		int? maxCount = null,
-		object? a = null,
+		object? userState = null,
 		eCoreTriState useSlim = eCoreTriState.UseDefault,
 		eCoreTriState useShared = eCoreTriState.UseDefault)
 	{
@@ -345,12 +345,12 @@ public sealed class CoreLockFactory : ICoreLockFactory
 	/// <summary>
 	/// Creates a selector-based lifetime lock following BASE inheritance rules.
 	/// </summary>
-	/// <param name="a">The optional associated object supplied for BASE call-shape compatibility.</param>
+	/// <param name="userState">The optional associated object supplied for BASE call-shape compatibility.</param>
 	/// <param name="useSlim">The requested slim or shared selector recorded in the pooled lock policy.</param>
 	/// <param name="useShared">The shared policy forwarded to internal pool creation.</param>
 	/// <returns>The selector-based lifetime lock.</returns>
 	public CoreLifetimeLockSlim CreateLifetimeLock(
-		object? a = null,
+		object? userState = null,
 		eCoreTriState useSlim = eCoreTriState.UseDefault,
 		eCoreTriState useShared = eCoreTriState.UseDefault)
 	{
@@ -371,12 +371,12 @@ public sealed class CoreLockFactory : ICoreLockFactory
 	/// <summary>
 	/// Creates a selector-based reader-writer lock following BASE selector inheritance rules.
 	/// </summary>
-	/// <param name="a">The optional associated object supplied to the resulting lock.</param>
+	/// <param name="userState">The optional associated object supplied to the resulting lock.</param>
 	/// <param name="useSlim">The requested slim or shared key-pool boundary selector.</param>
 	/// <param name="useShared">The shared key-pool boundary selector.</param>
 	/// <returns>The selector-based reader-writer lock.</returns>
 	public CoreReaderWriterLock CreateReaderWriterLock(
-		object? a = null,
+		object? userState = null,
 		eCoreTriState useSlim = eCoreTriState.UseDefault,
 		eCoreTriState useShared = eCoreTriState.UseDefault)
 	{
