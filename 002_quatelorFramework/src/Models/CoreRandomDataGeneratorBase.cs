@@ -120,10 +120,10 @@ namespace quatelor.Framework.Models
             // Undoes the -1 from GetCharMapIndex so that the bits line up with the mask constants
             // again. For example, index 2 becomes 3, which means symbols plus digits.
             charMapIndex++;
-            useSymbols =  (charMapIndex & 0x01) != 0;
-            useDigits =   (charMapIndex & 0x02) != 0;
-            useUpperLetters = (charMapIndex & 0x04) != 0;
-            useLowerLetters = (charMapIndex & 0x08) != 0;
+            useSymbols =  (charMapIndex & CharMapIndexMaskUseSymbols) != 0;
+            useDigits =   (charMapIndex & CharMapIndexMaskDigits) != 0;
+            useUpperLetters = (charMapIndex & CharMapIndexMaskUpperLetters) != 0;
+            useLowerLetters = (charMapIndex & CharMapIndexMaskLowerLetters) != 0;
         }
 
         /// <summary>
