@@ -387,9 +387,7 @@ namespace quatelor.Framework.Components
             // The call arguments are the same parameter objects as slots 1..N of the lambda, so
             // the call is bound to the lambda's own inputs.
             var statement = Expression.Call(instanceParameterExpression, method, originalParameterExpressions);
-            var lambdaExpression = Expression.Lambda<TDelegateOut>(statement, parameterExpressions);
-
-            return lambdaExpression;
+            return Expression.Lambda<TDelegateOut>(statement, parameterExpressions);
         }
 
         public Expression<Action<TInstance>> ConvertToStaticInvokeExpression<TInstance>(Expression<Func<TInstance, Action>> expression)
@@ -627,8 +625,7 @@ namespace quatelor.Framework.Components
                 ToString(expression, stream);
                 // GetBuffer may return a larger array than the data, so only the first Length
                 // bytes are decoded.
-                var result = Encoding.UTF8.GetString(stream.GetBuffer(), 0, (int)stream.Length);
-                return result;
+                return Encoding.UTF8.GetString(stream.GetBuffer(), 0, (int)stream.Length);
             }
             finally
             {

@@ -708,8 +708,7 @@ namespace quatelor.Framework.Components
             if (!IsRootContainer)
                 return ParentContainer.TokenFactoryAdapter;
 
-            ICoreOwnerTokenFactoryAdapter tokenFactoryAdapter = new CoreOwnerTokenFactoryAdapter();
-            return tokenFactoryAdapter;
+            return new CoreOwnerTokenFactoryAdapter();
         }
 
 
@@ -718,8 +717,7 @@ namespace quatelor.Framework.Components
             if (!IsRootContainer)
                 return ParentContainer.TokenFactoryInitiator;
 
-            ICoreOwnerTokenFactoryInitiator tokenFactoryInitiator = new CoreOwnerTokenFactoryInitiator();
-            return tokenFactoryInitiator;
+            return new CoreOwnerTokenFactoryInitiator();
         }
 
 
@@ -736,8 +734,7 @@ namespace quatelor.Framework.Components
             if (!IsRootContainer)
                 return ParentContainer.TokenFactory;
 
-            ICoreOwnerTokenFactory tokenFactory1 = new CoreOwnerTokenFactory(TokenFactoryInitiator, TokenFactoryAdapter);
-            return tokenFactory1;
+            return new CoreOwnerTokenFactory(TokenFactoryInitiator, TokenFactoryAdapter);
         }
 
 
@@ -749,8 +746,7 @@ namespace quatelor.Framework.Components
             if (!IsRootContainer)
                 return ParentContainer.InstancePoolFactory;
 
-            ICoreInstancePoolFactory instancePoolFactory1 = new CoreInstancePoolFactory();
-            return instancePoolFactory1;
+            return new CoreInstancePoolFactory();
         }
 
 
@@ -762,8 +758,7 @@ namespace quatelor.Framework.Components
             if (!IsRootContainer)
                 return ParentContainer.CollectionHelper;
 
-            ICoreCollectionHelper collectionHelper1 = new CoreCollectionHelper(InstancePoolFactory);
-            return collectionHelper1;
+            return new CoreCollectionHelper(InstancePoolFactory);
         }
 
 
@@ -775,8 +770,7 @@ namespace quatelor.Framework.Components
             if (!IsRootContainer)
                 return ParentContainer.ReflectionHelper;
 
-            ICoreReflectionHelper reflectionHelper1 = new CoreReflectionHelper(CollectionHelper);
-            return reflectionHelper1;
+            return new CoreReflectionHelper(CollectionHelper);
         }
 
 
@@ -795,8 +789,7 @@ namespace quatelor.Framework.Components
             if (!IsRootContainer)
                 return ParentContainer.RegistrationFactory;
 
-            ICoreIOCRegistrationFactory registrationFactory1 = new CoreIOCRegistrationFactory(ReflectionHelper);
-            return registrationFactory1;
+            return new CoreIOCRegistrationFactory(ReflectionHelper);
         }
 
 

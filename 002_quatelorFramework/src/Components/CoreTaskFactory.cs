@@ -60,9 +60,7 @@ public sealed class CoreTaskFactory : ICoreTaskFactory
 		if (task is null)
 			throw new ArgumentNullException(nameof(task));
 
-		ICoreAsyncTask asyncTask = new CoreAsyncRelayTaskA(task, preProcess, postProcess);
-
-		return asyncTask;
+		return new CoreAsyncRelayTaskA(task, preProcess, postProcess);
 	}
 
 	public ICoreAsyncTask CreateAsyncTask(Action action, NCObject _ = null, Action preProcess = null, Action postProcess = null)
@@ -70,9 +68,7 @@ public sealed class CoreTaskFactory : ICoreTaskFactory
 		if (action is null)
 			throw new ArgumentNullException(nameof(action));
 
-		ICoreAsyncTask asyncTask = new CoreAsyncRelayTaskB(action, preProcess, postProcess);
-
-		return asyncTask;
+		return new CoreAsyncRelayTaskB(action, preProcess, postProcess);
 	}
 
 	public ICoreAsyncTask CreateAsyncTask(Func<Task> action, NCObject _ = null, Action preProcess = null, Action postProcess = null)
@@ -80,9 +76,7 @@ public sealed class CoreTaskFactory : ICoreTaskFactory
 		if (action is null)
 			throw new ArgumentNullException(nameof(action));
 
-		ICoreAsyncTask asyncTask = new CoreAsyncRelayTaskC(action, preProcess, postProcess);
-
-		return asyncTask;
+		return new CoreAsyncRelayTaskC(action, preProcess, postProcess);
 	}
 
 	public ICoreAsyncTask CreateAsyncTask(Func<ValueTask> action, NCObject _ = null, Action preProcess = null, Action postProcess = null)
@@ -90,9 +84,7 @@ public sealed class CoreTaskFactory : ICoreTaskFactory
 		if (action is null)
 			throw new ArgumentNullException(nameof(action));
 
-		ICoreAsyncTask asyncTask = new CoreAsyncRelayTaskD(action, preProcess, postProcess);
-
-		return asyncTask;
+		return new CoreAsyncRelayTaskD(action, preProcess, postProcess);
 	}
 
 	public ICoreAsyncTask<TResult> CreateAsyncTask<TResult>(Func<TResult> action, NCObject _ = null, Action preProcess = null, Action postProcess = null)
@@ -100,9 +92,7 @@ public sealed class CoreTaskFactory : ICoreTaskFactory
 		if (action is null)
 			throw new ArgumentNullException(nameof(action));
 
-		var asyncTask = new CoreAsyncRelayTaskE<TResult>(action, preProcess, postProcess);
-
-		return asyncTask;
+		return new CoreAsyncRelayTaskE<TResult>(action, preProcess, postProcess);
 	}
 
 	public ICoreAsyncTask<TResult> CreateAsyncTask<TResult>(Func<Task<TResult>> action, NCObject _ = null, Action preProcess = null, Action postProcess = null)
@@ -110,9 +100,7 @@ public sealed class CoreTaskFactory : ICoreTaskFactory
 		if (action is null)
 			throw new ArgumentNullException(nameof(action));
 
-		var asyncTask = new CoreAsyncRelayTaskF<TResult>(action, preProcess, postProcess);
-
-		return asyncTask;
+		return new CoreAsyncRelayTaskF<TResult>(action, preProcess, postProcess);
 	}
 
 	public ICoreAsyncTask<TResult> CreateAsyncTask<TResult>(Func<ValueTask<TResult>> action, NCObject _ = null, Action preProcess = null, Action postProcess = null)
@@ -120,9 +108,7 @@ public sealed class CoreTaskFactory : ICoreTaskFactory
 		if (action is null)
 			throw new ArgumentNullException(nameof(action));
 
-		var asyncTask = new CoreAsyncRelayTaskG<TResult>(action, preProcess, postProcess);
-
-		return asyncTask;
+		return new CoreAsyncRelayTaskG<TResult>(action, preProcess, postProcess);
 	}
 
 	/// <summary>
@@ -244,8 +230,7 @@ public sealed class CoreTaskFactory : ICoreTaskFactory
 		if (preProcess is null && postProcess is null)
 			return task;
 
-		ICoreTask preProcessedTask = new CoreRelayTaskA(task, preProcess, postProcess);
-		return preProcessedTask;
+		return new CoreRelayTaskA(task, preProcess, postProcess);
 	}
 
 	public ICoreTask CreateTask(Action action, NCObject _ = null, Action preProcess = null, Action postProcess = null)
@@ -254,9 +239,7 @@ public sealed class CoreTaskFactory : ICoreTaskFactory
 			throw new ArgumentNullException(nameof(action));
 
 		// Always wrapped, even with no hooks, because a bare Action has to become an ICoreTask.
-		ICoreTask task = new CoreRelayTaskB(action, preProcess, postProcess);
-
-		return task;
+		return new CoreRelayTaskB(action, preProcess, postProcess);
 	}
 
 	public IEnumerable<ICoreTask> CreateTasks(

@@ -230,8 +230,7 @@ public sealed class CoreXmlClassicFormat : CoreSerializerFormat
 
 		// The context builds the serializer for the chosen encoding and can build further
 		// serializers for other encodings from the same settings.
-		var result = context.GetSerializer(encoding);
-		return result;
+		return context.GetSerializer(encoding);
 	}
 
 
@@ -262,7 +261,6 @@ public sealed class CoreXmlClassicFormat : CoreSerializerFormat
 		var context = new CoreXmlClassicSerializerContext<TModelInterface>(this, defaultLengthPrefixProcessor, serializer, serializerNamespaces, syncReaderSettings, asyncReaderSettings, syncWriterSettings, asyncWriterSettings, this._streamSegmentInstancePool, this._helperStreamInstancePool, this._stringWriterInstancePool);
 
 
-		var result = context.GetSerializer(encoding);
-		return result;
+		return context.GetSerializer(encoding);
 	}
 }

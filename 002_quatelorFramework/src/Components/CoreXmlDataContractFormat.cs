@@ -119,8 +119,7 @@ public sealed class CoreXmlDataContractFormat : CoreSerializerFormat
 
 		// No encoding or encoding-specific factory is passed here, unlike the classic format, so
 		// the base class handles these defaults.
-		var result = new CoreXmlDataContractSerializer<TModel>(this, defaultLengthPrefixProcessor, serializer, this._streamSegmentInstancePool, this._helperStreamInstancePool);
-		return result;
+		return new CoreXmlDataContractSerializer<TModel>(this, defaultLengthPrefixProcessor, serializer, this._streamSegmentInstancePool, this._helperStreamInstancePool);
 	}
 
 
@@ -136,7 +135,6 @@ public sealed class CoreXmlDataContractFormat : CoreSerializerFormat
 		var serializer = new DataContractSerializer(typeof(TModelClass), serializerSettings);
 
 
-		var result = new CoreXmlDataContractSerializer<TModelInterface>(this, defaultLengthPrefixProcessor, serializer, this._streamSegmentInstancePool, this._helperStreamInstancePool);
-		return result;
+		return new CoreXmlDataContractSerializer<TModelInterface>(this, defaultLengthPrefixProcessor, serializer, this._streamSegmentInstancePool, this._helperStreamInstancePool);
 	}
 }

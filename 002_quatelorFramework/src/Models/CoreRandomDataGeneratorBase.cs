@@ -369,8 +369,7 @@ namespace quatelor.Framework.Models
 
             // GenerateScalar's range is defined by subclasses, so this method's range follows from
             // it.
-            var value = (Single)(GenerateScalar() * ceilingValue);
-            return value;
+            return (Single)(GenerateScalar() * ceilingValue);
         }
 
         public virtual Single GenerateSingle(Single floorValue, Single ceilingValue)
@@ -416,8 +415,7 @@ namespace quatelor.Framework.Models
             if (ceilingValue == 0)
                 return ceilingValue;
 
-            Double value = GenerateScalar() * ceilingValue;
-            return value;
+            return GenerateScalar() * ceilingValue;
         }
 
         public virtual Double GenerateDouble(Double floorValue, Double ceilingValue)

@@ -146,8 +146,7 @@ namespace quatelor.Framework.ValueConverters
             var typedValue = value is TSourceValue s ? s : default;
             // A value of the wrong type or a null value is not rejected here; it arrives as
             // default(TSourceValue), for example 0 for int.
-            var result = Convert(typedValue, culture, parameter);
-            return result;
+            return Convert(typedValue, culture, parameter);
         }
 
         /// <inheritdoc />
@@ -166,8 +165,7 @@ namespace quatelor.Framework.ValueConverters
             var typedValue = value is TTargetValue t ? t : default;
             // As with ConvertObject, a value that does not match TTargetValue is passed on as
             // default(TTargetValue).
-            var result = ConvertBack(typedValue, culture, parameter);
-            return result;
+            return ConvertBack(typedValue, culture, parameter);
         }
 
         /// <inheritdoc />

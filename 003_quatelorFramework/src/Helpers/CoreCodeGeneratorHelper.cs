@@ -291,8 +291,7 @@ internal static class CoreCodeGeneratorHelper
         entries[0] = char.ToLower(buffer[0], CultureInfo.InvariantCulture);
         buffer.AsSpan(1).CopyTo(entries.AsSpan(1));
 
-        buffer = new string(entries);
-        return buffer;
+        return new string(entries);
     }
 
     internal static bool HasBaseClassOrImplementsInterface(this ClassDeclarationSyntax classDeclaration, SemanticModel semanticModel)
