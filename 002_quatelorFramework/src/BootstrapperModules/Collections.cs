@@ -32,7 +32,7 @@ public class CoreFrameworkCollectionHelperBootstrapperModule : CoreBootstrapperM
     protected override IEnumerable<Models.ICoreIOCRegisterStep> GetRegisterSteps()
     {
         // This module has exactly one register step.
-        yield return this.Step((procBootstrapperRegister)(this.RegisterCollectionHelper));
+        yield return this.Step(this.RegisterCollectionHelper);
     }
 
     public virtual void RegisterCollectionHelper(ICoreIOCRegistry registry)
@@ -70,7 +70,7 @@ public class CoreFrameworkCollectionObserverFactoryBootstrapperModule : CoreBoot
 
     protected override IEnumerable<Models.ICoreIOCRegisterStep> GetRegisterSteps()
     {
-        yield return this.Step((procBootstrapperRegister)(this.RegisterCollectionObserverFactory));
+        yield return this.Step(this.RegisterCollectionObserverFactory);
     }
 
     public virtual void RegisterCollectionObserverFactory(ICoreIOCRegistry registry)
@@ -101,7 +101,7 @@ public class CoreFrameworkCollectionSortSpecificationFactoryBootstrapperModule :
 
     protected override IEnumerable<Models.ICoreIOCRegisterStep> GetRegisterSteps()
     {
-        yield return this.Step((procBootstrapperRegister)(this.RegisterCollectionSortSpecificationFactory));
+        yield return this.Step(this.RegisterCollectionSortSpecificationFactory);
     }
 
     public virtual void RegisterCollectionSortSpecificationFactory(ICoreIOCRegistry registry)

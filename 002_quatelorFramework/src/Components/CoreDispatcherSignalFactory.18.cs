@@ -348,7 +348,7 @@ public sealed partial class CoreDispatcherSignalFactory
 
         /// <inheritdoc/>
         public ICoreDispatcherSignalBase Create()
-            => (ICoreDispatcherSignalBase)((ComparerSelectorBase<TDispatcherSignal>)_selector).Create()!;
+            => (ICoreDispatcherSignalBase)_selector.Create()!;
 
         /// <inheritdoc/>
         public ICoreDispatcherSignalFactoryComparerSelector<ICoreDispatcherSignalBase> UseCustomEqualityComparer(

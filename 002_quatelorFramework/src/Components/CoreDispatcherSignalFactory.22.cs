@@ -142,10 +142,7 @@ public sealed partial class CoreDispatcherSignalFactory
             TParameter12, TParameter13, TParameter14> UseCustomEqualityComparer([NotNull] Func<Type, object>
             getCustomEqualityComparer)
         {
-            return (ICoreDispatcherSignalFactoryComparerSelector<TDispatcherSignal, TParameter1, TParameter2,
-                TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9,
-                TParameter10, TParameter11, TParameter12, TParameter13, TParameter14>)
-                base.UseCustomEqualityComparer(getCustomEqualityComparer);
+            return base.UseCustomEqualityComparer(getCustomEqualityComparer);
         }
 
         /// <summary>
@@ -158,10 +155,7 @@ public sealed partial class CoreDispatcherSignalFactory
             TParameter12, TParameter13, TParameter14> UseCustomEqualityComparer([NotNull] Func<int, object>
             getCustomEqualityComparer)
         {
-            return (ICoreDispatcherSignalFactoryComparerSelector<TDispatcherSignal, TParameter1, TParameter2,
-                TParameter3, TParameter4, TParameter5, TParameter6, TParameter7, TParameter8, TParameter9,
-                TParameter10, TParameter11, TParameter12, TParameter13, TParameter14>)
-                base.UseCustomEqualityComparer(getCustomEqualityComparer);
+            return base.UseCustomEqualityComparer(getCustomEqualityComparer);
         }
 
         /// <summary>

@@ -78,7 +78,7 @@ public sealed class CoreHttpContentSerializerProvider : ICoreHttpContentSerializ
     /// <inheritdoc />
     public ICoreHttpContentSerializer GetSerializer(Type typeOfModel, CoreContentType contentType)
     {
-        if (!((ICoreHttpContentSerializerProvider)this).TryGetSerializer(typeOfModel, contentType, out ICoreHttpContentSerializer? serializer))
+        if (!this.TryGetSerializer(typeOfModel, contentType, out ICoreHttpContentSerializer? serializer))
             throw new CoreKeyNotFoundException((typeOfModel, contentType));
 
         return serializer;
@@ -86,7 +86,7 @@ public sealed class CoreHttpContentSerializerProvider : ICoreHttpContentSerializ
 
     /// <inheritdoc />
     public ICoreHttpContentSerializer<TModel> GetSerializer<TModel>(CoreContentType contentType) where TModel : class
-        => (ICoreHttpContentSerializer<TModel>)((ICoreHttpContentSerializerProvider)this).GetSerializer(typeof(TModel), contentType);
+        => (ICoreHttpContentSerializer<TModel>)this.GetSerializer(typeof(TModel), contentType);
 
     /// <inheritdoc />
     public bool TryGetSerializer(Type typeOfModel, CoreContentType contentType, [MaybeNullWhen(false)] out ICoreHttpContentSerializer serializer)
@@ -156,7 +156,7 @@ public sealed class CoreHttpContentSerializerProvider : ICoreHttpContentSerializ
     /// <inheritdoc />
     public bool TryGetSerializer<TModel>(CoreContentType contentType, [MaybeNullWhen(false)] out ICoreHttpContentSerializer<TModel> serializer) where TModel : class
     {
-        if (!((ICoreHttpContentSerializerProvider)this).TryGetSerializer(typeof(TModel), contentType, out ICoreHttpContentSerializer? serializerValue))
+        if (!this.TryGetSerializer(typeof(TModel), contentType, out ICoreHttpContentSerializer? serializerValue))
         {
             serializer = null;
 

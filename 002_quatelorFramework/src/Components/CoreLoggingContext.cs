@@ -222,7 +222,7 @@ public sealed class CoreLoggingContext : ICoreDedicatedLoggingContext, ICoreLogg
                     return existingProduct;
                 }
 
-                throw new CoreUniqueKeyConstraintException((object)productName);
+                throw new CoreUniqueKeyConstraintException(productName);
             }
 
             // A new name whose code is already taken by another product is also a duplicate. When
@@ -235,7 +235,7 @@ public sealed class CoreLoggingContext : ICoreDedicatedLoggingContext, ICoreLogg
                     return existingProduct;
                 }
 
-                throw new CoreUniqueKeyConstraintException((object)effectiveProductCode);
+                throw new CoreUniqueKeyConstraintException(effectiveProductCode);
             }
 
             // Products are enabled unless isEnabled is explicitly false.
@@ -459,7 +459,7 @@ public sealed class CoreLoggingContext : ICoreDedicatedLoggingContext, ICoreLogg
                     var targetRegistration = targetRegistrations[i];
                     if (targetRegistration.IsMatch(entry))
                     {
-                        targetRegistration.Target.Append((ICoreLoggingMessageEntry)entry);
+                        targetRegistration.Target.Append(entry);
                     }
                 }
                 catch
@@ -500,7 +500,7 @@ public sealed class CoreLoggingContext : ICoreDedicatedLoggingContext, ICoreLogg
                     var targetRegistration = targetRegistrations[i];
                     if (targetRegistration.IsMatch(entry))
                     {
-                        targetRegistration.Target.Append((ICoreLoggingExceptionEntry)entry);
+                        targetRegistration.Target.Append(entry);
                     }
                 }
                 catch
@@ -541,7 +541,7 @@ public sealed class CoreLoggingContext : ICoreDedicatedLoggingContext, ICoreLogg
                     var targetRegistration = targetRegistrations[i];
                     if (targetRegistration.IsMatch(entry))
                     {
-                        targetRegistration.Target.Append((ICoreLoggingExceptionMessageEntry)entry);
+                        targetRegistration.Target.Append(entry);
                     }
                 }
                 catch

@@ -38,13 +38,13 @@ public sealed class CoreSerializerWrapper<TModelInterface, TModelClass> : ICoreS
     /// Format, length prefix handling and encoding all come from the base serializer, so the
     /// wrapper never changes the wire format.
     /// </summary>
-    public ICoreSerializerFormat Format => ((ICoreSerializer)BaseSerializer).Format;
+    public ICoreSerializerFormat Format => BaseSerializer.Format;
 
-    public ICoreSerializerLengthPrefixProcessor DefaultLengthPrefixProcessor => ((ICoreSerializer)BaseSerializer).DefaultLengthPrefixProcessor;
+    public ICoreSerializerLengthPrefixProcessor DefaultLengthPrefixProcessor => BaseSerializer.DefaultLengthPrefixProcessor;
 
-    public bool IsEncodingSpecific => ((ICoreSerializer)BaseSerializer).IsEncodingSpecific;
+    public bool IsEncodingSpecific => BaseSerializer.IsEncodingSpecific;
 
-    public Encoding Encoding => ((ICoreSerializer)BaseSerializer).Encoding;
+    public Encoding Encoding => BaseSerializer.Encoding;
 
     public ICoreSerializer<TModelClass> BaseSerializer { get; }
 
@@ -138,95 +138,95 @@ public sealed class CoreSerializerWrapper<TModelInterface, TModelClass> : ICoreS
         // untouched.
         var convertedModel = this.ConvertModelBeforeSerialize(model);
 
-        ((ICoreSerializeMethods)this.BaseSerializer).SerializeObject(convertedModel, stream);
+        BaseSerializer.SerializeObject(convertedModel, stream);
     }
 
     ValueTask ICoreSerializeAsyncMethods.SerializeObjectAsync(Object model, Stream stream, CancellationToken cancellationToken)
     {
         var convertedModel = this.ConvertModelBeforeSerialize(model);
 
-        return ((ICoreSerializeAsyncMethods)this.BaseSerializer).SerializeObjectAsync(convertedModel, stream, cancellationToken);
+        return BaseSerializer.SerializeObjectAsync(convertedModel, stream, cancellationToken);
     }
 
     void ICoreSerializeMethods.SerializeObject(Object model, Stream stream, ICoreSerializerLengthPrefixProcessor? lengthPrefixProcessor)
     {
         var convertedModel = this.ConvertModelBeforeSerialize(model);
 
-        ((ICoreSerializeMethods)this.BaseSerializer).SerializeObject(convertedModel, stream, lengthPrefixProcessor);
+        BaseSerializer.SerializeObject(convertedModel, stream, lengthPrefixProcessor);
     }
 
     void ICoreSerializeMethods.SerializeObject(Object model, ICoreQueueInput<byte> queue, ICoreSerializerLengthPrefixProcessor? lengthPrefixProcessor)
     {
         var convertedModel = this.ConvertModelBeforeSerialize(model);
 
-        ((ICoreSerializeMethods)this.BaseSerializer).SerializeObject(convertedModel, queue, lengthPrefixProcessor);
+        BaseSerializer.SerializeObject(convertedModel, queue, lengthPrefixProcessor);
     }
 
     ValueTask ICoreSerializeAsyncMethods.SerializeObjectAsync(Object model, Stream stream, ICoreSerializerLengthPrefixProcessor? lengthPrefixProcessor, CancellationToken cancellationToken)
     {
         var convertedModel = this.ConvertModelBeforeSerialize(model);
 
-        return ((ICoreSerializeAsyncMethods)this.BaseSerializer).SerializeObjectAsync(convertedModel, stream, lengthPrefixProcessor, cancellationToken);
+        return BaseSerializer.SerializeObjectAsync(convertedModel, stream, lengthPrefixProcessor, cancellationToken);
     }
 
     Object? ICoreDeserializeMethods.DeserializeObject(Stream stream)
     {
-        return ((ICoreDeserializeMethods)this.BaseSerializer).DeserializeObject(stream);
+        return BaseSerializer.DeserializeObject(stream);
     }
 
     ValueTask<Object?> ICoreDeserializeAsyncMethods.DeserializeObjectAsync(Stream stream, CancellationToken cancellationToken)
     {
-        return ((ICoreDeserializeAsyncMethods)this.BaseSerializer).DeserializeObjectAsync(stream, cancellationToken);
+        return BaseSerializer.DeserializeObjectAsync(stream, cancellationToken);
     }
 
     Object? ICoreDeserializeMethods.DeserializeObject(Stream stream, ICoreSerializerLengthPrefixProcessor? lengthPrefixProcessor, CoreDeserializeState? state)
     {
-        return ((ICoreDeserializeMethods)this.BaseSerializer).DeserializeObject(stream, lengthPrefixProcessor, state);
+        return BaseSerializer.DeserializeObject(stream, lengthPrefixProcessor, state);
     }
 
     Object? ICoreDeserializeMethods.DeserializeObject(ICoreQueueOutput<byte> queue, ICoreSerializerLengthPrefixProcessor? lengthPrefixProcessor, CoreDeserializeState? state)
     {
-        return ((ICoreDeserializeMethods)this.BaseSerializer).DeserializeObject(queue, lengthPrefixProcessor, state);
+        return BaseSerializer.DeserializeObject(queue, lengthPrefixProcessor, state);
     }
 
     ValueTask<Object?> ICoreDeserializeAsyncMethods.DeserializeObjectAsync(Stream stream, ICoreSerializerLengthPrefixProcessor? lengthPrefixProcessor, CoreDeserializeState? state, CancellationToken cancellationToken)
     {
-        return ((ICoreDeserializeAsyncMethods)this.BaseSerializer).DeserializeObjectAsync(stream, lengthPrefixProcessor, state, cancellationToken);
+        return BaseSerializer.DeserializeObjectAsync(stream, lengthPrefixProcessor, state, cancellationToken);
     }
 
     public void Serialize(TModelInterface model, Stream stream)
     {
         var convertedModel = this.ConvertModelBeforeSerialize(model);
 
-        ((ICoreSerializeMethods<TModelClass>)this.BaseSerializer).Serialize(convertedModel, stream);
+        BaseSerializer.Serialize(convertedModel, stream);
     }
 
     ValueTask ICoreSerializeAsyncMethods<TModelInterface>.SerializeAsync(TModelInterface model, Stream stream, CancellationToken cancellationToken)
     {
         var convertedModel = this.ConvertModelBeforeSerialize(model);
 
-        return ((ICoreSerializeAsyncMethods<TModelClass>)this.BaseSerializer).SerializeAsync(convertedModel, stream, cancellationToken);
+        return BaseSerializer.SerializeAsync(convertedModel, stream, cancellationToken);
     }
 
     public void Serialize(TModelInterface model, Stream stream, ICoreSerializerLengthPrefixProcessor? lengthPrefixProcessor)
     {
         var convertedModel = this.ConvertModelBeforeSerialize(model);
 
-        ((ICoreSerializeMethods<TModelClass>)this.BaseSerializer).Serialize(convertedModel, stream, lengthPrefixProcessor);
+        BaseSerializer.Serialize(convertedModel, stream, lengthPrefixProcessor);
     }
 
     public void Serialize(TModelInterface model, ICoreQueueInput<byte> queue, ICoreSerializerLengthPrefixProcessor? lengthPrefixProcessor)
     {
         var convertedModel = this.ConvertModelBeforeSerialize(model);
 
-        ((ICoreSerializeMethods<TModelClass>)this.BaseSerializer).Serialize(convertedModel, queue, lengthPrefixProcessor);
+        BaseSerializer.Serialize(convertedModel, queue, lengthPrefixProcessor);
     }
 
     ValueTask ICoreSerializeAsyncMethods<TModelInterface>.SerializeAsync(TModelInterface model, Stream stream, ICoreSerializerLengthPrefixProcessor? lengthPrefixProcessor, CancellationToken cancellationToken)
     {
         var convertedModel = this.ConvertModelBeforeSerialize(model);
 
-        return ((ICoreSerializeAsyncMethods<TModelClass>)this.BaseSerializer).SerializeAsync(convertedModel, stream, lengthPrefixProcessor, cancellationToken);
+        return BaseSerializer.SerializeAsync(convertedModel, stream, lengthPrefixProcessor, cancellationToken);
     }
 
     public TModelInterface? Deserialize(Stream stream)
@@ -234,27 +234,27 @@ public sealed class CoreSerializerWrapper<TModelInterface, TModelClass> : ICoreS
         // Deserialization needs no conversion: the base serializer yields TModelClass, which
         // always implements TModelInterface, so this cast only fails if the base returns an object
         // of another type.
-        return (TModelInterface?)((ICoreDeserializeMethods<TModelClass>)this.BaseSerializer).Deserialize(stream);
+        return (TModelInterface?)BaseSerializer.Deserialize(stream);
     }
 
     async ValueTask<TModelInterface?> ICoreDeserializeAsyncMethods<TModelInterface>.DeserializeAsync(Stream stream, CancellationToken cancellationToken)
     {
-        return (TModelInterface?)await ((ICoreDeserializeAsyncMethods<TModelClass>)this.BaseSerializer).DeserializeAsync(stream, cancellationToken).ConfigureAwait(false);
+        return (TModelInterface?)await BaseSerializer.DeserializeAsync(stream, cancellationToken).ConfigureAwait(false);
     }
 
     public TModelInterface? Deserialize(Stream stream, ICoreSerializerLengthPrefixProcessor? lengthPrefixProcessor, CoreDeserializeState? state)
     {
-        return (TModelInterface?)((ICoreDeserializeMethods<TModelClass>)this.BaseSerializer).Deserialize(stream, lengthPrefixProcessor, state);
+        return (TModelInterface?)BaseSerializer.Deserialize(stream, lengthPrefixProcessor, state);
     }
 
     public TModelInterface? Deserialize(ICoreQueueOutput<byte> queue, ICoreSerializerLengthPrefixProcessor? lengthPrefixProcessor, CoreDeserializeState? state)
     {
-        return (TModelInterface?)((ICoreDeserializeMethods<TModelClass>)this.BaseSerializer).Deserialize(queue, lengthPrefixProcessor, state);
+        return (TModelInterface?)BaseSerializer.Deserialize(queue, lengthPrefixProcessor, state);
     }
 
     async ValueTask<TModelInterface?> ICoreDeserializeAsyncMethods<TModelInterface>.DeserializeAsync(Stream stream, ICoreSerializerLengthPrefixProcessor? lengthPrefixProcessor, CoreDeserializeState? state, CancellationToken cancellationToken)
     {
-        return (TModelInterface?)await ((ICoreDeserializeAsyncMethods<TModelClass>)this.BaseSerializer).DeserializeAsync(stream, lengthPrefixProcessor, state, cancellationToken).ConfigureAwait(false);
+        return (TModelInterface?)await BaseSerializer.DeserializeAsync(stream, lengthPrefixProcessor, state, cancellationToken).ConfigureAwait(false);
     }
 
     /// <summary>

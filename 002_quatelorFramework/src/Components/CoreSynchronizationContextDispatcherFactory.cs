@@ -138,7 +138,7 @@ public sealed class CoreSynchronizationContextDispatcherFactory : ICoreSynchroni
 		// Normal; for any other type it stays null, and the dispatcher constructor is documented
 		// to throw in that case.
 		getDefaultPriority ??= typeof(TPriority) == typeof(eCoreDispatcherPriority)
-			? (Func<TPriority>)(static () => (TPriority)(object)eCoreDispatcherPriority.Normal)
+			? (static () => (TPriority)(object)eCoreDispatcherPriority.Normal)
 			: null;
 		// Runner creation happens after the default-priority setup, which cannot fail, and before
 		// the try block that cleans up the runner.

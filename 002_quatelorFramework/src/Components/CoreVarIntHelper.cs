@@ -184,16 +184,16 @@ namespace quatelor.Framework.Components
 		#region Reading Int32
 
 		public (int value, int bytesRead) ConvertFromBase128VarInt(byte[] buffer, int offset, int count, eCoreVarIntEncoding encoding = eCoreVarIntEncoding.Default)
-			=> ConvertFromBase128VarInt((ReadOnlySpan<byte>)Slice(buffer, offset, count), encoding);
+			=> ConvertFromBase128VarInt(Slice(buffer, offset, count), encoding);
 
 		public (bool success, int value, int bytesRead) TryConvertFromBase128VarInt(byte[] buffer, int offset, int count, eCoreVarIntEncoding encoding = eCoreVarIntEncoding.Default)
-			=> TryConvertFromBase128VarInt((ReadOnlySpan<byte>)Slice(buffer, offset, count), encoding);
+			=> TryConvertFromBase128VarInt(Slice(buffer, offset, count), encoding);
 
 		public (int value, int bytesRead) ConvertFromBase128VarInt(ArraySegment<byte> buffer, eCoreVarIntEncoding encoding = eCoreVarIntEncoding.Default)
-			=> ConvertFromBase128VarInt((ReadOnlySpan<byte>)buffer.AsSpan(), encoding);
+			=> ConvertFromBase128VarInt(buffer.AsSpan(), encoding);
 
 		public (bool success, int value, int bytesRead) TryConvertFromBase128VarInt(ArraySegment<byte> buffer, eCoreVarIntEncoding encoding = eCoreVarIntEncoding.Default)
-			=> TryConvertFromBase128VarInt((ReadOnlySpan<byte>)buffer.AsSpan(), encoding);
+			=> TryConvertFromBase128VarInt(buffer.AsSpan(), encoding);
 
 		public (int value, int bytesRead) ConvertFromBase128VarInt(ReadOnlySpan<byte> buffer, eCoreVarIntEncoding encoding = eCoreVarIntEncoding.Default)
 		{
@@ -233,16 +233,16 @@ namespace quatelor.Framework.Components
 		#region Reading Int64
 
 		public (long value, int bytesRead) ConvertFromBase128VarLong(byte[] buffer, int offset, int count, eCoreVarIntEncoding encoding = eCoreVarIntEncoding.Default)
-			=> ConvertFromBase128VarLong((ReadOnlySpan<byte>)Slice(buffer, offset, count), encoding);
+			=> ConvertFromBase128VarLong(Slice(buffer, offset, count), encoding);
 
 		public (bool success, long value, int bytesRead) TryConvertFromBase128VarLong(byte[] buffer, int offset, int count, eCoreVarIntEncoding encoding = eCoreVarIntEncoding.Default)
-			=> TryConvertFromBase128VarLong((ReadOnlySpan<byte>)Slice(buffer, offset, count), encoding);
+			=> TryConvertFromBase128VarLong(Slice(buffer, offset, count), encoding);
 
 		public (long value, int bytesRead) ConvertFromBase128VarLong(ArraySegment<byte> buffer, eCoreVarIntEncoding encoding = eCoreVarIntEncoding.Default)
-			=> ConvertFromBase128VarLong((ReadOnlySpan<byte>)buffer.AsSpan(), encoding);
+			=> ConvertFromBase128VarLong(buffer.AsSpan(), encoding);
 
 		public (bool success, long value, int bytesRead) TryConvertFromBase128VarLong(ArraySegment<byte> buffer, eCoreVarIntEncoding encoding = eCoreVarIntEncoding.Default)
-			=> TryConvertFromBase128VarLong((ReadOnlySpan<byte>)buffer.AsSpan(), encoding);
+			=> TryConvertFromBase128VarLong(buffer.AsSpan(), encoding);
 
 		public (long value, int bytesRead) ConvertFromBase128VarLong(ReadOnlySpan<byte> buffer, eCoreVarIntEncoding encoding = eCoreVarIntEncoding.Default)
 		{

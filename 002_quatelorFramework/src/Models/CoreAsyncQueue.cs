@@ -59,7 +59,7 @@ public sealed class CoreAsyncQueue<TItem>
             try
             {
                 return
-                    ((ICoreCapacity)_baseQueue).Capacity;
+                    _baseQueue.Capacity;
             }
             finally
             {
@@ -81,7 +81,7 @@ public sealed class CoreAsyncQueue<TItem>
             try
             {
                 return
-                    ((ICoreCount)_baseQueue).Count;
+                    _baseQueue.Count;
             }
             finally
             {
@@ -103,7 +103,7 @@ public sealed class CoreAsyncQueue<TItem>
             try
             {
                 return
-                    ((ICoreIsFull)_baseQueue).IsFull;
+                    _baseQueue.IsFull;
             }
             finally
             {
@@ -125,7 +125,7 @@ public sealed class CoreAsyncQueue<TItem>
             try
             {
                 return
-                    ((ICoreIsEmpty)_baseQueue).IsEmpty;
+                    _baseQueue.IsEmpty;
             }
             finally
             {
@@ -265,7 +265,7 @@ public sealed class CoreAsyncQueue<TItem>
         _lock.EnterWriteLock();
         try
         {
-            ((ICoreTrim)_baseQueue).Trim();
+            _baseQueue.Trim();
         }
         finally
         {
@@ -284,7 +284,7 @@ public sealed class CoreAsyncQueue<TItem>
         _lock.EnterWriteLock();
         try
         {
-            ((ICoreTrimSpecificCapacity)_baseQueue).
+            _baseQueue.
                 Trim
                     ( minimumCapacity );
         }
@@ -305,9 +305,7 @@ public sealed class CoreAsyncQueue<TItem>
 
         try
         {
-            ((
-                ICoreClear
-            )_baseQueue).Clear();
+            _baseQueue.Clear();
         }
         finally
         {

@@ -177,13 +177,13 @@ namespace quatelor.Framework.Models
         {
             add
             {
-                (_propertyChanged as ICoreGenericEvent<EventHandler<PropertyChangedEventArgs>, PropertyChangedEventArgs>).NonGeneric
+                _propertyChanged.NonGeneric
                     .AddHandler(value ?? throw new ArgumentNullException(nameof(value)));
             }
 
             remove
             {
-                (_propertyChanged as ICoreGenericEvent<EventHandler<PropertyChangedEventArgs>, PropertyChangedEventArgs>).NonGeneric
+                _propertyChanged.NonGeneric
                     .RemoveHandler(value ?? throw new ArgumentNullException(nameof(value)));
             }
         }

@@ -123,13 +123,13 @@ internal abstract class CoreCollectionSorterBase
     {
         add
         {
-            (_propertyChanged as ICoreGenericEvent<EventHandler<PropertyChangedEventArgs>, PropertyChangedEventArgs>).NonGeneric
+            _propertyChanged.NonGeneric
                 .AddHandler(value ?? throw new ArgumentNullException(nameof(value)));
         }
 
         remove
         {
-            (_propertyChanged as ICoreGenericEvent<EventHandler<PropertyChangedEventArgs>, PropertyChangedEventArgs>).NonGeneric
+            _propertyChanged.NonGeneric
                 .RemoveHandler(value ?? throw new ArgumentNullException(nameof(value)));
         }
     }
@@ -201,7 +201,7 @@ internal abstract class CoreCollectionSorterBase
     internal static void ReleaseObserver<TCustom>(
         ICoreCollectionObserver<TCustom> observer)
     {
-        ((ICoreCollectionObserverInput)observer).ItemsSource = null;
+        observer.ItemsSource = null;
     }
     #endregion //Static Methods
 
@@ -243,7 +243,7 @@ internal abstract class CoreCollectionSorterBase
                 equalityComparer: equalityComparer ?? this.GetEqualityComparer() as IEqualityComparer<TCustom>,
                 useWeakEvents: useWeakEvents == eCoreTriState.UseDefault ? _useWeakEvents : useWeakEvents == eCoreTriState.True);
 
-        ((ICoreCollectionObserverInput)observer).ItemsSource = this.GetItemsReadOnly();
+        observer.ItemsSource = this.GetItemsReadOnly();
 
         // The token returns the observer only as output, and releasing it calls ReleaseObserver to
         // unbind it.

@@ -319,7 +319,7 @@ internal abstract class CoreCollectionSorterBase<
         _sortProperties.Clear();
 
         var itemComparer = new CoreCollectionComparerChain<TClass>(
-            ((ICoreCollectionSortSpecifictaion) SortSpecifictaion)
+            SortSpecifictaion
                 .GetSortDirections()
                 .SelectMany(x => x.Value)
                 .Select(x => (PropertyInfo: GetPropertyInfo(x.PropertyName, x.PropertyInfo),

@@ -139,10 +139,10 @@ public abstract class CoreDispatcher<TPriority> : ICoreDispatcher<TPriority> whe
     /// Each call creates a new factory; the generic versions are never cached.
     /// </summary>
     public ICoreDispatcherSignalFactoryActionSelector<TInstance> CreateSignalFactory<TInstance>() where TInstance : class
-        => ((ICoreDispatcherSignalFactoryInitiator)_dispatcherSignalFactory).CreateDispatcherSignalFactory<TInstance>().On((ICoreEnqueueOne<ICoreTask>)this);
+        => _dispatcherSignalFactory.CreateDispatcherSignalFactory<TInstance>().On(this);
 
     public ICoreDispatcherSignalFactoryActionSelector<TInstance> CreateSignalFactory<TInstance>(TPriority priority) where TInstance : class
-        => ((ICoreDispatcherSignalFactoryInitiator)_dispatcherSignalFactory).CreateDispatcherSignalFactory<TInstance>().On((ICoreEnqueueOne<TPriority, ICoreTask>)this, priority);
+        => _dispatcherSignalFactory.CreateDispatcherSignalFactory<TInstance>().On(this, priority);
 
     /// <summary>
     /// The selector is checked here, at creation. A selector that returns null or throws would only
@@ -150,17 +150,17 @@ public abstract class CoreDispatcher<TPriority> : ICoreDispatcher<TPriority> whe
     /// </summary>
     public ICoreDispatcherSignalFactoryActionSelector<TInstance> CreateSignalFactory<TInstance>(Func<TInstance, TPriority> prioritySelector) where TInstance : class
         => prioritySelector is not null
-            ? ((ICoreDispatcherSignalFactoryInitiator)_dispatcherSignalFactory).CreateDispatcherSignalFactory<TInstance>().On((ICoreEnqueueOne<TPriority, ICoreTask>)this, prioritySelector)
+            ? _dispatcherSignalFactory.CreateDispatcherSignalFactory<TInstance>().On(this, prioritySelector)
             : throw new ArgumentNullException(nameof(prioritySelector));
 
     /// <summary>
     /// Bound to the unkeyed path, so the relay assigns DefaultPriority at enqueue time.
     /// </summary>
-    private ICoreDispatcherSignalFactoryActionSelector GetDefaultDispatcherSignalFactoryActionSelector() => ((ICoreDispatcherSignalFactoryInitiator)_dispatcherSignalFactory).CreateDispatcherSignal.On((ICoreEnqueueOne<ICoreTask>)this);
+    private ICoreDispatcherSignalFactoryActionSelector GetDefaultDispatcherSignalFactoryActionSelector() => _dispatcherSignalFactory.CreateDispatcherSignal.On(this);
     /// <summary>
     /// Binds the signal to the keyed enqueue path so signals raised through it carry this priority.
     /// </summary>
-    private ICoreDispatcherSignalFactoryActionSelector GetDispatcherSignalFactoryActionSelector(TPriority priority) => ((ICoreDispatcherSignalFactoryInitiator)_dispatcherSignalFactory).CreateDispatcherSignal.On((ICoreEnqueueOne<TPriority, ICoreTask>)this, priority);
+    private ICoreDispatcherSignalFactoryActionSelector GetDispatcherSignalFactoryActionSelector(TPriority priority) => _dispatcherSignalFactory.CreateDispatcherSignal.On(this, priority);
 
     public virtual void VerifyAccess()
     {

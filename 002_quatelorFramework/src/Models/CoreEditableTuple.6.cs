@@ -261,8 +261,8 @@ public sealed class CoreEditableTuple<TItem1, TItem2, TItem3, TItem4, TItem5, TI
 				// Negative indexes report a lower bound of 0. Anything else outside the cases
 				// reports _itemCount - 1 as the upper bound, so with thirteen items an index of 13
 				// reports 12.
-				if (index < 00000) throw new CoreArgumentValueTooLowException(nameof(index), index, (int) 0);
-				else throw new CoreArgumentValueTooHighException(nameof(index), index, (int) _itemCount - 1);
+				if (index < 00000) throw new CoreArgumentValueTooLowException(nameof(index), index, 0);
+				else throw new CoreArgumentValueTooHighException(nameof(index), index, _itemCount - 1);
 		}
 	}
 
@@ -290,8 +290,8 @@ public sealed class CoreEditableTuple<TItem1, TItem2, TItem3, TItem4, TItem5, TI
 			case 11: Item12 = (TItem12)item!; break;
 			case 12: Item13 = (TItem13)item!; break;
 			default:
-				if (index < 00000) throw new CoreArgumentValueTooLowException(nameof(index), index, (int) 0);
-				else throw new CoreArgumentValueTooHighException(nameof(index), index, (int) _itemCount - 1);
+				if (index < 00000) throw new CoreArgumentValueTooLowException(nameof(index), index, 0);
+				else throw new CoreArgumentValueTooHighException(nameof(index), index, _itemCount - 1);
 		}
 	}
 	#endregion

@@ -140,7 +140,7 @@ namespace quatelor.Framework.Models
                 // chunks are never refilled.
                 if (!_lifetimeObjectChunks.Peek(out var currentStack) || currentStack!.IsFull)
                 {
-                    currentStack = ((ICoreInstancePoolBase<CoreStack<object>>)_chunkInstancePool).GetInstance();
+                    currentStack = _chunkInstancePool.GetInstance();
                     _lifetimeObjectChunks.Push(currentStack);
                 }
 

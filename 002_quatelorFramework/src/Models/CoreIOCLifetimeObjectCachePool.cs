@@ -69,7 +69,7 @@ namespace quatelor.Framework.Models
 
         internal CoreIOCLifetimeObjectCache GetCache()
         {
-            return ((ICoreInstancePoolBase<CoreIOCLifetimeObjectCache>)_cacheInstancePool).GetInstance();
+            return _cacheInstancePool.GetInstance();
         }
 
         internal void RecycleCache(CoreIOCLifetimeObjectCache cache)

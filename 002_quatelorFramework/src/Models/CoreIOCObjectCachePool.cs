@@ -12,7 +12,7 @@ namespace quatelor.Framework.Models
         #region Properties
 
         [ExcludeFromCodeCoverage]
-        bool ICoreIsThreadSafeProperty.IsThreadSafe => ((ICoreIsThreadSafeProperty)_instancePool).IsThreadSafe;
+        bool ICoreIsThreadSafeProperty.IsThreadSafe => _instancePool.IsThreadSafe;
 
         #endregion Properties
 
@@ -32,12 +32,12 @@ namespace quatelor.Framework.Models
         [ExcludeFromCodeCoverage]
         void ICoreClear.Clear()
         {
-            ((ICoreClear)_instancePool).Clear();
+            _instancePool.Clear();
         }
 
         public CoreIOCObjectCache GetInstance()
         {
-            return ((ICoreInstancePoolBase<CoreIOCObjectCache>)_instancePool).GetInstance();
+            return _instancePool.GetInstance();
         }
 
         public bool Recycle(CoreIOCObjectCache instance)

@@ -1024,7 +1024,7 @@ namespace quatelor.Framework.Models {
 				if (_readPointer.Index != 0)
 					throw new CoreInvalidOperationException(this);
 				// Copy all items into the queue at once.
-				arrayCopy.CopyTo((Array)_items, _writeIndex);
+				arrayCopy.CopyTo(_items, _writeIndex);
 				IncreaseCount(count);
 				MoveWriteIndex(count);
 				IncrementVersion();
@@ -1045,7 +1045,7 @@ namespace quatelor.Framework.Models {
 				if (_readPointer.Index != 0)
 					throw new CoreInvalidOperationException(this);
 				// Copy all items into the queue at once.
-				arrayCopyCollection.CopyTo((Array)_items, _writeIndex);
+				arrayCopyCollection.CopyTo(_items, _writeIndex);
 				IncreaseCount(count);
 				MoveWriteIndex(count);
 				IncrementVersion();
