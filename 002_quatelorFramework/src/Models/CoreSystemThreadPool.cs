@@ -72,15 +72,15 @@ namespace quatelor.Framework.Models
         {
             get
             {
-                ThreadPool.GetMinThreads(out int value1, out int value2);
-                return value1;
+                ThreadPool.GetMinThreads(out int workerThreads, out int completionPortThreads);
+                return workerThreads;
             }
             set
             {
                 // Only the worker thread count changes; the completion-port count is read back and
                 // passed unchanged.
-                ThreadPool.GetMinThreads(out int value1, out int value2);
-                ThreadPool.SetMinThreads(value, value2);
+                ThreadPool.GetMinThreads(out int workerThreads, out int completionPortThreads);
+                ThreadPool.SetMinThreads(value, completionPortThreads);
             }
         }
 
@@ -91,14 +91,14 @@ namespace quatelor.Framework.Models
         {
             get
             {
-                ThreadPool.GetMaxThreads(out int value1, out int value2);
-                return value1;
+                ThreadPool.GetMaxThreads(out int workerThreads, out int completionPortThreads);
+                return workerThreads;
             }
             set
             {
                 // Same as the minimum: the completion-port maximum is kept as it is.
-                ThreadPool.GetMaxThreads(out int value1, out int value2);
-                ThreadPool.SetMaxThreads(value, value2);
+                ThreadPool.GetMaxThreads(out int workerThreads, out int completionPortThreads);
+                ThreadPool.SetMaxThreads(value, completionPortThreads);
             }
         }
 
