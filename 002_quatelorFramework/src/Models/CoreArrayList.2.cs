@@ -623,27 +623,27 @@ namespace quatelor.Framework.Models
 			// that happened.
 			if (items is IList<TItem> list)
 			{
-				int num = 0;
+				int removed = 0;
 				for (int i = 0, l = list.Count; i < l; ++i)
 					if (Remove(list[i]))
-						num++;
-				return num;
+						removed++;
+				return removed;
 			}
 			else if (items is IReadOnlyList<TItem> readOnlyList)
 			{
-				int num = 0;
+				int removed = 0;
 				for (int i = 0, l = readOnlyList.Count; i < l; ++i)
 					if (Remove(readOnlyList[i]))
-						num++;
-				return num;
+						removed++;
+				return removed;
 			}
 			else if (items is IList list1)
 			{
-				int num = 0;
+				int removed = 0;
 				for (int i = 0, l = list1.Count; i < l; ++i)
 					if (Remove((TItem)list1[i]))
-						num++;
-				return num;
+						removed++;
+				return removed;
 			}
 			else
 				return items.Count(x => Remove(x));
@@ -663,13 +663,13 @@ namespace quatelor.Framework.Models
 				throw new CoreArgumentValueTooLowException("index", index, 0);
 			if (index > _count)
 				throw new CoreArgumentValueTooHighException("index", index, _count);
-			// Negative count is reported before the upper bound, since num below would be compared
+			// Negative count is reported before the upper bound, since available below would be compared
 			// against it.
 			if (count < 0)
 				throw new CoreArgumentValueTooLowException("index", count, 0);
-			int num = _count - index;
-			if (count > num)
-				throw new CoreArgumentValueTooHighException("count", count, num);
+			int available = _count - index;
+			if (count > available)
+				throw new CoreArgumentValueTooHighException("count", count, available);
 			// A zero count returns before the array check, so removing nothing from a list with no
 			// array does not throw.
 			if (count == 0)
@@ -678,11 +678,11 @@ namespace quatelor.Framework.Models
 			if (baseArray == null)
 				throw new CoreInvalidOperationException(this, "RemoveRange");
 
-			// num2 is how many items follow the removed block. For example, Count 10, index 2 and
-			// count 3 give num2 = 5: items 5..9 move to 2..6, and slots 7..9 are cleared.
-			int num2 = _count - (index + count);
-			Array.Copy(baseArray, index + count, baseArray, index, num2);
-			Array.Clear(baseArray, index + num2, count);
+			// trailingCount is how many items follow the removed block. For example, Count 10, index 2 and
+			// count 3 give trailingCount = 5: items 5..9 move to 2..6, and slots 7..9 are cleared.
+			int trailingCount = _count - (index + count);
+			Array.Copy(baseArray, index + count, baseArray, index, trailingCount);
+			Array.Clear(baseArray, index + trailingCount, count);
 			_count -= count;
 		}
 		/// <summary>
@@ -770,11 +770,11 @@ namespace quatelor.Framework.Models
 				throw new CoreArgumentValueTooHighException("startIndex", startIndex, _count);
 			if (count < 0)
 				throw new CoreArgumentValueTooLowException("count", count, 0);
-			// num is the number of items from startIndex to the end. For example, Count 10 and
+			// available is the number of items from startIndex to the end. For example, Count 10 and
 			// startIndex 4 allow count up to 6.
-			int num = _count - startIndex;
-			if (count > num)
-				throw new CoreArgumentValueTooHighException("count", count, num);
+			int available = _count - startIndex;
+			if (count > available)
+				throw new CoreArgumentValueTooHighException("count", count, available);
 			// Arguments are validated before this point, so a bad range throws even when the list
 			// has no array.
 			if (_baseArray == null || count == 0)
@@ -799,9 +799,9 @@ namespace quatelor.Framework.Models
 				throw new CoreArgumentValueTooHighException("startIndex", startIndex, _count);
 			if (count < 0)
 				throw new CoreArgumentValueTooLowException("count", count, 0);
-			int num = _count - startIndex;
-			if (count > num)
-				throw new CoreArgumentValueTooHighException("count", count, num);
+			int available = _count - startIndex;
+			if (count > available)
+				throw new CoreArgumentValueTooHighException("count", count, available);
 			// The comparer is checked after the range, so a bad range is reported before a null
 			// comparer.
 			if (comparer == null)
@@ -829,9 +829,9 @@ namespace quatelor.Framework.Models
 				throw new CoreArgumentValueTooHighException("startIndex", startIndex, _count);
 			if (count < 0)
 				throw new CoreArgumentValueTooLowException("count", count, 0);
-			int num = _count - startIndex;
-			if (count > num)
-				throw new CoreArgumentValueTooHighException("count", count, num);
+			int available = _count - startIndex;
+			if (count > available)
+				throw new CoreArgumentValueTooHighException("count", count, available);
 			if (comparison == null)
 				throw new ArgumentNullException("comparison");
 
