@@ -74,9 +74,7 @@ namespace quatelor.Framework.ValueConverters
 		{
 			get
 			{
-				var temp1 = GetTrimState(_trimStart, _trimEnd);
-				var trimStart = temp1.trimStart;
-				var trimEnd = temp1.trimEnd;
+				var (trimStart, trimEnd) = GetTrimState(_trimStart, _trimEnd);
 				return trimStart && trimEnd;
 			}
 			set
@@ -121,9 +119,7 @@ namespace quatelor.Framework.ValueConverters
 			if (string.IsNullOrEmpty(value))
 				return value;
 
-			var temp = GetTrimState(_trimStart, _trimEnd);
-			var trimStart = temp.trimStart;
-			var trimEnd = temp.trimEnd;
+			var (trimStart, trimEnd) = GetTrimState(_trimStart, _trimEnd);
 			if (trimStart)
 			{
 				return !trimEnd
