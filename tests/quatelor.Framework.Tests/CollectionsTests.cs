@@ -7,7 +7,7 @@ using Xunit;
 namespace quatelor.Framework.Tests;
 
 /// <summary>
-/// Jobs 5 to 7: collections, collection observers, value converters, each resolved from the
+/// Collections, collection observers, value converters, each resolved from the
 /// started framework.
 /// </summary>
 public class CollectionsTests

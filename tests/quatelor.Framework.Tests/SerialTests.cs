@@ -26,7 +26,7 @@ public sealed class SerialEmployee : SerialPerson
 }
 
 /// <summary>
-/// Jobs 11 to 19: serializers, streams, hashing, sizes and time, random data, reflection,
+/// Serializers, streams, hashing, sizes and time, random data, reflection,
 /// string patterns, embedded resources and native libraries, resolved from the started framework.
 /// </summary>
 public sealed class SerialTests

@@ -8,14 +8,13 @@ using Xunit;
 namespace quatelor.Framework.Tests;
 
 /// <summary>
-/// Jobs 21 to 24: tasks, dispatchers, locks and sequence tracking, each resolved from the started
+/// Tasks, dispatchers, locks and sequence tracking, each resolved from the started
 /// framework.
 /// </summary>
 public sealed class ThreadingTests
 {
 	private readonly ICoreIOCFactory _factory = TestFramework.Factory;
 
-	// Job 21
 	[Fact]
 	public async Task TaskRunsOnThePoolAndReturnsItsResult()
 	{
@@ -40,7 +39,6 @@ public sealed class ThreadingTests
 		}
 	}
 
-	// Job 22
 	[Fact]
 	public async Task DispatcherRunsQueuedWorkInOrderOnItsThread()
 	{
@@ -100,7 +98,6 @@ public sealed class ThreadingTests
 		await Task.Run(() => CoreThreadDispatcherDedicatedRunner.Stop(runner)).WaitAsync(TimeSpan.FromSeconds(5));
 	}
 
-	// Job 23
 	[Fact]
 	public async Task LockExcludesASecondHolder()
 	{
@@ -153,7 +150,6 @@ public sealed class ThreadingTests
 		await closing;
 	}
 
-	// Job 24
 	[Fact]
 	public void SequenceTrackerOrdersStepsAfterTheirDependencies()
 	{
