@@ -117,24 +117,9 @@ public sealed class CoreSerializerLengthPrefixBinaryProcessor : ICoreSerializerL
             
             try
             {
-                // A single Read may return fewer bytes than requested, so reading repeats until all
-                // four bytes have arrived. A zero-byte read before that is treated as end of stream.
-                var read = 0;
-                while (read < SizeOfLengthPrefix)
-                {
-                    var count = stream.Read(buffer, read, SizeOfLengthPrefix - read);
-                    if (count == 0)
-                    {
-                        break;
-                    }
-
-                    read += count;
-                }
-
-                if (read != SizeOfLengthPrefix)
-                {
-                    throw new EndOfStreamException();
-                }
+                // A single Read may return fewer bytes than requested, so ReadExactly repeats until
+                // all four bytes have arrived; reaching end of stream first throws EndOfStreamException.
+                stream.ReadExactly(buffer, 0, SizeOfLengthPrefix);
 
                 var length = EncodingOfLengthPrefix.Decode(buffer, 0);
                 return (true, length);
@@ -243,24 +228,9 @@ public sealed class CoreSerializerLengthPrefixBinaryProcessor : ICoreSerializerL
 
             try
             {
-                // ReadAsync is repeated until all four bytes have arrived. Reaching end of stream
+                // ReadExactlyAsync reads until all four bytes have arrived. Reaching end of stream
                 // first raises EndOfStreamException and the catch below rewinds the stream.
-                var read = 0;
-                while (read < SizeOfLengthPrefix)
-                {
-                    var count = await stream.ReadAsync(buffer, read, SizeOfLengthPrefix - read, cancellationToken).ConfigureAwait(false);
-                    if (count == 0)
-                    {
-                        break;
-                    }
-
-                    read += count;
-                }
-
-                if (read != SizeOfLengthPrefix)
-                {
-                    throw new EndOfStreamException();
-                }
+                await stream.ReadExactlyAsync(buffer, 0, SizeOfLengthPrefix, cancellationToken).ConfigureAwait(false);
                     
                 var length = EncodingOfLengthPrefix.Decode(buffer, 0);
                 return (true, length);

@@ -154,20 +154,10 @@ public sealed class CoreSerializerLengthPrefixTextProcessor : ICoreSerializerLen
             var buffer = _bufferPool.GetInstance();
             try
             {
-                // Reads are repeated until eight bytes arrive. Hitting the end of the stream first
-                // counts as end of stream. The catch then restores the position on
+                // ReadExactly repeats reads until eight bytes arrive; hitting the end of the stream
+                // first throws EndOfStreamException. The catch then restores the position on
                 // seekable streams.
-                var read = 0;
-                int count;
-                while (read < SizeOfLengthPrefix && (count = stream.Read(buffer, read, SizeOfLengthPrefix - read)) > 0)
-                {
-                    read += count;
-                }
-
-                if (read != SizeOfLengthPrefix)
-                {
-                    throw new EndOfStreamException();
-                }
+                stream.ReadExactly(buffer, 0, SizeOfLengthPrefix);
                     
                 var length = DecodeLengthPrefix(buffer, 0);
                 return (true, length);
@@ -270,17 +260,7 @@ public sealed class CoreSerializerLengthPrefixTextProcessor : ICoreSerializerLen
             var buffer = _bufferPool.GetInstance();
             try
             {
-                var read = 0;
-                int count;
-                while (read < SizeOfLengthPrefix && (count = await stream.ReadAsync(buffer, read, SizeOfLengthPrefix - read, cancellationToken).ConfigureAwait(false)) > 0)
-                {
-                    read += count;
-                }
-
-                if (read != SizeOfLengthPrefix)
-                {
-                    throw new EndOfStreamException();
-                }
+                await stream.ReadExactlyAsync(buffer, 0, SizeOfLengthPrefix, cancellationToken).ConfigureAwait(false);
                     
                 var length = DecodeLengthPrefix(buffer, 0);
                 return (true, length);
