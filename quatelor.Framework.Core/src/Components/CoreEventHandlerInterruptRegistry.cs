@@ -39,11 +39,10 @@ namespace quatelor.Framework.Components
 		/// sets are read and changed only under _lock.
 		/// </summary>
 		private readonly HashSet<CoreEventHandlerInterruptRegistrationBase> _interruptRegistrations;
-		private readonly HashSet<CoreEventHandlerInterruptInvocatorBase> _interruptInvocators;
 		/// <summary>
-		/// Number of live tokens handed out per invocator; read and changed only under _lock.
+		/// The live invocators, each with the number of its tokens still handed out.
 		/// </summary>
-		private readonly Dictionary<CoreEventHandlerInterruptInvocatorBase, int> _interruptInvocatorHandOuts;
+		private readonly Dictionary<CoreEventHandlerInterruptInvocatorBase, int> _interruptInvocators;
 		/// <summary>
 		/// The invocator for the unfiltered case is shared and created on first request.
 		/// </summary>
@@ -79,8 +78,7 @@ namespace quatelor.Framework.Components
 
 			_lock = lockFactory.CreateExclusiveLock();
 			_interruptRegistrations = new HashSet<CoreEventHandlerInterruptRegistrationBase>();
-			_interruptInvocators = new HashSet<CoreEventHandlerInterruptInvocatorBase>();
-			_interruptInvocatorHandOuts = new Dictionary<CoreEventHandlerInterruptInvocatorBase, int>();
+			_interruptInvocators = new Dictionary<CoreEventHandlerInterruptInvocatorBase, int>();
 			_interruptInvocator = new Lazy<CoreEventHandlerInterruptInvocator>(CreateInterruptInvocator);
 			_interruptInvocatorByKey = new ConcurrentDictionary<(Type TypeOfTarget, Type TypeOfEventArgs), CoreEventHandlerInterruptInvocatorBase>();
 			_targetSpecificInterruptInvocatorByKey = new ConcurrentDictionary<(Type TypeOfTarget, Type TypeOfEventArgs), CoreEventHandlerInterruptInvocatorBase>();
@@ -351,7 +349,7 @@ namespace quatelor.Framework.Components
 				_interruptRegistrations.Add(interruptRegistration);
 
 				List<CoreEventHandlerInterruptInvocatorBase>? wasAddedTo = null;
-				foreach (CoreEventHandlerInterruptInvocatorBase interruptInvocator in _interruptInvocators.Where(interruptRegistration.IsMatch))
+				foreach (CoreEventHandlerInterruptInvocatorBase interruptInvocator in _interruptInvocators.Keys.Where(interruptRegistration.IsMatch))
 				{
 					interruptInvocator.Add(interruptRegistration);
 
@@ -406,9 +404,9 @@ namespace quatelor.Framework.Components
 			_lock.EnterLock();
 			try
 			{
-				_interruptInvocatorHandOuts.TryGetValue(interruptInvocator, out int handOuts);
-				_interruptInvocatorHandOuts[interruptInvocator] = handOuts + 1;
-				bool isNew = _interruptInvocators.Add(interruptInvocator);
+				_interruptInvocators.TryGetValue(interruptInvocator, out int handOuts);
+				_interruptInvocators[interruptInvocator] = handOuts + 1;
+				bool isNew = handOuts == 0;
 
 				// Lazy query: the Select adds the back-reference only while AddRange enumerates
 				// it, so this enumeration must stay inside the lock and happen exactly once, or
@@ -441,14 +439,13 @@ namespace quatelor.Framework.Components
 			_lock.EnterLock();
 			try
 			{
-				int handOuts = _interruptInvocatorHandOuts[interruptInvocator] - 1;
+				int handOuts = _interruptInvocators[interruptInvocator] - 1;
 				if (handOuts > 0)
 				{
-					_interruptInvocatorHandOuts[interruptInvocator] = handOuts;
+					_interruptInvocators[interruptInvocator] = handOuts;
 					return;
 				}
 
-				_interruptInvocatorHandOuts.Remove(interruptInvocator);
 				_interruptInvocators.Remove(interruptInvocator);
 				// Each dropped registration forgets this invocator, so a later removal of that
 				// registration does not reach back into it.
