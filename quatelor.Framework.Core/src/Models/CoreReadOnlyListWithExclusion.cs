@@ -34,15 +34,13 @@ public sealed class CoreReadOnlyListWithExclusion<TItem> : CoreReadOnlyListBase<
             if (_baseList is ICoreCapacity capacityCollection)
             {
                 var capacity = capacityCollection.Capacity;
-                var startIndex = Math.Min(Math.Max(0, _startIndex), capacity);
-                var endIndex = Math.Min(Math.Max(0, _endIndex), capacity);
+                var (startIndex, endIndex) = GetClampedRange(capacity);
                 // Capacity 10, excluded 2..5 gives a limit of 7; a base count of 10 leaves 7
                 // visible, so the view is full.
                 var sizeLimit = capacity - (endIndex - startIndex);
                 var listCount = _baseList.Count;
 
-                startIndex = Math.Min(Math.Max(0, _startIndex), listCount);
-                endIndex = Math.Min(Math.Max(0, _endIndex), listCount);
+                (startIndex, endIndex) = GetClampedRange(listCount);
 
                 return (listCount - (endIndex - startIndex)) >= sizeLimit;
             }
@@ -64,12 +62,17 @@ public sealed class CoreReadOnlyListWithExclusion<TItem> : CoreReadOnlyListBase<
             // The excluded range may lie partly or wholly outside the base list, so it is clamped
             // before being subtracted: count 4, range 2..6 gives 2.
             var listCount = _baseList.Count;
-            var startIndex = Math.Min(Math.Max(0, _startIndex), listCount);
-            var endIndex = Math.Min(Math.Max(0, _endIndex), listCount);
+            var (startIndex, endIndex) = GetClampedRange(listCount);
 
             return listCount - (endIndex - startIndex);
         }
     }
+
+    /// <summary>
+    /// The excluded range's start and end, each clamped to 0..limit.
+    /// </summary>
+    private (int StartIndex, int EndIndex) GetClampedRange(int limit)
+        => (Math.Min(Math.Max(0, _startIndex), limit), Math.Min(Math.Max(0, _endIndex), limit));
 
     public override TItem this[int index]
     {
@@ -78,9 +81,7 @@ public sealed class CoreReadOnlyListWithExclusion<TItem> : CoreReadOnlyListBase<
             int baseIndex;
 
             // Indexes before the range map directly; the rest skip the range width clamped as in Count.
-            var listCount = _baseList.Count;
-            var startIndex = Math.Min(Math.Max(0, _startIndex), listCount);
-            var endIndex = Math.Min(Math.Max(0, _endIndex), listCount);
+            var (startIndex, endIndex) = GetClampedRange(_baseList.Count);
 
             if (index < startIndex)
             {
