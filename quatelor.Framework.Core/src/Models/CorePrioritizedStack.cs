@@ -376,10 +376,7 @@ namespace quatelor.Framework.Models
 
                 stack.CopyTo(index, array, arrayIndex, stackCount);
 
-                if (index != 0)
-                {
-                    index = 0;
-                }
+                index = 0;
 
                 arrayIndex += stackCount;
                 count -= stackCount;
