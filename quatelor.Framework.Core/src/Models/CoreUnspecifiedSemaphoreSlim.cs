@@ -191,13 +191,9 @@ namespace quatelor.Framework.Models {
                     : new WaitHandle[] { _waitHandle };
                 var stopwatch = Stopwatch.StartNew();
                 do {
-                    var remaining = timeout - stopwatch.Elapsed;
-                    if (remaining < TimeSpan.Zero) {
-                        remaining = TimeSpan.Zero;
-                    }
                     // A negative timeout, such as InfiniteTimeSpan, waits with no limit.
                     var i = timeout >= TimeSpan.Zero
-                        ? WaitHandle.WaitAny(waitHandles, remaining)
+                        ? WaitHandle.WaitAny(waitHandles, GetRemainingTimeout(timeout, stopwatch))
                         : WaitHandle.WaitAny(waitHandles);
                     if (i == 1) {
                         return (false, true);
@@ -216,6 +212,18 @@ namespace quatelor.Framework.Models {
             return (false, false);
         }
 
+        /// <summary>
+        /// The part of a timeout left after the time the stopwatch has measured, at least zero; a
+        /// negative timeout, such as InfiniteTimeSpan, is returned as it is.
+        /// </summary>
+        private static TimeSpan GetRemainingTimeout(TimeSpan timeout, Stopwatch stopwatch) {
+            if (timeout < TimeSpan.Zero) {
+                return timeout;
+            }
+            var remaining = timeout - stopwatch.Elapsed;
+            return remaining < TimeSpan.Zero ? TimeSpan.Zero : remaining;
+        }
+
         private async Task<bool> WaitAsyncInternal(TimeSpan timeout, CancellationToken cancellationToken) {
             _lock.EnterLock();
             try {
@@ -230,13 +238,9 @@ namespace quatelor.Framework.Models {
             try {
                 var stopwatch = Stopwatch.StartNew();
                 while (!TryEnter()) {
-                    var remaining = timeout - stopwatch.Elapsed;
-                    if (remaining < TimeSpan.Zero) {
-                        remaining = TimeSpan.Zero;
-                    }
                     // A false result from the awaited wait means it gave up without a slot, and
                     // the caller gets false.
-                    if (!await _waitHandle.WaitOneAsync(cancellationToken, timeout >= TimeSpan.Zero ? remaining : timeout).ConfigureAwait(false)) {
+                    if (!await _waitHandle.WaitOneAsync(cancellationToken, GetRemainingTimeout(timeout, stopwatch)).ConfigureAwait(false)) {
                         return false;
                     }
                 }
