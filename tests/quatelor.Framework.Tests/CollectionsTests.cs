@@ -1,5 +1,7 @@
 using System.Collections.ObjectModel;
+using System.Runtime.CompilerServices;
 using quatelor.Framework.Components;
+using quatelor.Framework.Enums;
 using quatelor.Framework.Models;
 using quatelor.Framework.ValueConverters;
 using Xunit;
@@ -86,6 +88,25 @@ public class CollectionsTests
         merger.ItemsSources.Add(source);
         source.Add(5);
         Assert.Equal(new[] { 1, 2, 2, 5 }, merger.OrderBy(x => x));
+
+        // A child observer asked for weak events holds its handlers weakly, whatever its parent uses.
+        var objects = observers.CreateCollectionObserver<object>();
+        using var weakChild = objects.CreateObserver<string>(useWeakEvents: eCoreTriState.True);
+        var heard = new List<string>();
+        ListenWithADroppedListener(weakChild.Instance, heard);
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        objects.ItemsSource = new object[] { "a" };
+        Assert.Empty(heard);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static void ListenWithADroppedListener(ICoreCollectionObserverOutput<string> output, List<string> heard)
+        => output.CollectionChanged += new Listener(heard).Hear;
+
+    private sealed record Listener(List<string> Heard)
+    {
+        public void Hear(object? sender, CoreNotifyCollectionChangedEventArgs<string> e) => Heard.AddRange(e.AddedItems);
     }
 
     [Fact]

@@ -704,7 +704,7 @@ namespace quatelor.Framework.Models
                 collectionHelper: _collectionHelper,
                 collectionFactory: _collectionFactory,
                 equalityComparer: equalityComparer ?? _equalityComparer as IEqualityComparer<TCustom>,
-                useWeakEvents: UseWeakEvents,
+                useWeakEvents: useWeakEvents == eCoreTriState.UseDefault ? UseWeakEvents : useWeakEvents == eCoreTriState.True,
                 this);
         }
 
