@@ -122,13 +122,14 @@ namespace quatelor.Framework.Models
                     return;
                 }
 
-                this.RequestExitExecution();
-
                 // Clearing the token makes IsCurrentExecution false for the running loop. Skipping
                 // dispose-on-finalize keeps the dropped token's finalizer from calling
                 // StopOperator again.
                 this._pauseOperatorToken?.SkipDisposeOnFinalize();
                 this._pauseOperatorToken = null;
+
+                // The exit request follows the cleared token, so a loop woken by it sees the stop.
+                this.RequestExitExecution();
             }
             finally
             {

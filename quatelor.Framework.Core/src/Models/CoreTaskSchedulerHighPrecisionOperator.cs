@@ -74,6 +74,10 @@ namespace quatelor.Framework.Models
         {
             while (this.IsCurrentExecution(pauseOperatorToken))
             {
+                // Any earlier signal is cleared before the next task is looked for, so it cannot
+                // end a later sleep early. A wake or stop set from here on still ends the sleep.
+                this._sleepWaitHandle.Reset();
+
                 if (this._adapter.TryRunNextTask(pauseOperatorToken, out var timeStamp))
                 {
                     continue;
@@ -106,9 +110,6 @@ namespace quatelor.Framework.Models
                     continue;
                 }
 
-                // Any earlier signal is cleared so it cannot end this sleep early. A wake or stop
-                // set after the reset still ends it.
-                this._sleepWaitHandle.Reset();
                 this._sleepWaitHandle.Wait(TimeSpan.FromTicks(numberOfMinIntervalsSinceLastRunMax * MinSleepDuration.Ticks));
             }
         }
