@@ -313,7 +313,11 @@ namespace quatelor.Framework.Models {
 			/// </summary>
 			~Output() {
 				// Dropping an output without disposing it still releases its slot and its hold on
-				// older items once the garbage collector finalizes it.
+				// older items once the garbage collector finalizes it. A queue that is not
+				// thread-safe must not be changed from the finalizer thread, so it frees the slot
+				// itself once it finds the output collected.
+				if (!_owner.IsThreadSafe)
+					return;
 				try {
 					this.TryDispose();
 				}
@@ -767,7 +771,7 @@ namespace quatelor.Framework.Models {
 				int outputLen = _output.Length;
 				for (int outputIndex = 0;
 					outputIndex < outputLen; ++outputIndex) {
-					if (!_outputIsUsed[outputIndex])
+					if (!_outputIsUsed[outputIndex] || ReleaseCollectedOutput(outputIndex))
 						continue;
 					int outputCount = _outputPointer[outputIndex].Count;
 					// A negative output count is brought back into range by adding one capacity
@@ -920,6 +924,21 @@ namespace quatelor.Framework.Models {
 					: output;
 		}
 
+		/// <summary>
+		/// Frees the used slot of an output that was collected without being disposed, when the
+		/// queue is not thread-safe and its finalizer therefore left the slot alone.
+		/// </summary>
+		/// <param name="outputIndex">The index of the output.</param>
+		/// <returns><see langword="true"/> if the slot was freed.</returns>
+		private bool ReleaseCollectedOutput(int outputIndex) {
+			if (IsThreadSafe || GetOutput(outputIndex) is not null)
+				return false;
+			_outputPointer[outputIndex] = default;
+			_outputIsUsed[outputIndex] = false;
+			--_numberOfUsedOutputs;
+			return true;
+		}
+
 		#endregion
 
 
@@ -951,7 +970,7 @@ namespace quatelor.Framework.Models {
 				int outputLen = _output.Length;
 				for (int outputIndex = 0; outputIndex < outputLen;
 					++outputIndex) {
-					if (!_outputIsUsed[outputIndex])
+					if (!_outputIsUsed[outputIndex] || ReleaseCollectedOutput(outputIndex))
 						continue;
 					CoreQueueReadPointer pointer =
 						_outputPointer[outputIndex];
