@@ -2,6 +2,7 @@
 using quatelor.Framework.Components;
 using quatelor.Framework.Enums;
 using quatelor.Framework.Exceptions;
+using quatelor.Framework.Helpers;
 using quatelor.Framework.MemberTemplates;
 using quatelor.Framework.Models;
 using System;
@@ -704,7 +705,7 @@ namespace quatelor.Framework.Models
                 collectionHelper: _collectionHelper,
                 collectionFactory: _collectionFactory,
                 equalityComparer: equalityComparer ?? _equalityComparer as IEqualityComparer<TCustom>,
-                useWeakEvents: useWeakEvents == eCoreTriState.UseDefault ? UseWeakEvents : useWeakEvents == eCoreTriState.True,
+                useWeakEvents: useWeakEvents.ToBoolean(UseWeakEvents),
                 this);
         }
 
